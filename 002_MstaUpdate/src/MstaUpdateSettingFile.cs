@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace MstaUpdate
+{
+	public class MstaUpdateSettingFile
+	{
+		private static string UpdateSettingFileName = System.Windows.Forms.Application.StartupPath + @"\MstaUpdateSetting.xml"; //アップデート設定ファイル名
+
+		public MstaUpdateSettingFile()
+		{
+		}
+
+		/// <summary>
+		/// アップデート設定ファイルの存在チェック
+		/// </summary>
+		public static bool UpdateSettingFileExists()
+		{
+			if(File.Exists(UpdateSettingFileName)) return true;
+
+			return false;
+		}
+
+		/// <summary>
+		/// 設定ファイルより設定情報を取得する
+		/// </summary>
+		public static MstaUpdateSetting loadUpdateSetting()
+		{
+			//アプリケーション設定ファイルのロードチェック
+			string filepath = UpdateSettingFileName;
+			if(!File.Exists(filepath))
+			{
+				throw new ApplicationException("アプリケーション設定ファイルがありません。path:" + filepath);
+			}
+			var serializer = new XmlSerializer(typeof(MstaUpdateSetting));
+			var stream     = new FileStream(filepath, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read);
+			try
+			{
+				return (MstaUpdateSetting)serializer.Deserialize(stream);
+			}
+			finally
+			{
+				stream.Close();
+			}
+		}
+
+		/// <summary>
+		/// アップデート設定情報を設定ファイルへ保存
+		/// </summary>
+		public static void saveUpdateSetting(MstaUpdateSetting dat)
+		{
+			//アプリケーション設定ファイルの保存
+			string filepath = UpdateSettingFileName;
+			String DirName = Path.GetDirectoryName(filepath);
+			if(!Directory.Exists(DirName))
+			{
+				Directory.CreateDirectory(DirName);
+			}
+			var serializer = new XmlSerializer(typeof(MstaUpdateSetting));
+			var stream     = new FileStream(filepath, FileMode.Create);
+			try
+			{
+				serializer.Serialize(stream,dat);
+			}
+			finally
+			{
+				stream.Close();
+			}
+		}
+	}
+}
