@@ -1,0 +1,81 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using Fenmedor.Com.MailStaff.Util;
+
+namespace Fenmedor.Com.MailStaff.Forms
+{
+    /// <summary>
+    /// メイン画面：ジョブの一覧と各機能のメニュー
+    /// </summary>
+    public class MainForm : Form
+    {
+        public MenuStrip menuMain = new MenuStrip();
+        public ToolStripMenuItem menuFile = new ToolStripMenuItem("ファイル(&F)");
+        public ToolStripMenuItem menuJob = new ToolStripMenuItem("ジョブ(&J)");
+        public ToolStripMenuItem menuTool = new ToolStripMenuItem("ツール(&T)");
+        public ToolStripMenuItem menuHelp = new ToolStripMenuItem("ヘルプ(&H)");
+        public SplitContainer splitMain = new SplitContainer();
+        public TreeView treeJob = new TreeView();
+
+        public MainForm()
+        {
+            this.Name = "MainForm";
+            this.Text = "MailStaff";
+            this.Size = new System.Drawing.Size(900, 600);
+            menuFile.DropDownItems.Add("終了(&X)", null, delegate { this.Close(); });
+            menuMain.Items.AddRange(new ToolStripItem[] { menuFile, menuJob, menuTool, menuHelp });
+            splitMain.Name = "splitMain";
+            splitMain.Dock = DockStyle.Fill;
+            treeJob.Dock = DockStyle.Fill;
+            treeJob.HideSelection = false;
+            splitMain.Panel1.Controls.Add(treeJob);
+            this.Controls.Add(splitMain);
+            this.Controls.Add(menuMain);
+            this.MainMenuStrip = menuMain;
+
+            MstaConst.ApplicationForm = this;
+            MstaConfig.loadMasterData();
+            refreshJobList();
+
+            this.Load += delegate
+            {
+                MstaFormSetting.getForm(this);
+                MstaFormSetting.getSplit(this.Name, splitMain);
+            };
+            this.FormClosing += delegate
+            {
+                MstaFormSetting.setForm(this);
+                MstaFormSetting.setSplit(this.Name, splitMain);
+                MstaFormSetting.saveFile();
+            };
+        }
+
+        /// <summary>
+        /// ジョブの一覧を作り直す（Tag はジョブID）
+        /// </summary>
+        public void refreshJobList()
+        {
+            treeJob.Nodes.Clear();
+            TreeNode rjobs = treeJob.Nodes.Add("受信ジョブ");
+            foreach (DataRow dr in MstaConfig.meta_receiveJob.getDataTable().Rows)
+            {
+                if (dr.RowState == DataRowState.Deleted) continue;
+                TreeNode n = rjobs.Nodes.Add(dr[MstaDBReceiveJOB.FLD_JobName].ToString());
+                n.Tag = dr[MstaDBReceiveJOB.FLD_ID].ToString();
+            }
+            treeJob.ExpandAll();
+        }
+
+        /// <summary>
+        /// 選択中のジョブID（ジョブが選択されていない場合は null）
+        /// </summary>
+        public string selectedJobId
+        {
+            get
+            {
+                return treeJob.SelectedNode == null ? null : treeJob.SelectedNode.Tag as string;
+            }
+        }
+    }
+}

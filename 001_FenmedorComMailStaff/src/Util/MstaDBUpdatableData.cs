@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlServerCe;
+
+namespace Fenmedor.Com.MailStaff.Util
+{
+    /// <summary>
+    /// 更新可能なテーブルデータ（全てのMstaDB*クラスの基底）
+    /// </summary>
+    public class MstaDBUpdatableData
+    {
+        /// <summary>
+        /// 読み込んだテーブル。読み込むまではテーブルがない。
+        /// </summary>
+        public DataSet ds = new DataSet();
+
+        // テーブル名ごとの読込元（DBファイル名、SQL文）
+        private Dictionary<string, string[]> sources = new Dictionary<string, string[]>();
+
+        /// <summary>
+        /// SQLの結果を主キー付きでテーブルに読み込む（前の内容は置き換える）
+        /// </summary>
+        public void loadDatabaseUpdatableData(string dbFileName, string sql, string tableName)
+        {
+            MstaLog.outLog(MstaLog.LOG_LVL.DB, sql);
+            using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString(dbFileName)))
+            using (SqlCeDataAdapter da = new SqlCeDataAdapter(new SqlCeCommand(sql, conn)))
+            {
+                da.MissingSchemaAction = MissingSchemaAction.AddWithKey;
+                if (ds.Tables.Contains(tableName))
+                {
+                    ds.Tables[tableName].Clear();
+                }
+                da.Fill(ds, tableName);
+            }
+            sources[tableName] = new string[] { dbFileName, sql };
+        }
+
+        /// <summary>
+        /// テーブルの追加・更新・削除をDBに保存する
+        /// </summary>
+        public void saveUpdatableData(string tableName)
+        {
+            string[] src = sources[tableName];
+            using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString(src[0])))
+            using (SqlCeDataAdapter da = new SqlCeDataAdapter(new SqlCeCommand(src[1], conn)))
+            using (SqlCeCommandBuilder cb = new SqlCeCommandBuilder(da))
+            {
+                da.Update(ds, tableName);
+            }
+        }
+    }
+}
