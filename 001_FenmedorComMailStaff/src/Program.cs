@@ -13,7 +13,10 @@ namespace Fenmedor.Com.MailStaff
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new Forms.MainForm());
+            Forms.MainForm form = new Forms.MainForm();
+            // 起動時の更新バージョン確認
+            if (Util.MstaConst.WakeUpdateExec) MstaUpdate.MstaUpdateCheck.doCheckNonProgress();
+            Application.Run(form);
         }
     }
 }

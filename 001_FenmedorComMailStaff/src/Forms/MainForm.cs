@@ -24,6 +24,8 @@ namespace Fenmedor.Com.MailStaff.Forms
             this.Text = "MailStaff";
             this.Size = new System.Drawing.Size(900, 600);
             menuFile.DropDownItems.Add("終了(&X)", null, delegate { this.Close(); });
+            menuTool.DropDownItems.Add("システム設定(&S)...", null, menuUserSetting_Click);
+            menuHelp.DropDownItems.Add("更新の確認(&U)...", null, delegate { MstaUpdate.MstaUpdateCheck.doCheckDialog(); });
             menuMain.Items.AddRange(new ToolStripItem[] { menuFile, menuJob, menuTool, menuHelp });
             splitMain.Name = "splitMain";
             splitMain.Dock = DockStyle.Fill;
@@ -49,6 +51,20 @@ namespace Fenmedor.Com.MailStaff.Forms
                 MstaFormSetting.setSplit(this.Name, splitMain);
                 MstaFormSetting.saveFile();
             };
+        }
+
+        /// <summary>
+        /// システム設定：OK で設定を保存し、データフォルダを移動した場合は再起動する
+        /// </summary>
+        private void menuUserSetting_Click(object sender, EventArgs e)
+        {
+            using (UserSettingForm f = new UserSettingForm())
+            {
+                f.appSetting = MstaConst.AppSetting;
+                if (f.ShowDialog(this) != DialogResult.OK) return;
+                MstaConst.AppSetting = f.appSetting;
+                if (f.needRestart) Application.Restart();
+            }
         }
 
         /// <summary>
