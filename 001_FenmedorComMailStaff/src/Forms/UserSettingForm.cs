@@ -589,10 +589,11 @@ namespace Fenmedor.Com.MailStaff.Forms {
 					tbxDataPath.Text = folderBrowserDialog1.SelectedPath;
 					return;
 				}
-				// The trailing backslash keeps sibling folders apart. With DataPath "D:\Data", the
-				// root becomes "D:\Data\", so "D:\Data2" is allowed and "D:\Data\sub" is refused.
-				string dataRoot = appSetting.DataPath.TrimEnd('\\') + "\\";
-				if (folderBrowserDialog1.SelectedPath.StartsWith(dataRoot)) {
+				// The trailing separator keeps sibling folders apart. With DataPath "D:\Data", the
+				// root becomes "D:/Data/", so "D:\Data2" is allowed and "D:\Data\sub" is refused.
+				// Both sides use '/' because the dialog may return '/' where the setting holds '\'.
+				string dataRoot = appSetting.DataPath.Replace('\\', '/').TrimEnd('/') + "/";
+				if (folderBrowserDialog1.SelectedPath.Replace('\\', '/').StartsWith(dataRoot)) {
 					MessageBox.Show("現在のデータフォルダの下には移動できません。");
 					return;
 				}
