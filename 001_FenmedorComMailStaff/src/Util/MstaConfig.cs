@@ -15,6 +15,9 @@ namespace Fenmedor.Com.MailStaff.Util
         // マスタデータ（getDataTable() は読込前は null）
         public static MstaDBReceiveJOB meta_receiveJob = new MstaDBReceiveJOB();
 
+        // ジョブごとのメールボックス管理
+        public static MstaMailContrlList mctrl_list = new MstaMailContrlList();
+
         /// <summary>
         /// マスタデータを読み込む（起動時に一度）
         /// </summary>
