@@ -17,6 +17,8 @@ namespace Fenmedor.Com.MailStaff.Forms
         public ToolStripMenuItem menuHelp = new ToolStripMenuItem("ヘルプ(&H)");
         public SplitContainer splitMain = new SplitContainer();
         public TreeView treeJob = new TreeView();
+        public MstaMailListPanel panelMail = new MstaMailListPanel();
+        private Timer timerMailUpdate = new Timer();
 
         public MainForm()
         {
@@ -30,6 +32,28 @@ namespace Fenmedor.Com.MailStaff.Forms
             treeJob.Dock = DockStyle.Fill;
             treeJob.HideSelection = false;
             splitMain.Panel1.Controls.Add(treeJob);
+            // 選択中のジョブのメール一覧と、メールのコマンド
+            panelMail.Dock = DockStyle.Fill;
+            splitMain.Panel2.Controls.Add(panelMail);
+            treeJob.AfterSelect += delegate { panelMail.JobId = selectedJobId; };
+            menuFile.DropDownItems.Insert(0, new ToolStripMenuItem("新規メール(&N)", null, delegate { panelMail.newMail(); }));
+            menuTool.DropDownItems.Add("アドレス帳(&A)", null, delegate
+            {
+                if (MailCommon.frmAddressBook == null) new formAddressBook().Show();
+                else Util.Ast.AstFormManager.ActivateAndSetState(MailCommon.frmAddressBook);
+            });
+            // メールの保存や受信の後（NeedControlsUpdate）に一覧を更新する
+            timerMailUpdate.Interval = 1000;
+            timerMailUpdate.Tick += delegate
+            {
+                if (MailCommon.NeedControlsUpdate)
+                {
+                    MailCommon.NeedControlsUpdate = false;
+                    panelMail.refreshList();
+                }
+            };
+            timerMailUpdate.Start();
+            this.Disposed += delegate { timerMailUpdate.Dispose(); };
             this.Controls.Add(splitMain);
             this.Controls.Add(menuMain);
             this.MainMenuStrip = menuMain;
