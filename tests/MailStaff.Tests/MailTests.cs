@@ -1,16 +1,40 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Windows.Forms;
+using Fenmedor.Com.MailStaff.Forms;
 using Fenmedor.Com.MailStaff.Util;
 using Fenmedor.Com.MailStaff.Util.Ast;
 using Xunit;
 
 namespace MailStaff.Tests
 {
-    public class MailTests
+    public class MailTests : IDisposable
     {
         static readonly Encoding Jis = Encoding.GetEncoding("iso-2022-jp");
+        static readonly System.Collections.Generic.List<string> jobs = new System.Collections.Generic.List<string>();
+
+        /// <summary>登録したジョブとアカウント、アドレス帳を消して、起動直後の状態に戻す</summary>
+        internal static void Cleanup()
+        {
+            foreach (string id in jobs)
+            {
+                MstaConfig.mctrl_list.removeMstMailControl(id);
+                MstaDBMailHead.dropMailDataTable(id, MstaConst.mailDbName);
+                Directory.Delete(MailCommon.GetMessageRootDirPath(id), true);
+            }
+            jobs.Clear();
+            MstaDB.sqlExecuteNonQuery(MstaConst.mastarDbName, "DELETE FROM M_RJOB");
+            MstaDB.sqlExecuteNonQuery(MstaConst.mastarDbName, "DELETE FROM M_MACCOUNT");
+            MstaDB.sqlExecuteNonQuery(MstaConst.addressBookDbName, "DELETE FROM adrtbl");
+        }
+
+        public void Dispose()
+        {
+            Cleanup();
+        }
 
         /// <summary>受信ジョブとそのメールアカウントをマスタに登録する</summary>
         internal static string AddJob(string accountName, string address)
@@ -44,6 +68,7 @@ namespace MailStaff.Tests
             }
             job.getDataTable().Rows.Add(dr);
             job.saveTableData();
+            jobs.Add(id);
             return id;
         }
 
@@ -125,5 +150,158 @@ namespace MailStaff.Tests
             Assert.ThrowsAny<Exception>(() =>
                 MstaDB.sqlCommandOneResult(MstaConst.DataPath + "\\" + MstaConst.mailDbName, "SELECT count(*) FROM " + MstaDBMailHead.getTableName(jobId)));
         }
-    }
+    
+        internal static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        internal static void Click(Form form, string toolStrip, string button)
+        {
+            Find<ToolStrip>(form, toolStrip).Items[button].PerformClick();
+        }
+
+        /// <summary>act の間に開いたモーダル画面を、一度ずつ onDialog に渡す（onDialog が閉じる）</summary>
+        internal static void WithDialogs(Action<Form> onDialog, Action act)
+        {
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+                    if (dlg != null)
+                    {
+                        onDialog(dlg);
+                    }
+                };
+                timer.Start();
+                act();
+            }
+        }
+
+        static formMailEdit NewMail(MstaMailContrl ctrl)
+        {
+            formMailEdit f = new formMailEdit(Guid.Empty, ctrl.jobId, Guid.Empty, ctrl, formMailEdit.AstMessageType.Normal,
+                true, ctrl.sendNodeTag.NodeId, ctrl.sendWaitNodeTag.NodeId);
+            f.Show();
+            return f;
+        }
+
+        [Fact]
+        public void EditorSavesMailThatReadsBackAndIsListed()
+        {
+            string jobId = AddJob("山田 太郎", "taro@example.com");
+            MstaMailContrl ctrl = MstaConfig.mctrl_list.getMstMailControl(jobId);
+            string file = Path.Combine(Path.GetTempPath(), "見積書.bin");
+            byte[] content = new byte[300];
+            new Random(1).NextBytes(content);
+            File.WriteAllBytes(file, content);
+
+            formMailEdit f = NewMail(ctrl);
+            Guid srcId = f.SrcId;
+            f.To = "\"鈴木 花子\" <hanako@example.com>";
+            Find<TextBox>(f, "textSubject").Text = "お見積りの件";
+            Find<RichTextBox>(f, "richDisplayText").Text = "本文です。\n.\n以上";
+            f.AddAttachment(file, "base64");
+            MailCommon.NeedControlsUpdate = false;
+            Click(f, "toolStrip1", "toolStrip_Send");
+            Assert.True(f.IsDisposed);
+            Assert.True(MailCommon.NeedControlsUpdate);
+
+            MstaMailReader mr = new MstaMailReader();
+            Assert.True(mr.readMail(srcId, jobId));
+            Assert.Equal("お見積りの件", mr.mail_subject);
+            Assert.Equal("山田 太郎 <taro@example.com>", mr.mail_from);
+            Assert.Equal("鈴木 花子 <hanako@example.com>", mr.mail_to);
+            Assert.Equal("本文です。\n.\n以上", mr.mail_text);
+            Assert.True(mr.mail_attachments);
+            Assert.Equal(new[] { "見積書.bin" }, mr.mail_filename);
+            Assert.Equal(content, Convert.FromBase64String(File.ReadAllText(MailCommon.GetSrcMessagePartCachePath(mr.mail_cacheid[0], jobId))));
+            DataRow row = ctrl.mdbHead.getDataTable().Rows.Find(srcId);
+            Assert.Equal(MstaMailNodeTag.SendNodeId, row[md1tbl.md1_node_id]);
+            Assert.True((bool)row[md1tbl.md1_editable]);
+
+            // メイン画面はジョブを選ぶとメール一覧を表示し、NeedControlsUpdate で表示し直す
+            using (MainForm main = new MainForm())
+            {
+                main.Show();
+                main.treeJob.SelectedNode = main.treeJob.Nodes[0].Nodes.Cast<TreeNode>().First(n => (string)n.Tag == jobId);
+                main.panelMail.tabFolder.SelectedIndex = 1;
+                Assert.Equal("お見積りの件", main.panelMail.listMail.Items[0].Text);
+                row[md1tbl.md1_subject] = "変更後";
+                DateTime until = DateTime.Now.AddSeconds(3);
+                while (MailCommon.NeedControlsUpdate && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                }
+                Assert.Equal("変更後", main.panelMail.listMail.Items[0].Text);
+            }
+        }
+
+        [Fact]
+        public void EditorRefusesMissingToOrSubjectAndMalformedAddresses()
+        {
+            MstaMailContrl ctrl = MstaConfig.mctrl_list.getMstMailControl(AddJob("", "me@example.com"));
+            formMailEdit f = NewMail(ctrl);
+            TextBox to = Find<TextBox>(f, "textTo"), subject = Find<TextBox>(f, "textSubject"), cc = Find<TextBox>(f, "textCc");
+            int shown = 0;
+            foreach (string[] c in new[] {
+                new[] { "", "件名", "" }, new[] { "a@example.com", "", "" },
+                new[] { "not an address", "件名", "" }, new[] { "a@example.com", "件名", "broken@" } })
+            {
+                to.Text = c[0];
+                subject.Text = c[1];
+                cc.Text = c[2];
+                WithDialogs(d => { shown++; d.Close(); }, () => Click(f, "toolStrip1", "toolStrip_Send"));
+                Assert.False(f.IsDisposed);
+            }
+            Assert.Equal(4, shown);
+            Assert.False(File.Exists(MailCommon.GetSrcMessagePath(f.SrcId, ctrl.jobId)));
+
+            to.Text = subject.Text = cc.Text = "";
+            f.Close();
+            Assert.Empty(ctrl.mdbHead.getDataTable().Rows);
+        }
+
+        [Fact]
+        public void ReplyQuotesAndForwardKeepsAttachment()
+        {
+            string jobId = AddJob("", "taro@example.com");
+            MstaMailContrl ctrl = MstaConfig.mctrl_list.getMstMailControl(jobId);
+            Guid orgId = Guid.NewGuid();
+            File.WriteAllText(MailCommon.GetSrcMessagePath(orgId, jobId),
+                "From: a@example.com\r\nReply-To: b@example.com\r\nTo: taro@example.com\r\nSubject: =?iso-2022-jp?B?GyRCRnxLXDhsGyhC?=\r\n" +
+                "Message-Id: <m2@example.com>\r\nReferences: <m0@example.com> <m1@example.com>\r\n" +
+                "Content-Type: multipart/mixed; boundary=\"B\"\r\n\r\n--B\r\nContent-Type: text/plain\r\n\r\nline1\r\nline2\r\n" +
+                "--B\r\nContent-Disposition: attachment; filename=\"a.txt\"\r\nContent-Transfer-Encoding: base64\r\n\r\naGk=\r\n--B--\r\n", Encoding.ASCII);
+            MailCommon.SetupMdbDataFromSrcMessage(orgId, ctrl.recvNodeTag.NodeId, jobId, ctrl.mdbHead, 0, md1tbl.MKIND_RECV, null, "u");
+
+            formMailEdit re = new formMailEdit(orgId, jobId, jobId, formMailEdit.AstMessageType.Re);
+            re.Show();
+            Assert.Equal("b@example.com", re.To);
+            Assert.Equal("Re: 日本語", Find<TextBox>(re, "textSubject").Text);
+            Assert.Contains(">line1\n>line2", Find<RichTextBox>(re, "richDisplayText").Text.Replace("\r\n", "\n"));
+            Assert.Empty(Find<ListView>(re, "listViewAttachment").Items);
+            Guid reId = re.SrcId;
+            Click(re, "toolStrip1", "toolStrip_Temp");
+            DataRow r = ctrl.mdbHead.getDataTable().Rows.Find(reId);
+            Assert.Equal("<m2@example.com>", r[md1tbl.md1_inreplyto]);
+            Assert.Equal("<m1@example.com> <m2@example.com>", r[md1tbl.md1_references]);
+            Assert.Equal(MstaMailNodeTag.SendWaitNodeId, r[md1tbl.md1_node_id]);
+
+            formMailEdit fw = new formMailEdit(orgId, jobId, jobId, formMailEdit.AstMessageType.Fw);
+            fw.Show();
+            Assert.Equal("", fw.To);
+            Assert.Equal("Fw: 日本語", Find<TextBox>(fw, "textSubject").Text);
+            Assert.Equal("a.txt", Find<ListView>(fw, "listViewAttachment").Items[0].Text);
+            Guid fwId = fw.SrcId;
+            fw.To = "c@example.com";
+            Click(fw, "toolStrip1", "toolStrip_Send");
+            MstaMailReader mr = new MstaMailReader();
+            Assert.True(mr.readMail(fwId, jobId));
+            Assert.Equal(new[] { "a.txt" }, mr.mail_filename);
+            Assert.Equal("", mr.mail_inreplyto);
+        }
+}
 }
