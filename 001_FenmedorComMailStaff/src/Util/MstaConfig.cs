@@ -14,6 +14,7 @@ namespace Fenmedor.Com.MailStaff.Util
 
         // マスタデータ（getDataTable() は読込前は null）
         public static MstaDBReceiveJOB meta_receiveJob = new MstaDBReceiveJOB();
+        public static MstaDBTableDef meta_table = new MstaDBTableDef();
 
         /// <summary>
         /// マスタデータを読み込む（起動時に一度）
@@ -21,6 +22,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public static void loadMasterData()
         {
             meta_receiveJob.readTableData();
+            meta_table.readTableData();
         }
 
         /// <summary>

@@ -28,7 +28,10 @@ namespace Fenmedor.Com.MailStaff.Util
                 MstaDBReceiveJOB.SCR_CreateTable,
                 MstaDBReceiveJOBDetail.SCR_CreateTable,
                 MstaDBSendJOBDetail.SCR_CreateTable,
-                MstaDBSendJOBDTDetail.SCR_CreateTable);
+                MstaDBSendJOBDTDetail.SCR_CreateTable,
+                MstaDBTableDef.SCR_CreateTable,
+                MstaDBTableColumnDef.SCR_CreateTable,
+                MstaDBMailFormatDetail.SCR_CreateTable);
         }
 
         /// <summary>

@@ -16,15 +16,24 @@ namespace Fenmedor.Com.MailStaff.Util
 
         // テーブル名ごとの読込元（DBファイル名、SQL文）
         private Dictionary<string, string[]> sources = new Dictionary<string, string[]>();
+        private Dictionary<string, object[]> sourceParameters = new Dictionary<string, object[]>();
 
         /// <summary>
         /// SQLの結果を主キー付きでテーブルに読み込む（前の内容は置き換える）
         /// </summary>
         public void loadDatabaseUpdatableData(string dbFileName, string sql, string tableName)
         {
+            loadDatabaseUpdatableData(dbFileName, sql, tableName, new object[0]);
+        }
+
+        /// <summary>
+        /// パラメータ（{ 名前, 値, 名前, 値, ... }）付きのSQLで読み込む
+        /// </summary>
+        public void loadDatabaseUpdatableData(string dbFileName, string sql, string tableName, object[] parameters)
+        {
             MstaLog.outLog(MstaLog.LOG_LVL.DB, sql);
             using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString(dbFileName)))
-            using (SqlCeDataAdapter da = new SqlCeDataAdapter(new SqlCeCommand(sql, conn)))
+            using (SqlCeDataAdapter da = new SqlCeDataAdapter(createCommand(sql, conn, parameters)))
             {
                 da.MissingSchemaAction = MissingSchemaAction.AddWithKey;
                 if (ds.Tables.Contains(tableName))
@@ -34,6 +43,17 @@ namespace Fenmedor.Com.MailStaff.Util
                 da.Fill(ds, tableName);
             }
             sources[tableName] = new string[] { dbFileName, sql };
+            sourceParameters[tableName] = parameters;
+        }
+
+        private static SqlCeCommand createCommand(string sql, SqlCeConnection conn, object[] parameters)
+        {
+            SqlCeCommand cmd = new SqlCeCommand(sql, conn);
+            for (int i = 0; i + 1 < parameters.Length; i += 2)
+            {
+                cmd.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
+            }
+            return cmd;
         }
 
         /// <summary>
@@ -43,7 +63,7 @@ namespace Fenmedor.Com.MailStaff.Util
         {
             string[] src = sources[tableName];
             using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString(src[0])))
-            using (SqlCeDataAdapter da = new SqlCeDataAdapter(new SqlCeCommand(src[1], conn)))
+            using (SqlCeDataAdapter da = new SqlCeDataAdapter(createCommand(src[1], conn, sourceParameters[tableName])))
             using (SqlCeCommandBuilder cb = new SqlCeCommandBuilder(da))
             {
                 da.Update(ds, tableName);
