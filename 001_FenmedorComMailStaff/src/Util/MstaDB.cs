@@ -31,7 +31,8 @@ namespace Fenmedor.Com.MailStaff.Util
                 MstaDBSendJOBDTDetail.SCR_CreateTable,
                 MstaDBTableDef.SCR_CreateTable,
                 MstaDBTableColumnDef.SCR_CreateTable,
-                MstaDBMailFormatDetail.SCR_CreateTable);
+                MstaDBMailFormatDetail.SCR_CreateTable,
+                MstaDBMailFormat.SCR_CreateTable);
         }
 
         /// <summary>
