@@ -17,6 +17,7 @@ namespace Fenmedor.Com.MailStaff.Forms
         public ToolStripMenuItem menuHelp = new ToolStripMenuItem("ヘルプ(&H)");
         public SplitContainer splitMain = new SplitContainer();
         public TreeView treeJob = new TreeView();
+        public MstaSJobTimer sjobTimer = new MstaSJobTimer();
 
         public MainForm()
         {
@@ -37,6 +38,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             MstaConst.ApplicationForm = this;
             MstaConfig.loadMasterData();
             refreshJobList();
+            sjobTimer.Run();
 
             this.Load += delegate
             {
@@ -48,6 +50,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 MstaFormSetting.setForm(this);
                 MstaFormSetting.setSplit(this.Name, splitMain);
                 MstaFormSetting.saveFile();
+                MstaConfig.sjobctrl_list.Dispose();
             };
         }
 

@@ -15,6 +15,8 @@ namespace Fenmedor.Com.MailStaff.Util
         // マスタデータ（getDataTable() は読込前は null）
         public static MstaDBReceiveJOB meta_receiveJob = new MstaDBReceiveJOB();
         public static MstaDBTableDef meta_table = new MstaDBTableDef();
+        public static MstaDBSendJOB meta_sendJob = new MstaDBSendJOB();
+        public static MstaSJobContrlList sjobctrl_list = new MstaSJobContrlList();
 
         /// <summary>
         /// マスタデータを読み込む（起動時に一度）
@@ -23,6 +25,7 @@ namespace Fenmedor.Com.MailStaff.Util
         {
             meta_receiveJob.readTableData();
             meta_table.readTableData();
+            meta_sendJob.readTableData();
         }
 
         /// <summary>

@@ -32,7 +32,8 @@ namespace Fenmedor.Com.MailStaff.Util
                 MstaDBTableDef.SCR_CreateTable,
                 MstaDBTableColumnDef.SCR_CreateTable,
                 MstaDBMailFormatDetail.SCR_CreateTable,
-                MstaDBMailFormat.SCR_CreateTable);
+                MstaDBMailFormat.SCR_CreateTable,
+                MstaDBSendJOB.SCR_CreateTable);
         }
 
         /// <summary>
