@@ -18,6 +18,9 @@ namespace Fenmedor.Com.MailStaff.Util
         public static MstaDBSendJOB meta_sendJob = new MstaDBSendJOB();
         public static MstaSJobContrlList sjobctrl_list = new MstaSJobContrlList();
 
+        // ジョブごとのメールボックス管理
+        public static MstaMailContrlList mctrl_list = new MstaMailContrlList();
+
         /// <summary>
         /// マスタデータを読み込む（起動時に一度）
         /// </summary>
