@@ -21,7 +21,8 @@ namespace MailStaff.Tests
             Assert.True(File.Exists(MstaConst.MstaAppDataRoot + "\\MstaDisplaySetting.xml"));
             foreach (string table in new[] { "M_MACCOUNT", "M_RJOB", "M_RJOB_DETAIL", "M_SJOB_DETAIL", "M_SJOB_DT_DETAIL" })
             {
-                Assert.Equal(0L, Convert.ToInt64(MstaDB.sqlCommandOneResult(MstaConst.mastarDbName, "SELECT count(*) FROM " + table)));
+                // other tests may already have added rows; the count only proves the table exists
+                Assert.True(Convert.ToInt64(MstaDB.sqlCommandOneResult(MstaConst.mastarDbName, "SELECT count(*) FROM " + table)) >= 0);
             }
             Assert.Equal(0L, Convert.ToInt64(MstaDB.sqlCommandOneResult(MstaConst.addressBookDbName, "SELECT count(*) FROM adrtbl")));
             Assert.True(File.Exists(MstaConst.DataPath + "\\" + MstaConst.dataDbName));

@@ -34,7 +34,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public MstaMailContrl(string p_jobId)
         {
             jobId = p_jobId;
-            DataRow drJob = MstaConfig.meta_receiveJob.getRow(jobId);
+            DataRow drJob = MstaConfig.meta_receiveJob.getRow(jobId) ?? MstaConfig.meta_sendJob.getRow(jobId);
             mailAccountID = drJob[MstaDBReceiveJOB.FLD_MailAccountID].ToString();
             dataFileName = drJob[MstaDBReceiveJOB.FLD_DataFileName].ToString();
 

@@ -53,18 +53,23 @@ namespace Fenmedor.Com.MailStaff.Util
             }
             try
             {
+                refreshData();
                 DateTime now = DateTime.Now;
                 if (drSJob == null || !isDue(now)) return;
                 try
                 {
                     sendJob(MstaDBJobLog.ActionMode_send_auto, now);
                 }
-                catch (Exception e)
+                finally
                 {
-                    MstaLog.outLog(MstaLog.LOG_LVL.ERROR, "自動送信ジョブ実行エラー jobId=" + dataID, e);
+                    refreshData();
+                    drSJob[MstaDBSendJOB.FLD_LastAutoTime] = now;
+                    MstaConfig.meta_sendJob.saveTableData();
                 }
-                drSJob[MstaDBSendJOB.FLD_LastAutoTime] = now;
-                MstaConfig.meta_sendJob.saveTableData();
+            }
+            catch (Exception e)
+            {
+                MstaLog.outLog(MstaLog.LOG_LVL.ERROR, "自動送信ジョブ実行エラー jobId=" + dataID, e);
             }
             finally
             {
@@ -386,7 +391,7 @@ namespace Fenmedor.Com.MailStaff.Util
             AstMailMessageWriter w = new AstMailMessageWriter(MailCommon.CurrentEncoding, MailCommon.CurrentTransferEncoding);
             string address = mailCtrl.getMailAccountData(MstaDBMailAcc.FLD_MailAddress);
             int at = address.IndexOf("@");
-            w.Header.Date = null;
+            w.Header.Date = DateTime.Now.ToString("ddd, d MMM yyyy HH:mm:ss ", System.Globalization.CultureInfo.InvariantCulture) + DateTime.Now.ToString("zzz").Replace(":", "");
             w.Header.From = mail[0];
             w.Header.To = mail[1];
             w.Header.Cc = mail[2];

@@ -117,7 +117,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 		}
 
 		/// <remarks>
-		/// メッセージを送信する。message はメールソースのバイト列(ヘッダと本文)。
+		/// メッセージを送信する。message はメールソースのバイト列(ヘッダと本文、ドット・スタッフィング済み)。
 		/// </remarks>
 		public void SendMessage(string from, string[] recipients, byte[] message)
 		{
@@ -128,19 +128,10 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 			}
 			Command("DATA", "354");
 
-			// 行頭の "." は ".." にする(ドット・スタッフィング)
+			// メールソースは AstMailMessageWriter が行頭の "." を ".." にして保存しているので、そのまま送る
 			MemoryStream ms = new MemoryStream();
-			bool lineStart = true;
-			foreach (byte b in message)
-			{
-				if (lineStart && b == (byte)'.')
-				{
-					ms.WriteByte((byte)'.');
-				}
-				ms.WriteByte(b);
-				lineStart = (b == (byte)'\n');
-			}
-			if (!lineStart)
+			ms.Write(message, 0, message.Length);
+			if (message.Length < 2 || message[message.Length - 2] != (byte)'\r' || message[message.Length - 1] != (byte)'\n')
 			{
 				ms.Write(Encoding.ASCII.GetBytes(CRLF), 0, 2);
 			}
