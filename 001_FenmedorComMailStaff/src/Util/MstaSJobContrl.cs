@@ -299,7 +299,7 @@ namespace Fenmedor.Com.MailStaff.Util
         /// <summary>
         /// 値を項目タイプの出力フォーマット(TextFormatForm で設定したもの)で文字列にする。
         /// </summary>
-        public static string formatValue(string columnType, object value, string outputFormat)
+        private static string formatValue(string columnType, object value, string outputFormat)
         {
             if (value == null || value == DBNull.Value) return "";
             switch (columnType)
@@ -515,7 +515,7 @@ namespace Fenmedor.Com.MailStaff.Util
         /// <summary>
         /// 保存したメールソースから Bcc ヘッダを除いて送信する形にする(バイトはそのまま)。
         /// </summary>
-        public static byte[] messageForSend(byte[] source)
+        private static byte[] messageForSend(byte[] source)
         {
             Encoding raw = Encoding.GetEncoding("iso-8859-1");
             string text = raw.GetString(source);
