@@ -17,6 +17,7 @@ namespace Fenmedor.Com.MailStaff.Forms
         public ToolStripMenuItem menuHelp = new ToolStripMenuItem("ヘルプ(&H)");
         public SplitContainer splitMain = new SplitContainer();
         public TreeView treeJob = new TreeView();
+        private MstaRJobTimer rjobTimer = new MstaRJobTimer();
 
         public MainForm()
         {
@@ -24,6 +25,8 @@ namespace Fenmedor.Com.MailStaff.Forms
             this.Text = "MailStaff";
             this.Size = new System.Drawing.Size(900, 600);
             menuFile.DropDownItems.Add("終了(&X)", null, delegate { this.Close(); });
+            menuJob.DropDownItems.Add("受信ジョブ設定(&R)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.UPDATE); });
+            menuJob.DropDownItems.Add("受信ジョブ削除(&D)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.DELETE); });
             menuMain.Items.AddRange(new ToolStripItem[] { menuFile, menuJob, menuTool, menuHelp });
             splitMain.Name = "splitMain";
             splitMain.Dock = DockStyle.Fill;
@@ -42,12 +45,15 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 MstaFormSetting.getForm(this);
                 MstaFormSetting.getSplit(this.Name, splitMain);
+                // 受信ジョブの自動受信を開始
+                rjobTimer.Run();
             };
             this.FormClosing += delegate
             {
                 MstaFormSetting.setForm(this);
                 MstaFormSetting.setSplit(this.Name, splitMain);
                 MstaFormSetting.saveFile();
+                MstaConfig.rjobctrl_list.Dispose();
             };
         }
 
@@ -65,6 +71,29 @@ namespace Fenmedor.Com.MailStaff.Forms
                 n.Tag = dr[MstaDBReceiveJOB.FLD_ID].ToString();
             }
             treeJob.ExpandAll();
+        }
+
+        /// <summary>
+        /// 選択中の受信ジョブの設定画面を開く（設定または削除）
+        /// </summary>
+        public void openReceiveJob(JobRSettingForm.ActionType actionType)
+        {
+            string jobId = selectedJobId;
+            if (jobId == null)
+            {
+                MessageBox.Show("受信ジョブを選択してください。");
+                return;
+            }
+            using (JobRSettingForm frm = new JobRSettingForm())
+            {
+                frm.dataId = jobId;
+                frm.actionType = actionType;
+                frm.ShowDialog(this);
+            }
+            // 保存しなかった変更を捨てて読み直す
+            MstaConfig.meta_receiveJob.readTableData();
+            MstaConfig.rjobctrl_list.refleshMstRJobControl(jobId);
+            refreshJobList();
         }
 
         /// <summary>

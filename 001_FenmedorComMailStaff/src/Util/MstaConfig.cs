@@ -16,6 +16,9 @@ namespace Fenmedor.Com.MailStaff.Util
         public static MstaDBReceiveJOB meta_receiveJob = new MstaDBReceiveJOB();
         public static MstaDBTableDef meta_table = new MstaDBTableDef();
 
+        // 受信ジョブ管理リスト
+        public static MstaRJobContrlList rjobctrl_list = new MstaRJobContrlList();
+
         /// <summary>
         /// マスタデータを読み込む（起動時に一度）
         /// </summary>

@@ -101,5 +101,31 @@ namespace Fenmedor.Com.MailStaff.Util
                 }
             }
         }
+
+        /// <summary>
+        /// パラメータ（{ 名前, 値, 名前, 値, ... }）付きのSQLを実行して、対象行数を返す
+        /// </summary>
+        public static int sqlExecuteNonQuery(string dbFileName, string sql, object[] parameters)
+        {
+            MstaLog.outLog(MstaLog.LOG_LVL.DB, sql);
+            using (SqlCeConnection conn = new SqlCeConnection(getConnectString(dbFileName)))
+            {
+                conn.Open();
+                using (SqlCeCommand cmd = createCommand(sql, conn, parameters))
+                {
+                    return cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        public static SqlCeCommand createCommand(string sql, SqlCeConnection conn, object[] parameters)
+        {
+            SqlCeCommand cmd = new SqlCeCommand(sql, conn);
+            for (int i = 0; i + 1 < parameters.Length; i += 2)
+            {
+                cmd.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
+            }
+            return cmd;
+        }
     }
 }

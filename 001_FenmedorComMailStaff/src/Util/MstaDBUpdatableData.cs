@@ -33,7 +33,7 @@ namespace Fenmedor.Com.MailStaff.Util
         {
             MstaLog.outLog(MstaLog.LOG_LVL.DB, sql);
             using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString(dbFileName)))
-            using (SqlCeDataAdapter da = new SqlCeDataAdapter(createCommand(sql, conn, parameters)))
+            using (SqlCeDataAdapter da = new SqlCeDataAdapter(MstaDB.createCommand(sql, conn, parameters)))
             {
                 da.MissingSchemaAction = MissingSchemaAction.AddWithKey;
                 if (ds.Tables.Contains(tableName))
@@ -46,15 +46,6 @@ namespace Fenmedor.Com.MailStaff.Util
             sourceParameters[tableName] = parameters;
         }
 
-        private static SqlCeCommand createCommand(string sql, SqlCeConnection conn, object[] parameters)
-        {
-            SqlCeCommand cmd = new SqlCeCommand(sql, conn);
-            for (int i = 0; i + 1 < parameters.Length; i += 2)
-            {
-                cmd.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
-            }
-            return cmd;
-        }
 
         /// <summary>
         /// テーブルの追加・更新・削除をDBに保存する
@@ -63,7 +54,7 @@ namespace Fenmedor.Com.MailStaff.Util
         {
             string[] src = sources[tableName];
             using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString(src[0])))
-            using (SqlCeDataAdapter da = new SqlCeDataAdapter(createCommand(src[1], conn, sourceParameters[tableName])))
+            using (SqlCeDataAdapter da = new SqlCeDataAdapter(MstaDB.createCommand(src[1], conn, sourceParameters[tableName])))
             using (SqlCeCommandBuilder cb = new SqlCeCommandBuilder(da))
             {
                 da.Update(ds, tableName);
