@@ -317,10 +317,11 @@ namespace Fenmedor.Com.MailStaff.Forms
             }
 
             dataGridViewKeyColumns.AutoGenerateColumns = false;
-            dataGridViewKeyColumns.DataSource = dtColumnDef;
             KCC_ClmID.DataPropertyName = "ID";
             KCC_ClmID.Visible = false;
             KCC_ClmName.DataPropertyName = "ColumnName";
+            // Mono binds columns by DataPropertyName only when DataSource is set
+            dataGridViewKeyColumns.DataSource = dtColumnDef;
 
             // DELETE mode leaves only the name visible and swaps OK for Delete. Both buttons share
             // one location.

@@ -203,6 +203,7 @@ namespace Fenmedor.Com.MailStaff.Util
       // copy. Writer and reader are closed only at the end; an exception partway leaves both files
       // open.
       StreamWriter cacheWriter = new StreamWriter(cachePath, false, enc); //   常に新規とする
+      cacheWriter.NewLine = "\r\n"; // メールの改行はCRLF(Monoの既定はLF)
 
       StringBuilder srcBuffer  = new StringBuilder();
 

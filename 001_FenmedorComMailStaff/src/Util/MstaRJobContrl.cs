@@ -76,6 +76,18 @@ namespace Fenmedor.Com.MailStaff.Util
             dbRJobDetail = new MstaDBReceiveJOBDetail();
             dbRJobDetail.readTableData(dataID);
             dtRJobDetail = dbRJobDetail.getDataTable();
+
+            // ジョブのテーブルがなければ作成
+            if (drRJob != null)
+            {
+                string dbFile = MstaConst.DataPath + "\\" + drRJob[MstaDBReceiveJOB.FLD_DataFileName].ToString();
+                MstaDataContrl.createTableIfMissing(dbFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
+                MstaDataContrl.createTableIfMissing(dbFile, dataID + "_UIDL", MstaDBMailFilterUIDL.getCreateTableSql(dataID));
+            }
+            if (dataCtrl.drTable != null)
+            {
+                dataCtrl.checkTable();
+            }
         }
 
         public void Dispose()
@@ -157,12 +169,6 @@ namespace Fenmedor.Com.MailStaff.Util
         {
             DateTime start = DateTime.Now;
             string dataFileName = drRJob[MstaDBReceiveJOB.FLD_DataFileName].ToString();
-            string dbFile = MstaConst.DataPath + "\\" + dataFileName;
-
-            // ジョブのテーブルがなければ作成
-            MstaDataContrl.createTableIfMissing(dbFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
-            MstaDataContrl.createTableIfMissing(dbFile, dataID + "_UIDL", MstaDBMailFilterUIDL.getCreateTableSql(dataID));
-            dataCtrl.checkTable();
 
             // 失敗しても次の実行時刻まで待つ
             drRJob[MstaDBReceiveJOB.FLD_LastAutoTime] = start;
