@@ -6,9 +6,6 @@ using Fenmedor.Com.MailStaff.Forms;
 using Fenmedor.Com.MailStaff.Util;
 using Xunit;
 
-// テストはマスタデータ（MstaConfig の static）を共有するため順に実行する
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace MailStaff.Tests
 {
     public class ReceiveJobSettingTests
