@@ -21,7 +21,7 @@ namespace MailStaff.Tests
         {
             string jobId = MailTests.AddJob("受信ユーザー", "rjob@example.com");
             string n = Guid.NewGuid().ToString("N").Substring(0, 8);
-            string tableId = "tb" + n, fmtId = "mf" + n;
+            string tableId = "tb" + n;
 
             DataRow job = MstaConfig.meta_receiveJob.getRow(jobId);
             MstaDBMailAcc acc = new MstaDBMailAcc();
@@ -53,6 +53,7 @@ namespace MailStaff.Tests
 
             MstaDBMailFormat fmt = new MstaDBMailFormat();
             fmt.readTableData();
+            string fmtId = fmt.getNewID();
             DataRow f = fmt.getDataTable().NewRow();
             f[MstaDBMailFormat.FLD_ID] = fmtId;
             f[MstaDBMailFormat.FLD_FormatName] = "注文フォーマット";
