@@ -14,6 +14,10 @@ namespace Fenmedor.Com.MailStaff.Util
 
         // マスタデータ（getDataTable() は読込前は null）
         public static MstaDBReceiveJOB meta_receiveJob = new MstaDBReceiveJOB();
+        public static MstaDBTableDef meta_table = new MstaDBTableDef();
+
+        // 受信ジョブ管理リスト
+        public static MstaRJobContrlList rjobctrl_list = new MstaRJobContrlList();
 
         // ジョブごとのメールボックス管理
         public static MstaMailContrlList mctrl_list = new MstaMailContrlList();
@@ -24,6 +28,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public static void loadMasterData()
         {
             meta_receiveJob.readTableData();
+            meta_table.readTableData();
         }
 
         /// <summary>

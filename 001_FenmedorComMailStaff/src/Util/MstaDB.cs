@@ -28,7 +28,10 @@ namespace Fenmedor.Com.MailStaff.Util
                 MstaDBReceiveJOB.SCR_CreateTable,
                 MstaDBReceiveJOBDetail.SCR_CreateTable,
                 MstaDBSendJOBDetail.SCR_CreateTable,
-                MstaDBSendJOBDTDetail.SCR_CreateTable);
+                MstaDBSendJOBDTDetail.SCR_CreateTable,
+                MstaDBTableDef.SCR_CreateTable,
+                MstaDBTableColumnDef.SCR_CreateTable,
+                MstaDBMailFormatDetail.SCR_CreateTable);
         }
 
         /// <summary>
@@ -97,6 +100,32 @@ namespace Fenmedor.Com.MailStaff.Util
                     return cmd.ExecuteNonQuery();
                 }
             }
+        }
+
+        /// <summary>
+        /// パラメータ（{ 名前, 値, 名前, 値, ... }）付きのSQLを実行して、対象行数を返す
+        /// </summary>
+        public static int sqlExecuteNonQuery(string dbFileName, string sql, object[] parameters)
+        {
+            MstaLog.outLog(MstaLog.LOG_LVL.DB, sql);
+            using (SqlCeConnection conn = new SqlCeConnection(getConnectString(dbFileName)))
+            {
+                conn.Open();
+                using (SqlCeCommand cmd = createCommand(sql, conn, parameters))
+                {
+                    return cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        public static SqlCeCommand createCommand(string sql, SqlCeConnection conn, object[] parameters)
+        {
+            SqlCeCommand cmd = new SqlCeCommand(sql, conn);
+            for (int i = 0; i + 1 < parameters.Length; i += 2)
+            {
+                cmd.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
+            }
+            return cmd;
         }
     }
 }
