@@ -20,6 +20,7 @@ namespace Fenmedor.Com.MailStaff.Forms
         public MstaMailListPanel panelMail = new MstaMailListPanel();
         private Timer timerMailUpdate = new Timer();
         private MstaRJobTimer rjobTimer = new MstaRJobTimer();
+        public MstaSJobTimer sjobTimer = new MstaSJobTimer();
 
         public MainForm()
         {
@@ -64,6 +65,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             MstaConst.ApplicationForm = this;
             MstaConfig.loadMasterData();
             refreshJobList();
+            sjobTimer.Run();
 
             this.Load += delegate
             {
@@ -78,6 +80,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 MstaFormSetting.setSplit(this.Name, splitMain);
                 MstaFormSetting.saveFile();
                 MstaConfig.rjobctrl_list.Dispose();
+                MstaConfig.sjobctrl_list.Dispose();
             };
         }
 
