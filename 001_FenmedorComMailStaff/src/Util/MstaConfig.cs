@@ -18,6 +18,9 @@ namespace Fenmedor.Com.MailStaff.Util
         public static MstaDBSendJOB meta_sendJob = new MstaDBSendJOB();
         public static MstaSJobContrlList sjobctrl_list = new MstaSJobContrlList();
 
+        // 受信ジョブ管理リスト
+        public static MstaRJobContrlList rjobctrl_list = new MstaRJobContrlList();
+
         // ジョブごとのメールボックス管理
         public static MstaMailContrlList mctrl_list = new MstaMailContrlList();
 
