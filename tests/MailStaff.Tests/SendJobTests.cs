@@ -121,7 +121,7 @@ namespace MailStaff.Tests
             MstaDBMailFormat dbFmt = new MstaDBMailFormat();
             dbFmt.readTableData();
             string fmt = dbFmt.getNewID();
-            add(dbFmt, "M_MFORMAT", "ID", fmt, "FormatType", MstaDBMailFormat.FormatType_Send, "ToText", "$$宛先$$",
+            add(dbFmt, "M_MFORMAT", "ID", fmt, "FormatType", MstaDBMailFormat.FormatType_Send, "ToText", "$$宛先$$", "BCCText", "audit@example.com",
                 "SubjectText", "ご請求のお知らせ（$$名前$$様）", "formatText", "$$名前$$ 様\r\nご請求額：$$金額$$\r\n.\r\n処理日：$$処理日$$\r\n");
             dbFmt.saveTableData();
             MstaDBSendJOBDetail dbDet = new MstaDBSendJOBDetail();
