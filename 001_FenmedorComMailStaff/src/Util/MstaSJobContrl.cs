@@ -173,7 +173,7 @@ namespace Fenmedor.Com.MailStaff.Util
             dbDtDetail.readTableData(dataID);
             MstaMailContrl mailCtrl = MstaConfig.mctrl_list.getMstMailControl(dataID);
 
-            // 送信済みの行
+            // メールを作成済みの行(成功のリンクがある行)は二度作らない
             MstaDBTableRefData refDone = new MstaDBTableRefData();
             refDone.readJobHistoryDataIdList(tableID, tableFile, dataID);
             Hashtable done = new Hashtable();
