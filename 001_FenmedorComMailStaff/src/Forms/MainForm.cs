@@ -19,6 +19,8 @@ namespace Fenmedor.Com.MailStaff.Forms
         public TreeView treeJob = new TreeView();
         public MstaMailListPanel panelMail = new MstaMailListPanel();
         private Timer timerMailUpdate = new Timer();
+        private MstaRJobTimer rjobTimer = new MstaRJobTimer();
+        public MstaSJobTimer sjobTimer = new MstaSJobTimer();
 
         public MainForm()
         {
@@ -26,6 +28,8 @@ namespace Fenmedor.Com.MailStaff.Forms
             this.Text = "MailStaff";
             this.Size = new System.Drawing.Size(900, 600);
             menuFile.DropDownItems.Add("終了(&X)", null, delegate { this.Close(); });
+            menuJob.DropDownItems.Add("受信ジョブ設定(&R)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.UPDATE); });
+            menuJob.DropDownItems.Add("受信ジョブ削除(&D)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.DELETE); });
             menuMain.Items.AddRange(new ToolStripItem[] { menuFile, menuJob, menuTool, menuHelp });
             splitMain.Name = "splitMain";
             splitMain.Dock = DockStyle.Fill;
@@ -66,12 +70,17 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 MstaFormSetting.getForm(this);
                 MstaFormSetting.getSplit(this.Name, splitMain);
+                // 受信ジョブの自動受信を開始
+                rjobTimer.Run();
+                sjobTimer.Run();
             };
             this.FormClosing += delegate
             {
                 MstaFormSetting.setForm(this);
                 MstaFormSetting.setSplit(this.Name, splitMain);
                 MstaFormSetting.saveFile();
+                MstaConfig.rjobctrl_list.Dispose();
+                MstaConfig.sjobctrl_list.Dispose();
             };
         }
 
@@ -88,7 +97,36 @@ namespace Fenmedor.Com.MailStaff.Forms
                 TreeNode n = rjobs.Nodes.Add(dr[MstaDBReceiveJOB.FLD_JobName].ToString());
                 n.Tag = dr[MstaDBReceiveJOB.FLD_ID].ToString();
             }
+            TreeNode sjobs = treeJob.Nodes.Add("送信ジョブ");
+            foreach (DataRow dr in MstaConfig.meta_sendJob.getDataTable().Rows)
+            {
+                if (dr.RowState == DataRowState.Deleted) continue;
+                sjobs.Nodes.Add(dr[MstaDBSendJOB.FLD_JobName].ToString()).Tag = dr[MstaDBSendJOB.FLD_ID].ToString();
+            }
             treeJob.ExpandAll();
+        }
+
+        /// <summary>
+        /// 選択中の受信ジョブの設定画面を開く（設定または削除）
+        /// </summary>
+        public void openReceiveJob(JobRSettingForm.ActionType actionType)
+        {
+            string jobId = selectedJobId;
+            if (jobId == null || MstaConfig.meta_receiveJob.getRow(jobId) == null)
+            {
+                MessageBox.Show("受信ジョブを選択してください。");
+                return;
+            }
+            using (JobRSettingForm frm = new JobRSettingForm())
+            {
+                frm.dataId = jobId;
+                frm.actionType = actionType;
+                frm.ShowDialog(this);
+            }
+            // 保存しなかった変更を捨てて読み直す
+            MstaConfig.meta_receiveJob.readTableData();
+            MstaConfig.rjobctrl_list.refleshMstRJobControl(jobId);
+            refreshJobList();
         }
 
         /// <summary>
