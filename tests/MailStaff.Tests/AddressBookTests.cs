@@ -10,9 +10,10 @@ namespace MailStaff.Tests
 {
     public class AddressBookTests : IDisposable
     {
+        /// <summary>アドレス帳を起動直後と同じ空にする</summary>
         public void Dispose()
         {
-            MailTests.Cleanup();
+            MstaDB.sqlExecuteNonQuery(MstaConst.addressBookDbName, "DELETE FROM adrtbl");
         }
 
         /// <summary>連絡先の入力ダイアログに値を入れて OK、確認メッセージには「はい」</summary>

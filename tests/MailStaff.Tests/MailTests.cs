@@ -11,30 +11,9 @@ using Xunit;
 
 namespace MailStaff.Tests
 {
-    public class MailTests : IDisposable
+    public class MailTests
     {
         static readonly Encoding Jis = Encoding.GetEncoding("iso-2022-jp");
-        static readonly System.Collections.Generic.List<string> jobs = new System.Collections.Generic.List<string>();
-
-        /// <summary>登録したジョブとアカウント、アドレス帳を消して、起動直後の状態に戻す</summary>
-        internal static void Cleanup()
-        {
-            foreach (string id in jobs)
-            {
-                MstaConfig.mctrl_list.removeMstMailControl(id);
-                MstaDBMailHead.dropMailDataTable(id, MstaConst.mailDbName);
-                Directory.Delete(MailCommon.GetMessageRootDirPath(id), true);
-            }
-            jobs.Clear();
-            MstaDB.sqlExecuteNonQuery(MstaConst.mastarDbName, "DELETE FROM M_RJOB");
-            MstaDB.sqlExecuteNonQuery(MstaConst.mastarDbName, "DELETE FROM M_MACCOUNT");
-            MstaDB.sqlExecuteNonQuery(MstaConst.addressBookDbName, "DELETE FROM adrtbl");
-        }
-
-        public void Dispose()
-        {
-            Cleanup();
-        }
 
         /// <summary>受信ジョブとそのメールアカウントをマスタに登録する</summary>
         internal static string AddJob(string accountName, string address)
@@ -68,7 +47,6 @@ namespace MailStaff.Tests
             }
             job.getDataTable().Rows.Add(dr);
             job.saveTableData();
-            jobs.Add(id);
             return id;
         }
 
