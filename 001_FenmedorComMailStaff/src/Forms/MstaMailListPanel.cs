@@ -70,6 +70,11 @@ namespace Fenmedor.Com.MailStaff.Forms
         /// </summary>
         public void refreshList()
         {
+            // 削除されたジョブは表示しない
+            if (jobId != null && MstaConfig.meta_receiveJob.getRow(jobId) == null && MstaConfig.meta_sendJob.getRow(jobId) == null)
+            {
+                jobId = null;
+            }
             listMail.BeginUpdate();
             listMail.Items.Clear();
             if (jobId != null)
