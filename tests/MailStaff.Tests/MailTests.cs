@@ -128,7 +128,7 @@ namespace MailStaff.Tests
             Assert.ThrowsAny<Exception>(() =>
                 MstaDB.sqlCommandOneResult(MstaConst.DataPath + "\\" + MstaConst.mailDbName, "SELECT count(*) FROM " + MstaDBMailHead.getTableName(jobId)));
         }
-    
+
         internal static T Find<T>(Control form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true)[0];
