@@ -17,6 +17,10 @@ namespace Fenmedor.Com.MailStaff.Forms
         public ToolStripMenuItem menuHelp = new ToolStripMenuItem("ヘルプ(&H)");
         public SplitContainer splitMain = new SplitContainer();
         public TreeView treeJob = new TreeView();
+        public MstaMailListPanel panelMail = new MstaMailListPanel();
+        private Timer timerMailUpdate = new Timer();
+        private MstaRJobTimer rjobTimer = new MstaRJobTimer();
+        public MstaSJobTimer sjobTimer = new MstaSJobTimer();
 
         public MainForm()
         {
@@ -26,12 +30,36 @@ namespace Fenmedor.Com.MailStaff.Forms
             menuFile.DropDownItems.Add("終了(&X)", null, delegate { this.Close(); });
             menuTool.DropDownItems.Add("システム設定(&S)...", null, menuUserSetting_Click);
             menuHelp.DropDownItems.Add("更新の確認(&U)...", null, delegate { MstaUpdate.MstaUpdateCheck.doCheckDialog(); });
+            menuJob.DropDownItems.Add("受信ジョブ設定(&R)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.UPDATE); });
+            menuJob.DropDownItems.Add("受信ジョブ削除(&D)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.DELETE); });
             menuMain.Items.AddRange(new ToolStripItem[] { menuFile, menuJob, menuTool, menuHelp });
             splitMain.Name = "splitMain";
             splitMain.Dock = DockStyle.Fill;
             treeJob.Dock = DockStyle.Fill;
             treeJob.HideSelection = false;
             splitMain.Panel1.Controls.Add(treeJob);
+            // 選択中のジョブのメール一覧と、メールのコマンド
+            panelMail.Dock = DockStyle.Fill;
+            splitMain.Panel2.Controls.Add(panelMail);
+            treeJob.AfterSelect += delegate { panelMail.JobId = selectedJobId; };
+            menuFile.DropDownItems.Insert(0, new ToolStripMenuItem("新規メール(&N)", null, delegate { panelMail.newMail(); }));
+            menuTool.DropDownItems.Add("アドレス帳(&A)", null, delegate
+            {
+                if (MailCommon.frmAddressBook == null) new formAddressBook().Show();
+                else Util.Ast.AstFormManager.ActivateAndSetState(MailCommon.frmAddressBook);
+            });
+            // メールの保存や受信の後（NeedControlsUpdate）に一覧を更新する
+            timerMailUpdate.Interval = 1000;
+            timerMailUpdate.Tick += delegate
+            {
+                if (MailCommon.NeedControlsUpdate)
+                {
+                    MailCommon.NeedControlsUpdate = false;
+                    panelMail.refreshList();
+                }
+            };
+            timerMailUpdate.Start();
+            this.Disposed += delegate { timerMailUpdate.Dispose(); };
             this.Controls.Add(splitMain);
             this.Controls.Add(menuMain);
             this.MainMenuStrip = menuMain;
@@ -44,12 +72,17 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 MstaFormSetting.getForm(this);
                 MstaFormSetting.getSplit(this.Name, splitMain);
+                // 受信ジョブの自動受信を開始
+                rjobTimer.Run();
+                sjobTimer.Run();
             };
             this.FormClosing += delegate
             {
                 MstaFormSetting.setForm(this);
                 MstaFormSetting.setSplit(this.Name, splitMain);
                 MstaFormSetting.saveFile();
+                MstaConfig.rjobctrl_list.Dispose();
+                MstaConfig.sjobctrl_list.Dispose();
             };
         }
 
@@ -80,7 +113,36 @@ namespace Fenmedor.Com.MailStaff.Forms
                 TreeNode n = rjobs.Nodes.Add(dr[MstaDBReceiveJOB.FLD_JobName].ToString());
                 n.Tag = dr[MstaDBReceiveJOB.FLD_ID].ToString();
             }
+            TreeNode sjobs = treeJob.Nodes.Add("送信ジョブ");
+            foreach (DataRow dr in MstaConfig.meta_sendJob.getDataTable().Rows)
+            {
+                if (dr.RowState == DataRowState.Deleted) continue;
+                sjobs.Nodes.Add(dr[MstaDBSendJOB.FLD_JobName].ToString()).Tag = dr[MstaDBSendJOB.FLD_ID].ToString();
+            }
             treeJob.ExpandAll();
+        }
+
+        /// <summary>
+        /// 選択中の受信ジョブの設定画面を開く（設定または削除）
+        /// </summary>
+        public void openReceiveJob(JobRSettingForm.ActionType actionType)
+        {
+            string jobId = selectedJobId;
+            if (jobId == null || MstaConfig.meta_receiveJob.getRow(jobId) == null)
+            {
+                MessageBox.Show("受信ジョブを選択してください。");
+                return;
+            }
+            using (JobRSettingForm frm = new JobRSettingForm())
+            {
+                frm.dataId = jobId;
+                frm.actionType = actionType;
+                frm.ShowDialog(this);
+            }
+            // 保存しなかった変更を捨てて読み直す
+            MstaConfig.meta_receiveJob.readTableData();
+            MstaConfig.rjobctrl_list.refleshMstRJobControl(jobId);
+            refreshJobList();
         }
 
         /// <summary>

@@ -14,6 +14,15 @@ namespace Fenmedor.Com.MailStaff.Util
 
         // マスタデータ（getDataTable() は読込前は null）
         public static MstaDBReceiveJOB meta_receiveJob = new MstaDBReceiveJOB();
+        public static MstaDBTableDef meta_table = new MstaDBTableDef();
+        public static MstaDBSendJOB meta_sendJob = new MstaDBSendJOB();
+        public static MstaSJobContrlList sjobctrl_list = new MstaSJobContrlList();
+
+        // 受信ジョブ管理リスト
+        public static MstaRJobContrlList rjobctrl_list = new MstaRJobContrlList();
+
+        // ジョブごとのメールボックス管理
+        public static MstaMailContrlList mctrl_list = new MstaMailContrlList();
 
         /// <summary>
         /// マスタデータを読み込む（起動時に一度）
@@ -21,6 +30,8 @@ namespace Fenmedor.Com.MailStaff.Util
         public static void loadMasterData()
         {
             meta_receiveJob.readTableData();
+            meta_table.readTableData();
+            meta_sendJob.readTableData();
         }
 
         /// <summary>
