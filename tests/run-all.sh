@@ -11,7 +11,7 @@ passed=0; failed=0; status=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
     export XDG_CONFIG_HOME=$(mktemp -d)
     out=$(mktemp)
-    xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none 2>&1 | tee "$out" || status=1
+    xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1 | tee "$out" || status=1
     total=$(grep -o 'Total: [0-9]*' "$out" | tail -1 | grep -o '[0-9]*' || echo 0)
     bad=$(grep -o 'Failed: [0-9]*' "$out" | tail -1 | grep -o '[0-9]*' || echo 0)
     errs=$(grep -o 'Errors: [0-9]*' "$out" | tail -1 | grep -o '[0-9]*' || echo 0)

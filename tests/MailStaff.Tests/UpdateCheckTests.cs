@@ -18,7 +18,6 @@ namespace MailStaff.Tests
     /// The main program's update check against a local HTTP server; the install folder comes from
     /// the registry key that the settings name.
     /// </summary>
-    [Collection("UI")]
     public class UpdateCheckTests : IDisposable
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "mstachk_" + Guid.NewGuid().ToString("N"));

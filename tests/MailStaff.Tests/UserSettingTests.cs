@@ -10,7 +10,6 @@ using Xunit;
 
 namespace MailStaff.Tests
 {
-    [Collection("UI")]
     public class UserSettingTests : IDisposable
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "mstaset_" + Guid.NewGuid().ToString("N"));
