@@ -40,15 +40,14 @@ namespace Fenmedor.Com.MailStaff.Forms
             // 
             // lblText
             // 
-            this.lblText.AutoEllipsis = true;
             this.lblText.Location = new System.Drawing.Point(12, 9);
             this.lblText.Name = "lblText";
-            this.lblText.Size = new System.Drawing.Size(350, 12);
+            this.lblText.Size = new System.Drawing.Size(350, 15);
             this.lblText.TabIndex = 0;
             // 
             // progressBar
             // 
-            this.progressBar.Location = new System.Drawing.Point(12, 27);
+            this.progressBar.Location = new System.Drawing.Point(12, 28);
             this.progressBar.Name = "progressBar";
             this.progressBar.Size = new System.Drawing.Size(350, 18);
             this.progressBar.TabIndex = 1;
