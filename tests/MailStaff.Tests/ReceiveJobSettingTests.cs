@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Fenmedor.Com.MailStaff.Forms;
@@ -185,6 +186,18 @@ namespace MailStaff.Tests
             DataRow[] kind = ctrl.dtRJobDetail.Select("TableClmID = 'c" + n + "5'");
             Assert.Equal("FixedData", kind[0][MstaDBReceiveJOBDetail.FLD_MapType]);
             Assert.Equal("メール", kind[0][MstaDBReceiveJOBDetail.FLD_FixedValue]);
+
+            // 開き直した画面にキーと時刻がある
+            JobRSettingForm again = new JobRSettingForm();
+            again.dataId = jobId;
+            again.actionType = JobRSettingForm.ActionType.UPDATE;
+            again.Show();
+            DataGridViewRow key = Ctl<DataGridView>(again, "dataGridViewKeyColumns").Rows[0];
+            Assert.Equal("c" + n + "1", key.Cells["KCC_ClmID"].Value);
+            Assert.Equal(true, key.Cells["KCC_Check"].Value);
+            Assert.Equal(new object[] { "09:00", "18:30" }, Ctl<ListBox>(again, "lbxTimeList").Items.Cast<object>().ToArray());
+            Assert.Equal(1, Ctl<ListView>(again, "lstvCondition").Items.Count);
+            again.Close();
         }
 
         [Fact]

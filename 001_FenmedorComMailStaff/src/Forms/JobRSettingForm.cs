@@ -335,6 +335,8 @@ namespace Fenmedor.Com.MailStaff.Forms
 
             // Called after the key grid is bound to dtColumnDef, because loadKeyArray matches grid
             // rows by KCC_ClmID.
+            // Mono: with no current cell, EndEdit does not write the first row's old check back
+            dataGridViewKeyColumns.CurrentCell = null;
             loadKeyArray();
 
             //フィルター条件：1回のみ
