@@ -17,7 +17,10 @@ namespace Fenmedor.Com.MailStaff.Forms
         public ToolStripMenuItem menuHelp = new ToolStripMenuItem("ヘルプ(&H)");
         public SplitContainer splitMain = new SplitContainer();
         public TreeView treeJob = new TreeView();
+        public MstaMailListPanel panelMail = new MstaMailListPanel();
+        private Timer timerMailUpdate = new Timer();
         private MstaRJobTimer rjobTimer = new MstaRJobTimer();
+        public MstaSJobTimer sjobTimer = new MstaSJobTimer();
 
         public MainForm()
         {
@@ -33,6 +36,28 @@ namespace Fenmedor.Com.MailStaff.Forms
             treeJob.Dock = DockStyle.Fill;
             treeJob.HideSelection = false;
             splitMain.Panel1.Controls.Add(treeJob);
+            // 選択中のジョブのメール一覧と、メールのコマンド
+            panelMail.Dock = DockStyle.Fill;
+            splitMain.Panel2.Controls.Add(panelMail);
+            treeJob.AfterSelect += delegate { panelMail.JobId = selectedJobId; };
+            menuFile.DropDownItems.Insert(0, new ToolStripMenuItem("新規メール(&N)", null, delegate { panelMail.newMail(); }));
+            menuTool.DropDownItems.Add("アドレス帳(&A)", null, delegate
+            {
+                if (MailCommon.frmAddressBook == null) new formAddressBook().Show();
+                else Util.Ast.AstFormManager.ActivateAndSetState(MailCommon.frmAddressBook);
+            });
+            // メールの保存や受信の後（NeedControlsUpdate）に一覧を更新する
+            timerMailUpdate.Interval = 1000;
+            timerMailUpdate.Tick += delegate
+            {
+                if (MailCommon.NeedControlsUpdate)
+                {
+                    MailCommon.NeedControlsUpdate = false;
+                    panelMail.refreshList();
+                }
+            };
+            timerMailUpdate.Start();
+            this.Disposed += delegate { timerMailUpdate.Dispose(); };
             this.Controls.Add(splitMain);
             this.Controls.Add(menuMain);
             this.MainMenuStrip = menuMain;
@@ -47,6 +72,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 MstaFormSetting.getSplit(this.Name, splitMain);
                 // 受信ジョブの自動受信を開始
                 rjobTimer.Run();
+                sjobTimer.Run();
             };
             this.FormClosing += delegate
             {
@@ -54,6 +80,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 MstaFormSetting.setSplit(this.Name, splitMain);
                 MstaFormSetting.saveFile();
                 MstaConfig.rjobctrl_list.Dispose();
+                MstaConfig.sjobctrl_list.Dispose();
             };
         }
 
@@ -70,6 +97,12 @@ namespace Fenmedor.Com.MailStaff.Forms
                 TreeNode n = rjobs.Nodes.Add(dr[MstaDBReceiveJOB.FLD_JobName].ToString());
                 n.Tag = dr[MstaDBReceiveJOB.FLD_ID].ToString();
             }
+            TreeNode sjobs = treeJob.Nodes.Add("送信ジョブ");
+            foreach (DataRow dr in MstaConfig.meta_sendJob.getDataTable().Rows)
+            {
+                if (dr.RowState == DataRowState.Deleted) continue;
+                sjobs.Nodes.Add(dr[MstaDBSendJOB.FLD_JobName].ToString()).Tag = dr[MstaDBSendJOB.FLD_ID].ToString();
+            }
             treeJob.ExpandAll();
         }
 
@@ -79,7 +112,7 @@ namespace Fenmedor.Com.MailStaff.Forms
         public void openReceiveJob(JobRSettingForm.ActionType actionType)
         {
             string jobId = selectedJobId;
-            if (jobId == null)
+            if (jobId == null || MstaConfig.meta_receiveJob.getRow(jobId) == null)
             {
                 MessageBox.Show("受信ジョブを選択してください。");
                 return;
