@@ -183,14 +183,13 @@ namespace Fenmedor.Com.MailStaff.Util
             logRow[MstaDBJobLog.FLD_StartDate] = start;
 
             ArrayList newMails;
-            // メールフォルダの作成(一覧は画面と別に読み、画面には更新を通知する)
+            // ジョブのメールボックス(画面と同じメール一覧に加え、画面には更新を通知する)
             MstaMailContrl mctrl = MstaConfig.mctrl_list.getMstMailControl(dataID);
-            MstaDBMailHead mdbHead = new MstaDBMailHead();
+            MstaDBMailHead mdbHead = mctrl.mdbHead;
             try
             {
                 lock (MstaMailContrl.status_lock)
                 {
-                    mdbHead.readData(dataID, dataFileName);
                     newMails = receiveMails(mdbHead, mctrl.recvNodeTag.NodeId);
                     MailCommon.NeedControlsUpdate = true;
                 }
