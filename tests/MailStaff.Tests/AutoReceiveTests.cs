@@ -148,6 +148,15 @@ namespace MailStaff.Tests
             Assert.Equal(2, ctrl.dataCtrl.readTableData().getDataTable().Rows.Count);
             log.readTableData(ctrl.dataID, dataFile);
             Assert.Equal(MstaDBJobLog.JobResult_NonData, log.getDataTable().Rows[0][MstaDBJobLog.FLD_JobResult]);
+
+            // サーバーのメールは受信から RecvMailDeleteDays 日後に削除する
+            ctrl.drRJob[MstaDBReceiveJOB.FLD_RecvMailNonDelete] = false;
+            ctrl.drRJob[MstaDBReceiveJOB.FLD_RecvMailDeleteDays] = 1;
+            ctrl.receive(MstaDBJobLog.ActionMode_recv_auto);
+            Assert.Equal(3, Directory.GetFiles(pop.Work + "/mail/rjob/cur").Length);
+            ctrl.drRJob[MstaDBReceiveJOB.FLD_RecvMailDeleteDays] = 0;
+            ctrl.receive(MstaDBJobLog.ActionMode_recv_auto);
+            Assert.Empty(Directory.GetFiles(pop.Work + "/mail/rjob/cur"));
         }
 
         [Fact]
