@@ -218,7 +218,8 @@ namespace MailStaff.Tests
         public void MarksAreFilledInTheirOutputFormats()
         {
             MstaConfig.loadMasterData();
-            DataTable cols = new DataTable();
+            MstaDBTableColumnDef dbCols = new MstaDBTableColumnDef();
+            DataTable cols = dbCols.ds.Tables.Add("M_TABLE_COLUMN");
             foreach (string c in new[] { "ID", "ColumnType" }) cols.Columns.Add(c);
             cols.Rows.Add("n", "Float"); cols.Rows.Add("d", "Date"); cols.Rows.Add("k", "Check"); cols.Rows.Add("s", "Str");
             DataTable data = new DataTable();
@@ -234,7 +235,7 @@ namespace MailStaff.Tests
             det.getDataTable().Rows.Add("固", "FixedData", "[fixedValue]", "定型文", null);
             det.getDataTable().Rows.Add("時", "FixedData", "[JobDate]", null, null);
 
-            string text = new MstaSJobContrl("none").fillFormat("$$額$$円 $$ 日 $$\n$$済$$[$$空$$]$$固$$$$未設定$$ $$時$$", det.getDataTable(), cols, row, new DateTime(2026, 1, 2, 3, 4, 5), null);
+            string text = new MstaSJobContrl("none").fillFormat("$$額$$円 $$ 日 $$\n$$済$$[$$空$$]$$固$$$$未設定$$ $$時$$", det.getDataTable(), dbCols, row, new DateTime(2026, 1, 2, 3, 4, 5), null);
             Assert.Equal("1,234.50円 02/06(金曜日)\nはい[]定型文 2026/01/02 03:04", text);
         }
 

@@ -81,8 +81,8 @@ namespace Fenmedor.Com.MailStaff.Util
             if (drRJob != null)
             {
                 string dbFile = MstaConst.DataPath + "\\" + drRJob[MstaDBReceiveJOB.FLD_DataFileName].ToString();
-                MstaDataContrl.createTableIfMissing(dbFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
-                MstaDataContrl.createTableIfMissing(dbFile, dataID + "_UIDL", MstaDBMailFilterUIDL.getCreateTableSql(dataID));
+                MstaDB.createTableIfMissing(dbFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
+                MstaDB.createTableIfMissing(dbFile, dataID + "_UIDL", MstaDBMailFilterUIDL.getCreateTableSql(dataID));
             }
             if (dataCtrl.drTable != null)
             {
@@ -134,17 +134,26 @@ namespace Fenmedor.Com.MailStaff.Util
         }
 
         /// <summary>
-        /// 実行時刻か：一定時間毎なら前回から IntervalMin 分、指定時刻なら前回より後の時刻リストの時刻を過ぎた
+        /// 実行時刻か(受信ジョブ)
         /// </summary>
         public static bool isDue(DataRow job, DateTime now)
         {
+            return isDue(job, MstaDBReceiveJOB.FLD_RecvAutoInterval, MstaDBReceiveJOB.FLD_RecvAutoTime, now);
+        }
+
+        /// <summary>
+        /// 実行時刻か(受信・送信ジョブ共通)：一定時間毎(fldInterval)なら前回から IntervalMin 分、
+        /// 指定時刻(fldTime)なら前回より後の時刻リストの時刻を過ぎた
+        /// </summary>
+        public static bool isDue(DataRow job, string fldInterval, string fldTime, DateTime now)
+        {
             DateTime last = job[MstaDBReceiveJOB.FLD_LastAutoTime] == DBNull.Value ? DateTime.MinValue : (DateTime)job[MstaDBReceiveJOB.FLD_LastAutoTime];
-            if (bool.Parse(job[MstaDBReceiveJOB.FLD_RecvAutoInterval].ToString()))
+            if (bool.Parse(job[fldInterval].ToString()))
             {
                 int min;
                 return int.TryParse(job[MstaDBReceiveJOB.FLD_IntervalMin].ToString(), out min) && now >= last.AddMinutes(min);
             }
-            if (bool.Parse(job[MstaDBReceiveJOB.FLD_RecvAutoTime].ToString()))
+            if (bool.Parse(job[fldTime].ToString()))
             {
                 string[] times = MstaCsvUtil.SplitCSVString(job[MstaDBReceiveJOB.FLD_TimeList].ToString());
                 foreach (string time in times ?? new string[0])

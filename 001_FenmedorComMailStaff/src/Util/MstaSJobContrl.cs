@@ -82,26 +82,7 @@ namespace Fenmedor.Com.MailStaff.Util
         /// </summary>
         public bool isDue(DateTime now)
         {
-            object last = drSJob[MstaDBSendJOB.FLD_LastAutoTime];
-            DateTime lastTime = last == DBNull.Value ? DateTime.MinValue : (DateTime)last;
-            if (bool.Parse(drSJob[MstaDBSendJOB.FLD_SendAutoInterval].ToString()))
-            {
-                int min;
-                return int.TryParse(drSJob[MstaDBSendJOB.FLD_IntervalMin].ToString(), out min) && lastTime.AddMinutes(min) <= now;
-            }
-            if (bool.Parse(drSJob[MstaDBSendJOB.FLD_SendAutoTime].ToString()))
-            {
-                string[] times = MstaCsvUtil.SplitCSVString(drSJob[MstaDBSendJOB.FLD_TimeList].ToString());
-                foreach (string t in times ?? new string[0])
-                {
-                    TimeSpan ts;
-                    if (!TimeSpan.TryParse(t, out ts)) continue;
-                    DateTime tm = now.Date + ts;
-                    if (tm > now) tm = tm.AddDays(-1);
-                    if (tm > lastTime) return true;
-                }
-            }
-            return false;
+            return MstaRJobContrl.isDue(drSJob, MstaDBSendJOB.FLD_SendAutoInterval, MstaDBSendJOB.FLD_SendAutoTime, now);
         }
 
         /// <summary>
@@ -110,7 +91,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public void sendJob(string actionMode, DateTime jobDate)
         {
             string jobFile = drSJob[MstaDBSendJOB.FLD_DataFileName].ToString();
-            MstaDataContrl.createTableIfMissing(MstaConst.DataPath + "\\" + jobFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
+            MstaDB.createTableIfMissing(MstaConst.DataPath + "\\" + jobFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
             MstaDBJobLog log = new MstaDBJobLog();
             log.readNullDataTable(dataID, jobFile);
             DataRow drLog = log.getDataTable().NewRow();
@@ -216,13 +197,13 @@ namespace Fenmedor.Com.MailStaff.Util
                         MstaDBMailFormat.FLD_BCCText, MstaDBMailFormat.FLD_SubjectText, MstaDBMailFormat.FLD_formatText };
                     for (int i = 0; i < texts.Length; i++)
                     {
-                        mail[i] = fillFormat(drMfmt[texts[i]].ToString(), dbDetail.getDataTable(), dtColumn, row, jobDate, mailCtrl);
+                        mail[i] = fillFormat(drMfmt[texts[i]].ToString(), dbDetail.getDataTable(), dataCtrl.dbTabColumn, row, jobDate, mailCtrl);
                     }
                     if (mail[0].Trim().Length == 0)
                     {
                         mail[0] = mailCtrl.getMailAccountData(MstaDBMailAcc.FLD_MailAddress);
                     }
-                    Hashtable values = writeBackValues(dbDtDetail.getDataTable(), dtColumn, mail, jobDate);
+                    Hashtable values = writeBackValues(dbDtDetail.getDataTable(), dataCtrl.dbTabColumn, mail, jobDate);
 
                     drRef[MstaDBTableRefData.FLD_MailID] = saveMail(mailCtrl, mail);
                     drRef[MstaDBTableRefData.FLD_Subject] = mail[4];
@@ -251,7 +232,7 @@ namespace Fenmedor.Com.MailStaff.Util
         /// <summary>
         /// フォーマットの $$項目$$ を送信ジョブの項目設定(M_SJOB_DETAIL)の値で置き換える。設定のない項目は空になる。
         /// </summary>
-        public string fillFormat(string text, DataTable dtDetail, DataTable dtColumn, DataRow row, DateTime jobDate, MstaMailContrl mailCtrl)
+        public string fillFormat(string text, DataTable dtDetail, MstaDBTableColumnDef dbColumn, DataRow row, DateTime jobDate, MstaMailContrl mailCtrl)
         {
             MfmtSendData sd = new MfmtSendData();
             sd.Text = text;
@@ -268,11 +249,7 @@ namespace Fenmedor.Com.MailStaff.Util
                     string outFmt = dr[MstaDBSendJOBDetail.FLD_OutputFormat].ToString();
                     if (dr[MstaDBSendJOBDetail.FLD_MapType].ToString() == MstaDBSendJOBDetail.MapType_Data)
                     {
-                        DataRow drCol = null;
-                        foreach (DataRow c in dtColumn.Rows)
-                        {
-                            if (c[MstaDBTableColumnDef.FLD_ID].ToString() == mapValue) drCol = c;
-                        }
+                        DataRow drCol = dbColumn.getRow(mapValue);
                         if (drCol != null)
                         {
                             value = formatValue(drCol[MstaDBTableColumnDef.FLD_ColumnType].ToString(), row[mapValue], outFmt);
@@ -329,21 +306,17 @@ namespace Fenmedor.Com.MailStaff.Util
         /// <summary>
         /// 送信ジョブデータ設定(M_SJOB_DT_DETAIL)から、行に書き戻す 列ID→値 を作る。値にできない時は例外。
         /// </summary>
-        private Hashtable writeBackValues(DataTable dtDtDetail, DataTable dtColumn, string[] mail, DateTime jobDate)
+        private Hashtable writeBackValues(DataTable dtDtDetail, MstaDBTableColumnDef dbColumn, string[] mail, DateTime jobDate)
         {
             Hashtable values = new Hashtable();
             foreach (DataRow dr in dtDtDetail.Rows)
             {
                 if (dr[MstaDBSendJOBDTDetail.FLD_MapType] == DBNull.Value || dr[MstaDBSendJOBDTDetail.FLD_MapType].ToString() == "") continue;
                 string colID = dr[MstaDBSendJOBDTDetail.FLD_TableClmID].ToString();
-                string colType = null, selList = null;
-                foreach (DataRow c in dtColumn.Rows)
-                {
-                    if (c[MstaDBTableColumnDef.FLD_ID].ToString() != colID) continue;
-                    colType = c[MstaDBTableColumnDef.FLD_ColumnType].ToString();
-                    selList = c[MstaDBTableColumnDef.FLD_SelList].ToString();
-                }
-                if (colType == null) continue;
+                DataRow drCol = dbColumn.getRow(colID);
+                if (drCol == null) continue;
+                string colType = drCol[MstaDBTableColumnDef.FLD_ColumnType].ToString();
+                string selList = drCol[MstaDBTableColumnDef.FLD_SelList].ToString();
 
                 string mapValue = dr[MstaDBSendJOBDTDetail.FLD_MapValue].ToString();
                 object value = null;
