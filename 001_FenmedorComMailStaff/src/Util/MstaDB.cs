@@ -1,3 +1,4 @@
+using System;
 using System.Data.SqlServerCe;
 
 namespace Fenmedor.Com.MailStaff.Util
@@ -93,15 +94,7 @@ namespace Fenmedor.Com.MailStaff.Util
         /// </summary>
         public static int sqlExecuteNonQuery(string dbFileName, string sql)
         {
-            MstaLog.outLog(MstaLog.LOG_LVL.DB, sql);
-            using (SqlCeConnection conn = new SqlCeConnection(getConnectString(dbFileName)))
-            {
-                conn.Open();
-                using (SqlCeCommand cmd = new SqlCeCommand(sql, conn))
-                {
-                    return cmd.ExecuteNonQuery();
-                }
-            }
+            return sqlExecuteNonQuery(dbFileName, sql, new object[0]);
         }
 
         /// <summary>
@@ -117,6 +110,21 @@ namespace Fenmedor.Com.MailStaff.Util
                 {
                     return cmd.ExecuteNonQuery();
                 }
+            }
+        }
+
+        /// <summary>
+        /// テーブルがなければ作成する
+        /// </summary>
+        public static void createTableIfMissing(string dbFileName, string tableName, string createSql)
+        {
+            try
+            {
+                sqlCommandOneResult(dbFileName, "SELECT count(*) FROM [" + tableName + "] WHERE 1 = 0");
+            }
+            catch (Exception)
+            {
+                sqlExecuteNonQuery(dbFileName, createSql);
             }
         }
 

@@ -61,17 +61,8 @@ namespace Fenmedor.Com.MailStaff.Util
             this.mailHeadTableName = getTableName(p_mailTableId);
             this.dbFileName = MstaConst.DataPath + @"\" + p_dataFileName;
 
-            string sql = "SELECT * FROM " + this.mailHeadTableName;
-            try
-            {
-                this.loadDatabaseUpdatableData(this.dbFileName, sql, this.mailHeadTableName);
-            }
-            catch (Exception e)
-            {
-                MstaLog.outLog(MstaLog.LOG_LVL.INFO, "メール一覧テーブルを作成します。" + this.mailHeadTableName + " " + e.Message);
-                MstaDB.sqlExecuteNonQuery(this.dbFileName, getCreateTableSql(p_mailTableId));
-                this.loadDatabaseUpdatableData(this.dbFileName, sql, this.mailHeadTableName);
-            }
+            MstaDB.createTableIfMissing(this.dbFileName, this.mailHeadTableName, getCreateTableSql(p_mailTableId));
+            this.loadDatabaseUpdatableData(this.dbFileName, "SELECT * FROM " + this.mailHeadTableName, this.mailHeadTableName);
         }
 
         public void saveData()

@@ -14,9 +14,8 @@ namespace Fenmedor.Com.MailStaff.Util
         /// </summary>
         public DataSet ds = new DataSet();
 
-        // テーブル名ごとの読込元（DBファイル名、SQL文）
-        private Dictionary<string, string[]> sources = new Dictionary<string, string[]>();
-        private Dictionary<string, object[]> sourceParameters = new Dictionary<string, object[]>();
+        // テーブル名ごとの読込元（DBファイル名、SQL文、パラメータ）
+        private Dictionary<string, object[]> sources = new Dictionary<string, object[]>();
 
         /// <summary>
         /// SQLの結果を主キー付きでテーブルに読み込む（前の内容は置き換える）
@@ -42,8 +41,7 @@ namespace Fenmedor.Com.MailStaff.Util
                 }
                 da.Fill(ds, tableName);
             }
-            sources[tableName] = new string[] { dbFileName, sql };
-            sourceParameters[tableName] = parameters;
+            sources[tableName] = new object[] { dbFileName, sql, parameters };
         }
 
 
@@ -52,9 +50,9 @@ namespace Fenmedor.Com.MailStaff.Util
         /// </summary>
         public void saveUpdatableData(string tableName)
         {
-            string[] src = sources[tableName];
-            using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString(src[0])))
-            using (SqlCeDataAdapter da = new SqlCeDataAdapter(MstaDB.createCommand(src[1], conn, sourceParameters[tableName])))
+            object[] src = sources[tableName];
+            using (SqlCeConnection conn = new SqlCeConnection(MstaDB.getConnectString((string)src[0])))
+            using (SqlCeDataAdapter da = new SqlCeDataAdapter(MstaDB.createCommand((string)src[1], conn, (object[])src[2])))
             using (SqlCeCommandBuilder cb = new SqlCeCommandBuilder(da))
             {
                 da.Update(ds, tableName);

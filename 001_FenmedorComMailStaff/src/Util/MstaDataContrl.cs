@@ -51,10 +51,10 @@ namespace Fenmedor.Com.MailStaff.Util
             {
                 sql += "\r\n,[" + dr[MstaDBTableColumnDef.FLD_ID] + "] " + MstaDBTableColumnDef.getSqlType(dr[MstaDBTableColumnDef.FLD_ColumnType].ToString());
             }
-            createTableIfMissing(getDataFilePath(), tableID, sql + "\r\n)");
+            MstaDB.createTableIfMissing(getDataFilePath(), tableID, sql + "\r\n)");
 
             string refTable = MstaConst.refTableNamePrefix + tableID + MstaConst.refTableNameSafix;
-            createTableIfMissing(getDataFilePath(), refTable, "CREATE TABLE [" + refTable + "]\r\n(\r\n ID uniqueidentifier PRIMARY KEY NOT NULL"
+            MstaDB.createTableIfMissing(getDataFilePath(), refTable, "CREATE TABLE [" + refTable + "]\r\n(\r\n ID uniqueidentifier PRIMARY KEY NOT NULL"
                 + "\r\n,TableID nvarchar(50)\r\n,DataID uniqueidentifier\r\n,RefType nvarchar(50)\r\n,JobID nvarchar(50)"
                 + "\r\n,MailID uniqueidentifier\r\n,MailAccountID nvarchar(200)\r\n,Subject nvarchar(1000)\r\n,Note nvarchar(1000)"
                 + "\r\n,JobActionID uniqueidentifier\r\n,JobStatus nvarchar(50)\r\n,UpdateDate datetime\r\n)");
@@ -89,21 +89,6 @@ namespace Fenmedor.Com.MailStaff.Util
             row[MstaDBTableData.FLD_CreateDate] = DateTime.Now;
             row[MstaDBTableData.FLD_LastUpdateDate] = DateTime.Now;
             return row;
-        }
-
-        /// <summary>
-        /// テーブルがなければ作成する
-        /// </summary>
-        public static void createTableIfMissing(string dbFile, string tableName, string createSql)
-        {
-            try
-            {
-                MstaDB.sqlCommandOneResult(dbFile, "SELECT count(*) FROM [" + tableName + "] WHERE 1 = 0");
-            }
-            catch (Exception)
-            {
-                MstaDB.sqlExecuteNonQuery(dbFile, createSql);
-            }
         }
 
         public void Dispose()
