@@ -27,7 +27,6 @@ namespace System.Data.SqlServerCe
         public string DataSource { get; private set; }
 
         public void Open() { inner.Open(); }
-        public void Close() { inner.Close(); }
         public void Dispose() { inner.Dispose(); }
     }
 
@@ -88,7 +87,6 @@ namespace System.Data.SqlServerCe
 
         public MissingSchemaAction MissingSchemaAction
         {
-            get { return inner.MissingSchemaAction; }
             set { inner.MissingSchemaAction = value; }
         }
 

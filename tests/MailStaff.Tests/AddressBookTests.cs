@@ -17,20 +17,19 @@ namespace MailStaff.Tests
         }
 
         /// <summary>連絡先の入力ダイアログに値を入れて OK、確認メッセージには「はい」</summary>
-        static Action<Form> Answer(string fn, string email, Action<formDlgAddressEdit> check = null)
+        static Func<Form, string> Answer(string fn, string email, Action<formDlgAddressEdit> check = null)
         {
             return dlg =>
             {
                 formDlgAddressEdit edit = dlg as formDlgAddressEdit;
                 if (edit == null)
                 {
-                    dlg.Controls.OfType<Button>().First(b => b.Text == "Yes").PerformClick();
-                    return;
+                    return TestUtil.IsMessageBox(dlg) ? "Yes" : null;
                 }
                 if (check != null) check(edit);
                 edit.Fn = fn;
                 edit.Email = email;
-                edit.DialogResult = DialogResult.OK;
+                return "OK";
             };
         }
 
@@ -56,20 +55,20 @@ namespace MailStaff.Tests
             book.To = mail.To;
             book.Show();
             Assert.Same(book, MailCommon.frmAddressBook);
-            ListView list = MailTests.Find<ListView>(book, "listViewAddress");
+            ListView list = TestUtil.Find<ListView>(book, "listViewAddress");
 
-            MailTests.WithDialogs(Answer("山田 太郎", "taro@example.com"), () => MailTests.Click(book, "toolStrip1", "toolStripButtonNew"));
-            MailTests.WithDialogs(Answer("Aoki", "aoki@example.com"), () => MailTests.Click(book, "toolStrip1", "toolStripButtonNew"));
-            MailTests.WithDialogs(Answer("Zeta", "zeta@example.com"), () => MailTests.Click(book, "toolStrip1", "toolStripButtonNew"));
+            using (TestUtil.Drive(Answer("山田 太郎", "taro@example.com"))) MailTests.Click(book, "toolStrip1", "toolStripButtonNew");
+            using (TestUtil.Drive(Answer("Aoki", "aoki@example.com"))) MailTests.Click(book, "toolStrip1", "toolStripButtonNew");
+            using (TestUtil.Drive(Answer("Zeta", "zeta@example.com"))) MailTests.Click(book, "toolStrip1", "toolStripButtonNew");
             // 名前順
             Assert.Equal(new[] { "Aoki", "Zeta", "山田 太郎" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
 
             Select(list, "Zeta");
             string shownEmail = null;
-            MailTests.WithDialogs(Answer("Zeta2", "zeta2@example.com", e => shownEmail = e.Email), () => MailTests.Click(book, "toolStrip1", "toolStripButtonMod"));
+            using (TestUtil.Drive(Answer("Zeta2", "zeta2@example.com", e => shownEmail = e.Email))) MailTests.Click(book, "toolStrip1", "toolStripButtonMod");
             Assert.Equal("zeta@example.com", shownEmail);
             Select(list, "Aoki");
-            MailTests.WithDialogs(Answer(null, null), () => MailTests.Click(book, "toolStrip1", "toolStripButtonDelete"));
+            using (TestUtil.Drive(Answer(null, null))) MailTests.Click(book, "toolStrip1", "toolStripButtonDelete");
 
             // 再起動後もアドレス帳DBに残っている
             MstaDBAddress db = new MstaDBAddress();
@@ -79,10 +78,10 @@ namespace MailStaff.Tests
 
             // 宛先は「名前 <アドレス>」、Cc はアドレスのみの形式で、メールに入力する
             Select(list, "山田 太郎");
-            MailTests.Find<Button>(book, "buttonTo").PerformClick();
-            MailTests.Find<RadioButton>(book, "radioStyle2").Checked = true;
+            TestUtil.Find<Button>(book, "buttonTo").PerformClick();
+            TestUtil.Find<RadioButton>(book, "radioStyle2").Checked = true;
             Select(list, "Zeta2");
-            MailTests.Find<Button>(book, "buttonCc").PerformClick();
+            TestUtil.Find<Button>(book, "buttonCc").PerformClick();
             MailTests.Click(book, "toolStrip1", "toolStripButtonMailInput");
             Assert.Equal("\"Old, One\" <old@example.com>, \"山田 太郎\" <taro@example.com>", mail.To);
             Assert.Equal("zeta2@example.com", mail.Cc);

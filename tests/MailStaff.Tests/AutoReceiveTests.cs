@@ -3,10 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Fenmedor.Com.MailStaff.Util;
 using Xunit;
 
@@ -22,28 +19,14 @@ namespace MailStaff.Tests
 
         public Pop3Server()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            Port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            Port = TestUtil.FreePort();
             Directory.CreateDirectory(Work + "/mail/rjob/new");
             string conf = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "dovecot", "dovecot.conf"));
             File.WriteAllText(Work + "/dovecot.conf", conf.Replace("@WORK@", Work).Replace("@PORT@", Port.ToString()));
             File.WriteAllText(Work + "/passwd", "rjob:secret\n");
             Run("chmod", "-R a+rwx " + Work);
             Run("dovecot", "-c " + Work + "/dovecot.conf");
-            for (int i = 0; i < 50; i++)
-            {
-                try
-                {
-                    new TcpClient("127.0.0.1", Port).Close();
-                    return;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
+            TestUtil.WaitForPort(Port);
         }
 
         static void Run(string file, string args)
@@ -101,7 +84,7 @@ namespace MailStaff.Tests
                 + "Content-Transfer-Encoding: 8bit\n\n" + Body("Smith", "3"), Encoding.UTF8);
             pop.Drop("2.m", "From: b@example.com\nTo: rjob@example.com\nSubject: =?ISO-2022-JP?B?GyRCQ21KOBsoQg==?=\nMIME-Version: 1.0\n"
                 + "Content-Type: text/plain; charset=ISO-2022-JP\nContent-Transfer-Encoding: 7bit\n\n" + Body("山田", "12"), jis);
-            pop.Drop("3.m", "From: c@example.com\nTo: rjob@example.com\nSubject: hello\n\nこんにちは\n", Encoding.ASCII);
+            pop.Drop("3.m", "From: c@example.com\nTo: rjob@example.com\nSubject: hello\n\nこんにちは\n..dots\n", Encoding.ASCII);
             MstaRJobContrl ctrl = Job(pop.Port);
             ctrl.tryAutoReceive();
 
@@ -118,6 +101,10 @@ namespace MailStaff.Tests
             DataRow bad = head.getDataTable().Select("md1_from = 'c@example.com'")[0];
             Assert.Equal(false, bad[md1tbl.md1_opened]);
             Assert.Equal(md1tbl.MFLAG_red, bad[md1tbl.md1_flag]);
+            // 「..」で始まる本文の行は、受信したとおりに残る
+            MstaMailReader mr = new MstaMailReader();
+            mr.readMail((Guid)bad[md1tbl.md1_id], ctrl.dataID);
+            Assert.Contains("\n..dots", mr.mail_text.Replace("\r\n", "\n"));
 
             DataTable rows = ctrl.dataCtrl.readTableData().getDataTable();
             Assert.Equal(2, rows.Rows.Count);

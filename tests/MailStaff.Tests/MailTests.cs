@@ -129,33 +129,9 @@ namespace MailStaff.Tests
                 MstaDB.sqlCommandOneResult(MstaConst.DataPath + "\\" + MstaConst.mailDbName, "SELECT count(*) FROM " + MstaDBMailHead.getTableName(jobId)));
         }
 
-        internal static T Find<T>(Control form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
-        }
-
         internal static void Click(Form form, string toolStrip, string button)
         {
-            Find<ToolStrip>(form, toolStrip).Items[button].PerformClick();
-        }
-
-        /// <summary>act の間に開いたモーダル画面を、一度ずつ onDialog に渡す（onDialog が閉じる）</summary>
-        internal static void WithDialogs(Action<Form> onDialog, Action act)
-        {
-            using (Timer timer = new Timer())
-            {
-                timer.Interval = 100;
-                timer.Tick += delegate
-                {
-                    Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
-                    if (dlg != null)
-                    {
-                        onDialog(dlg);
-                    }
-                };
-                timer.Start();
-                act();
-            }
+            TestUtil.Find<ToolStrip>(form, toolStrip).Items[button].PerformClick();
         }
 
         static formMailEdit NewMail(MstaMailContrl ctrl)
@@ -179,8 +155,8 @@ namespace MailStaff.Tests
             formMailEdit f = NewMail(ctrl);
             Guid srcId = f.SrcId;
             f.To = "\"鈴木 花子\" <hanako@example.com>";
-            Find<TextBox>(f, "textSubject").Text = "お見積りの件";
-            Find<RichTextBox>(f, "richDisplayText").Text = "本文です。\n.\n以上";
+            TestUtil.Find<TextBox>(f, "textSubject").Text = "お見積りの件";
+            TestUtil.Find<RichTextBox>(f, "richDisplayText").Text = "本文です。\n.\n以上";
             f.AddAttachment(file, "base64");
             MailCommon.NeedControlsUpdate = false;
             Click(f, "toolStrip1", "toolStrip_Send");
@@ -222,7 +198,7 @@ namespace MailStaff.Tests
         {
             MstaMailContrl ctrl = MstaConfig.mctrl_list.getMstMailControl(AddJob("", "me@example.com"));
             formMailEdit f = NewMail(ctrl);
-            TextBox to = Find<TextBox>(f, "textTo"), subject = Find<TextBox>(f, "textSubject"), cc = Find<TextBox>(f, "textCc");
+            TextBox to = TestUtil.Find<TextBox>(f, "textTo"), subject = TestUtil.Find<TextBox>(f, "textSubject"), cc = TestUtil.Find<TextBox>(f, "textCc");
             int shown = 0;
             foreach (string[] c in new[] {
                 new[] { "", "件名", "" }, new[] { "a@example.com", "", "" },
@@ -231,7 +207,15 @@ namespace MailStaff.Tests
                 to.Text = c[0];
                 subject.Text = c[1];
                 cc.Text = c[2];
-                WithDialogs(d => { shown++; d.Close(); }, () => Click(f, "toolStrip1", "toolStrip_Send"));
+                using (TestUtil.Drive(d =>
+                {
+                    if (!TestUtil.IsMessageBox(d)) return null;
+                    shown++;
+                    return "OK";
+                }))
+                {
+                    Click(f, "toolStrip1", "toolStrip_Send");
+                }
                 Assert.False(f.IsDisposed);
             }
             Assert.Equal(4, shown);
@@ -258,9 +242,9 @@ namespace MailStaff.Tests
             formMailEdit re = new formMailEdit(orgId, jobId, jobId, formMailEdit.AstMessageType.Re);
             re.Show();
             Assert.Equal("b@example.com", re.To);
-            Assert.Equal("Re: 日本語", Find<TextBox>(re, "textSubject").Text);
-            Assert.Contains(">line1\n>line2", Find<RichTextBox>(re, "richDisplayText").Text.Replace("\r\n", "\n"));
-            Assert.Empty(Find<ListView>(re, "listViewAttachment").Items);
+            Assert.Equal("Re: 日本語", TestUtil.Find<TextBox>(re, "textSubject").Text);
+            Assert.Contains(">line1\n>line2", TestUtil.Find<RichTextBox>(re, "richDisplayText").Text.Replace("\r\n", "\n"));
+            Assert.Empty(TestUtil.Find<ListView>(re, "listViewAttachment").Items);
             Guid reId = re.SrcId;
             Click(re, "toolStrip1", "toolStrip_Temp");
             DataRow r = ctrl.mdbHead.getDataTable().Rows.Find(reId);
@@ -271,8 +255,8 @@ namespace MailStaff.Tests
             formMailEdit fw = new formMailEdit(orgId, jobId, jobId, formMailEdit.AstMessageType.Fw);
             fw.Show();
             Assert.Equal("", fw.To);
-            Assert.Equal("Fw: 日本語", Find<TextBox>(fw, "textSubject").Text);
-            Assert.Equal("a.txt", Find<ListView>(fw, "listViewAttachment").Items[0].Text);
+            Assert.Equal("Fw: 日本語", TestUtil.Find<TextBox>(fw, "textSubject").Text);
+            Assert.Equal("a.txt", TestUtil.Find<ListView>(fw, "listViewAttachment").Items[0].Text);
             Guid fwId = fw.SrcId;
             fw.To = "c@example.com";
             Click(fw, "toolStrip1", "toolStrip_Send");

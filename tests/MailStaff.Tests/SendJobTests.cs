@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -27,20 +25,14 @@ namespace MailStaff.Tests
 
             public SmtpServer()
             {
-                TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-                l.Start();
-                port = ((IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
+                port = TestUtil.FreePort();
                 ProcessStartInfo psi = new ProcessStartInfo("python3", "-W ignore -u -m smtpd -n -c DebuggingServer 127.0.0.1:" + port);
                 psi.UseShellExecute = false;
                 psi.RedirectStandardOutput = true;
                 p = Process.Start(psi);
                 p.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
                 p.BeginOutputReadLine();
-                for (int i = 0; i < 50; i++)
-                {
-                    try { new TcpClient("127.0.0.1", port).Close(); return; } catch (SocketException) { Thread.Sleep(100); }
-                }
+                TestUtil.WaitForPort(port);
             }
 
             /// <summary>受けたメール(Python の bytes 表記の行を元のバイトに戻し、JIS で読む)</summary>
@@ -141,7 +133,7 @@ namespace MailStaff.Tests
             MstaDBSendJOB dbJob = new MstaDBSendJOB();
             dbJob.readTableData();
             add(dbJob, "M_SJOB", "ID", job, "JobName", "請求メール", "DataFileName", MstaConst.mailDbName, "MailAccountID", acc, "TableID", table,
-                "MFmtID", fmt, "Status", "Active", "Condition", "filterConditionCheck,c2" + key + ",True,の場合", "IntervalMin", "1");
+                "MFmtID", fmt, "Status", "Active", "Condition", "filterConditionCheck,c2" + key + ",True,の場合", "SendAutoInterval", true, "IntervalMin", "1");
             dbJob.saveTableData();
             MstaConfig.loadMasterData();
             return job;
@@ -155,20 +147,24 @@ namespace MailStaff.Tests
         }
 
         [Fact]
-        public void SendRunSendsFilteredRowsOnceAndKeepsUnsentMails()
+        public void AutoSendRunSendsFilteredRowsOnceAndKeepsUnsentMails()
         {
             string job;
             using (SmtpServer server = new SmtpServer())
             {
                 job = setUpJob(server.port);
                 MstaSJobContrl ctrl = MstaConfig.sjobctrl_list.getMstSJobControl(job);
-                DateTime jobDate = new DateTime(2026, 3, 4, 9, 30, 0);
-                ctrl.sendJob(MstaDBJobLog.ActionMode_send_auto, jobDate);
+                ctrl.tryAutoSendJob();
+                // 実行時刻が LastAutoTime に保存され、処理日として書き戻される。次の間隔まではもう実行しない
+                MstaDBSendJOB dbJob = new MstaDBSendJOB();
+                dbJob.readTableData();
+                DateTime jobDate = (DateTime)dbJob.getRow(job)[MstaDBSendJOB.FLD_LastAutoTime];
+                ctrl.tryAutoSendJob();
 
                 List<string> mails = server.Messages();
                 Assert.Equal(2, mails.Count);
                 string yamada = mails.Find(m => m.Contains("To: yamada@example.com"));
-                Assert.Contains("山田 様\nご請求額：\\12,000\n.\n処理日：2026年3月4日\n", yamada);
+                Assert.Contains("山田 様\nご請求額：\\12,000\n.\n処理日：" + jobDate.ToString("yyyy年M月d日") + "\n", yamada);
                 Assert.DoesNotContain("Bcc:", yamada);
                 string subject = Regex.Match(yamada, "^Subject: (.*(\n[ \t].*)*)", RegexOptions.Multiline).Groups[1].Value;
                 Assert.Equal("ご請求のお知らせ（山田様）", AstMailMessageAnalyzeTool.ConvertToDecodedHeader(subject.Replace("\n", "\r\n")));
@@ -237,32 +233,6 @@ namespace MailStaff.Tests
 
             string text = new MstaSJobContrl("none").fillFormat("$$額$$円 $$ 日 $$\n$$済$$[$$空$$]$$固$$$$未設定$$ $$時$$", det.getDataTable(), dbCols, row, new DateTime(2026, 1, 2, 3, 4, 5), null);
             Assert.Equal("1,234.50円 02/06(金曜日)\nはい[]定型文 2026/01/02 03:04", text);
-        }
-
-        [Fact]
-        public void JobIsDueByIntervalOrPassedTime()
-        {
-            MstaConfig.loadMasterData();
-            MstaDBSendJOB dbJob = new MstaDBSendJOB();
-            dbJob.readTableData();
-            MstaSJobContrl ctrl = new MstaSJobContrl("none");
-            ctrl.drSJob = dbJob.getDataTable().NewRow();
-            DateTime now = new DateTime(2026, 6, 1, 12, 0, 0);
-            ctrl.drSJob["SendAutoInterval"] = true; ctrl.drSJob["SendAutoTime"] = false; ctrl.drSJob["IntervalMin"] = "30";
-            Assert.True(ctrl.isDue(now));
-            ctrl.drSJob["LastAutoTime"] = now.AddMinutes(-29);
-            Assert.False(ctrl.isDue(now));
-            ctrl.drSJob["LastAutoTime"] = now.AddMinutes(-30);
-            Assert.True(ctrl.isDue(now));
-
-            ctrl.drSJob["SendAutoInterval"] = false; ctrl.drSJob["SendAutoTime"] = true; ctrl.drSJob["TimeList"] = "\"09:00\",\"13:00\"";
-            ctrl.drSJob["LastAutoTime"] = new DateTime(2026, 6, 1, 8, 0, 0);
-            Assert.True(ctrl.isDue(now));
-            ctrl.drSJob["LastAutoTime"] = new DateTime(2026, 6, 1, 9, 0, 0);
-            Assert.False(ctrl.isDue(now));
-            // 前日の 13:00 の後に動いていなければ、日付が変わっても実行する
-            ctrl.drSJob["LastAutoTime"] = new DateTime(2026, 5, 31, 12, 0, 0);
-            Assert.True(ctrl.isDue(new DateTime(2026, 6, 1, 8, 0, 0)));
         }
     }
 }

@@ -19,12 +19,13 @@ namespace MailStaff.Tests
             }
             Assert.True(File.Exists(MstaConst.MstaAppDataRoot + "\\MstaApplicationSetting.xml"));
             Assert.True(File.Exists(MstaConst.MstaAppDataRoot + "\\MstaDisplaySetting.xml"));
-            foreach (string table in new[] { "M_MACCOUNT", "M_RJOB", "M_RJOB_DETAIL", "M_SJOB_DETAIL", "M_SJOB_DT_DETAIL" })
+            // a missing table makes the query throw
+            foreach (string table in new[] { "M_MACCOUNT", "M_RJOB", "M_RJOB_DETAIL", "M_SJOB_DETAIL", "M_SJOB_DT_DETAIL",
+                "M_TABLE", "M_TABLE_COLUMN", "M_MFORMAT_DETAIL", "M_MFORMAT", "M_SJOB" })
             {
-                // other tests may already have added rows; the count only proves the table exists
-                Assert.True(Convert.ToInt64(MstaDB.sqlCommandOneResult(MstaConst.mastarDbName, "SELECT count(*) FROM " + table)) >= 0);
+                Assert.Equal(0L, Convert.ToInt64(MstaDB.sqlCommandOneResult(MstaConst.mastarDbName, "SELECT count(*) FROM " + table + " WHERE 1 = 0")));
             }
-            Assert.Equal(0L, Convert.ToInt64(MstaDB.sqlCommandOneResult(MstaConst.addressBookDbName, "SELECT count(*) FROM adrtbl")));
+            Assert.Equal(0L, Convert.ToInt64(MstaDB.sqlCommandOneResult(MstaConst.addressBookDbName, "SELECT count(*) FROM adrtbl WHERE 1 = 0")));
             Assert.True(File.Exists(MstaConst.DataPath + "\\" + MstaConst.dataDbName));
             Assert.True(File.Exists(MstaConst.DataPath + "\\" + MstaConst.mailDbName));
         }

@@ -9,11 +9,6 @@ namespace MailStaff.Tests
 {
     public class TextFormatTests
     {
-        static T find<T>(Form f, string name) where T : Control
-        {
-            return (T)f.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void DialogOpensOnStoredFormatShowsSampleResetsAndReturnsFormat()
         {
@@ -24,18 +19,18 @@ namespace MailStaff.Tests
             form.formatType = TextFormatForm.FormatType.NUMBER;
             form.inputData = stored.outputData();
             form.Show();
-            Assert.Equal("[\\123,456]", find<TextBox>(form, "tbxNumSample").Text);
-            find<TextBox>(form, "tbxNumSampleValue").Text = "12x";
-            Assert.Equal("(変換できません)", find<TextBox>(form, "tbxNumSample").Text);
-            find<TextBox>(form, "tbxNumSampleValue").Text = "-5";
-            Button def = find<Button>(form, "btnDefault");
+            Assert.Equal("[\\123,456]", TestUtil.Find<TextBox>(form, "tbxNumSample").Text);
+            TestUtil.Find<TextBox>(form, "tbxNumSampleValue").Text = "12x";
+            Assert.Equal("(変換できません)", TestUtil.Find<TextBox>(form, "tbxNumSample").Text);
+            TestUtil.Find<TextBox>(form, "tbxNumSampleValue").Text = "-5";
+            Button def = TestUtil.Find<Button>(form, "btnDefault");
             Assert.True(def.Enabled);
             def.PerformClick();
-            Assert.Equal("[-5]", find<TextBox>(form, "tbxNumSample").Text);
+            Assert.Equal("[-5]", TestUtil.Find<TextBox>(form, "tbxNumSample").Text);
             Assert.False(def.Enabled);
-            find<CheckBox>(form, "cbxNumZero").Checked = true;
-            find<NumericUpDown>(form, "numNumKeta").Value = 4;
-            find<Button>(form, "btnOK").PerformClick();
+            TestUtil.Find<CheckBox>(form, "cbxNumZero").Checked = true;
+            TestUtil.Find<NumericUpDown>(form, "numNumKeta").Value = 4;
+            TestUtil.Find<Button>(form, "btnOK").PerformClick();
             NumTextFormat back = new NumTextFormat();
             back.inputData(form.outputData);
             Assert.Equal("-0005", back.getText(-5));
@@ -44,8 +39,8 @@ namespace MailStaff.Tests
             date.formatType = TextFormatForm.FormatType.DATETIME;
             date.inputData = "\"YMD\",\"K\",\"Auto\",\"Short\",\"HM\"";
             date.Show();
-            Assert.Equal("[2009年1月5日(月) 15:05]", find<TextBox>(date, "tbxDateOutput").Text);
-            find<Button>(date, "btnOK").PerformClick();
+            Assert.Equal("[2009年1月5日(月) 15:05]", TestUtil.Find<TextBox>(date, "tbxDateOutput").Text);
+            TestUtil.Find<Button>(date, "btnOK").PerformClick();
             Assert.Equal("\"YMD\",\"K\",\"Auto\",\"Short\",\"HM\"", date.outputData);
         }
 

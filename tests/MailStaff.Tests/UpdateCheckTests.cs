@@ -2,10 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.Win32;
@@ -33,15 +30,9 @@ namespace MailStaff.Tests
             srv = Path.Combine(root, "srv");
             Directory.CreateDirectory(inst);
             Directory.CreateDirectory(srv);
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            int port = TestUtil.FreePort();
             server = Process.Start(new ProcessStartInfo("python3", "-m http.server --bind 127.0.0.1 " + port + " --directory " + srv) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            for (int i = 0; i < 50; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", port)) break; } catch (SocketException) { Thread.Sleep(100); }
-            }
+            TestUtil.WaitForPort(port);
 
             // the settings file stands beside the exe; here, beside the test's data
             MstaUpdateSetting setting = new MstaUpdateSetting();
@@ -91,9 +82,9 @@ namespace MailStaff.Tests
 
             // the offer asks OK/Cancel (Cancel here, so no updater starts); "no update" only says OK
             bool? asked = null;
-            using (UserSettingTests.Drive(f =>
+            using (TestUtil.Drive(f =>
             {
-                if (!UserSettingTests.IsMessageBox(f) || f.Text != "MailStaffアップデート") return null;
+                if (!TestUtil.IsMessageBox(f) || f.Text != "MailStaffアップデート") return null;
                 asked = f.Controls.Cast<Control>().Any(c => c.Text == "Cancel");
                 return asked.Value ? "Cancel" : "OK";
             }))

@@ -1,7 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Fenmedor.Com.MailStaff.Forms;
@@ -30,62 +30,18 @@ namespace MailStaff.Tests
             Directory.Delete(root, true);
         }
 
-        /// <summary>
-        /// Answers the modal windows that a click opens: every 100 ms each open form not yet
-        /// answered is handed to answer, which returns the button (name or text) to press.
-        /// </summary>
-        internal static System.Windows.Forms.Timer Drive(Func<Form, string> answer)
-        {
-            HashSet<Form> done = new HashSet<Form>();
-            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
-            t.Interval = 100;
-            t.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                {
-                    if (done.Contains(f)) continue;
-                    string button = answer(f);
-                    if (button == null) continue;
-                    done.Add(f);
-                    Button b = AllControls(f).OfType<Button>().First(c => c.Name == button || c.Text == button);
-                    f.BeginInvoke((MethodInvoker)delegate { b.PerformClick(); });
-                }
-            };
-            t.Start();
-            return t;
-        }
-
-        static IEnumerable<Control> AllControls(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                yield return child;
-                foreach (Control grand in AllControls(child)) yield return grand;
-            }
-        }
-
-        internal static bool IsMessageBox(Form f)
-        {
-            return f.GetType().Name == "MessageBoxForm";
-        }
-
-        static T Find<T>(Form f, string name) where T : Control
-        {
-            return (T)f.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void DataFolderMoveCopiesTheDataThenAsksForRestart()
         {
             MstaApplicationSetting setting = MstaConst.AppSetting;
             setting.DataPath = src;
             using (UserSettingForm form = new UserSettingForm())
-            using (Drive(f => f.Text == "データフォルダ移動の確認" ? "OK" : null))
+            using (TestUtil.Drive(f => f.Text == "データフォルダ移動の確認" ? "OK" : null))
             {
                 form.appSetting = setting;
                 form.Show();
-                Find<TextBox>(form, "tbxDataPath").Text = dst;
-                Find<Button>(form, "btnOK").PerformClick();
+                TestUtil.Find<TextBox>(form, "tbxDataPath").Text = dst;
+                TestUtil.Find<Button>(form, "btnOK").PerformClick();
 
                 Assert.Equal(DialogResult.OK, form.DialogResult);
                 Assert.True(form.needRestart);
@@ -94,6 +50,34 @@ namespace MailStaff.Tests
             Assert.Equal("master", File.ReadAllText(Path.Combine(dst, "MailStaffConfig.sdf")));
             Assert.Equal("x", File.ReadAllText(Path.Combine(dst, "sub", "x.txt")));
             Assert.True(File.Exists(Path.Combine(src, "MailStaffConfig.sdf")));
+        }
+
+        [Fact]
+        public void PickingTheDataFolderAgainRestoresIt()
+        {
+            MstaApplicationSetting setting = MstaConst.AppSetting;
+            setting.DataPath = root + "\\old";
+            bool refused = false;
+            using (UserSettingForm form = new UserSettingForm())
+            {
+                FolderBrowserDialog dialog = (FolderBrowserDialog)typeof(UserSettingForm).GetField("folderBrowserDialog1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                using (TestUtil.Drive(f =>
+                {
+                    if (f is UserSettingForm) return null;
+                    refused |= TestUtil.IsMessageBox(f);
+                    // the user picks the data folder; the dialog returns it with '/'
+                    if (!TestUtil.IsMessageBox(f)) dialog.SelectedPath = Path.Combine(root, "old");
+                    return "OK";
+                }))
+                {
+                    form.appSetting = setting;
+                    form.Show();
+                    TestUtil.Find<TextBox>(form, "tbxDataPath").Text = dst;
+                    TestUtil.Find<Button>(form, "btnDataMove").PerformClick();
+                    Assert.Equal(setting.DataPath, TestUtil.Find<TextBox>(form, "tbxDataPath").Text);
+                }
+            }
+            Assert.False(refused);
         }
 
         [Fact]
@@ -107,7 +91,7 @@ namespace MailStaff.Tests
                 dlg.CancelEnabe = true;
                 dlg.Shown += delegate
                 {
-                    Find<Button>(dlg, "btnCancel").PerformClick();
+                    TestUtil.Find<Button>(dlg, "btnCancel").PerformClick();
                     go.Set();
                 };
                 ThreadPool.QueueUserWorkItem(delegate
@@ -129,12 +113,12 @@ namespace MailStaff.Tests
             MstaApplicationSetting setting = MstaConst.AppSetting;
             bool refused = false;
             using (UserSettingForm form = new UserSettingForm())
-            using (Drive(f => IsMessageBox(f) && f.Text == "" && (refused = true) ? "OK" : null))
+            using (TestUtil.Drive(f => TestUtil.IsMessageBox(f) && f.Text == "" && (refused = true) ? "OK" : null))
             {
                 form.appSetting = setting;
                 form.Show();
-                Find<TextBox>(form, "tbxLogFileName").Text = Path.Combine(root, "nofolder", "MailStaff.log");
-                Find<Button>(form, "btnOK").PerformClick();
+                TestUtil.Find<TextBox>(form, "tbxLogFileName").Text = Path.Combine(root, "nofolder", "MailStaff.log");
+                TestUtil.Find<Button>(form, "btnOK").PerformClick();
 
                 Assert.True(refused);
                 Assert.NotEqual(DialogResult.OK, form.DialogResult);
@@ -149,11 +133,11 @@ namespace MailStaff.Tests
             try
             {
                 using (MainForm main = new MainForm())
-                using (Drive(f =>
+                using (TestUtil.Drive(f =>
                 {
                     if (!(f is UserSettingForm)) return null;
-                    Find<CheckBox>(f, "cbxWakeupAutoUpdate").Checked = false;
-                    Find<CheckBox>(f, "cbxLogLevelINFO").Checked = true;
+                    TestUtil.Find<CheckBox>(f, "cbxWakeupAutoUpdate").Checked = false;
+                    TestUtil.Find<CheckBox>(f, "cbxLogLevelINFO").Checked = true;
                     return "btnOK";
                 }))
                 {

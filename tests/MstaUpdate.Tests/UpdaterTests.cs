@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Xml.Serialization;
 using MstaUpdate;
@@ -32,10 +30,7 @@ namespace MstaUpdate.Tests
             {
                 if (f.EndsWith(".exe") || f.EndsWith(".dll")) File.Copy(f, Path.Combine(inst, Path.GetFileName(f)));
             }
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            int port = TestUtil.FreePort();
             MstaUpdateSetting setting = new MstaUpdateSetting();
             setting.UpdateDataRootURI = "http://127.0.0.1:" + port + "/";
             using (FileStream fs = File.Create(Path.Combine(inst, "MstaUpdateSetting.xml")))
@@ -43,10 +38,7 @@ namespace MstaUpdate.Tests
                 new XmlSerializer(typeof(MstaUpdateSetting)).Serialize(fs, setting);
             }
             server = Process.Start(new ProcessStartInfo("python3", "-m http.server --bind 127.0.0.1 " + port + " --directory " + srv) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            for (int i = 0; i < 50; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", port)) break; } catch (SocketException) { Thread.Sleep(100); }
-            }
+            TestUtil.WaitForPort(port);
             File.WriteAllText(Path.Combine(inst, "a.txt"), "old a");
             File.SetLastWriteTime(Path.Combine(inst, "a.txt"), OldTime);
         }

@@ -83,6 +83,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 MstaFormSetting.saveFile();
                 MstaConfig.rjobctrl_list.Dispose();
                 MstaConfig.sjobctrl_list.Dispose();
+                MstaConfig.mctrl_list.Dispose();
             };
         }
 

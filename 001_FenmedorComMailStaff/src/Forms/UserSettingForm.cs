@@ -581,19 +581,20 @@ namespace Fenmedor.Com.MailStaff.Forms {
 		private void btnDataMove_Click(object sender, System.EventArgs e) {
 			folderBrowserDialog1.SelectedPath = tbxDataPath.Text;
 			DialogResult res = folderBrowserDialog1.ShowDialog();
-			if(res==DialogResult.OK && tbxDataPath.Text != folderBrowserDialog1.SelectedPath) {
+			// Paths are compared with '/' because the dialog may return '/' where the setting holds '\'.
+			Func<string, string> slash = p => p.Replace('\\', '/').TrimEnd('/');
+			if(res==DialogResult.OK && slash(tbxDataPath.Text) != slash(folderBrowserDialog1.SelectedPath)) {
 				// Picking the current data folder again only restores it. It skips the
 				// empty-folder check, which that folder would fail because it holds the data.
-				if (folderBrowserDialog1.SelectedPath == appSetting.DataPath) {
+				if (slash(folderBrowserDialog1.SelectedPath) == slash(appSetting.DataPath)) {
 					// データフォルダに戻す場合
-					tbxDataPath.Text = folderBrowserDialog1.SelectedPath;
+					tbxDataPath.Text = appSetting.DataPath;
 					return;
 				}
 				// The trailing separator keeps sibling folders apart. With DataPath "D:\Data", the
 				// root becomes "D:/Data/", so "D:\Data2" is allowed and "D:\Data\sub" is refused.
-				// Both sides use '/' because the dialog may return '/' where the setting holds '\'.
-				string dataRoot = appSetting.DataPath.Replace('\\', '/').TrimEnd('/') + "/";
-				if (folderBrowserDialog1.SelectedPath.Replace('\\', '/').StartsWith(dataRoot)) {
+				string dataRoot = slash(appSetting.DataPath) + "/";
+				if (slash(folderBrowserDialog1.SelectedPath).StartsWith(dataRoot)) {
 					MessageBox.Show("現在のデータフォルダの下には移動できません。");
 					return;
 				}

@@ -113,6 +113,37 @@ namespace Fenmedor.Com.MailStaff.Util {
 			this.loadDatabaseUpdatableData(this.dbFileName,sql, TableName);
 		}
 		/// <summary>
+		/// ジョブのログテーブルがなければ作成し、実行モードと開始時刻を入れた新しいログ行を返す
+		/// </summary>
+		public System.Data.DataRow newLogRow(string p_JobId, string p_dataFileName, string actionMode, System.DateTime start) {
+			MstaDB.createTableIfMissing(MstaConst.DataPath +"\\"+p_dataFileName, p_JobId+"_JOB", getCreateTableSql(p_JobId));
+			readNullDataTable(p_JobId, p_dataFileName);
+			System.Data.DataRow row = getDataTable().NewRow();
+			row[FLD_JobActionID] = System.Guid.NewGuid();
+			row[FLD_ActionMode] = actionMode;
+			row[FLD_StartDate] = start;
+			return row;
+		}
+		/// <summary>
+		/// エラーがあれば「エラーあり」、なくて成功があれば「成功」、どちらもなければ「対象データなし」
+		/// </summary>
+		public static string getJobResult(int success, int error) {
+			return error > 0 ? JobResult_Warning : (success > 0 ? JobResult_Success : JobResult_NonData);
+		}
+		/// <summary>
+		/// 結果、件数、コメント、詳細(4000文字まで)と終了時刻を入れてログ行を保存する
+		/// </summary>
+		public void saveLogRow(System.Data.DataRow row, string result, int success, int error, string comment, string memo) {
+			row[FLD_JobResult] = result;
+			row[FLD_SuccessCount] = success;
+			row[FLD_ErrorCount] = error;
+			row[FLD_Comment] = comment;
+			row[FLD_DetailMemo] = memo.Length > 4000 ? memo.Substring(0, 4000) : memo;
+			row[FLD_EndDate] = System.DateTime.Now;
+			getDataTable().Rows.Add(row);
+			saveData();
+		}
+		/// <summary>
 		/// Saves against TableName, so one of the read methods must have run first to set it.
 		/// </summary>
 		public void saveData(){

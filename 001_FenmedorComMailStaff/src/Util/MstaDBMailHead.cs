@@ -8,7 +8,6 @@ namespace Fenmedor.Com.MailStaff.Util
     /// </summary>
     public class MstaDBMailHead : MstaDBUpdatableData
     {
-        public string mailTableId;
         public string mailHeadTableName;
         public string dbFileName;
 
@@ -57,7 +56,6 @@ namespace Fenmedor.Com.MailStaff.Util
         /// </summary>
         public void readData(string p_mailTableId, string p_dataFileName)
         {
-            this.mailTableId = p_mailTableId;
             this.mailHeadTableName = getTableName(p_mailTableId);
             this.dbFileName = MstaConst.DataPath + @"\" + p_dataFileName;
 

@@ -46,15 +46,12 @@ namespace Fenmedor.Com.MailStaff.Util
                 new string[] { ColumnType_Check, "チェック" },
                 new string[] { ColumnType_Select, "選択" }});
 
-        public string tableID;
-
         #region マスタデータ操作
         /// <summary>
         /// テーブルの項目定義を表示順に読み込む
         /// </summary>
         public void readTableData(string p_tableID)
         {
-            tableID = p_tableID;
             string sql = "SELECT * FROM M_TABLE_COLUMN WHERE TableID = @TableID ORDER BY DisplayOrder";
             loadDatabaseUpdatableData(MstaConst.mastarDbName, sql, "M_TABLE_COLUMN", new object[] { "@TableID", p_tableID });
         }

@@ -136,6 +136,22 @@ namespace Fenmedor.Com.MailStaff.Util
 
 
         /// <summary>
+        /// ジョブがテーブルの行とメールを結ぶ新しいリンク行を返す（readNullDataTable の後に呼ぶ）
+        /// </summary>
+        public DataRow newRefRow(string refType, string jobID, string mailAccountID, Guid jobActionID)
+        {
+            DataRow row = getDataTable().NewRow();
+            row[FLD_ID] = Guid.NewGuid();
+            row[FLD_TableID] = phisicalTableName;
+            row[FLD_RefType] = refType;
+            row[FLD_JobID] = jobID;
+            row[FLD_MailAccountID] = mailAccountID;
+            row[FLD_JobActionID] = jobActionID;
+            row[FLD_UpdateDate] = DateTime.Now;
+            return row;
+        }
+
+        /// <summary>
         /// ジョブIDからデータIDリスト取得
         /// </summary>
         /// <param name="p_phisicalTableName"></param>

@@ -18,10 +18,10 @@ namespace Fenmedor.Com.MailStaff.Util
         public string dataFileName;
 
         // メールフォルダ
-        public MstaMailNodeTag recvNodeTag = new MstaMailNodeTag(MstaMailNodeTag.RecvNodeId, MstaConst.MailRecvFolderName);
-        public MstaMailNodeTag sendNodeTag = new MstaMailNodeTag(MstaMailNodeTag.SendNodeId, MstaConst.MailSendFolderName);
-        public MstaMailNodeTag sendFinNodeTag = new MstaMailNodeTag(MstaMailNodeTag.SendFinNodeId, MstaConst.MailSendFinFolderName);
-        public MstaMailNodeTag sendWaitNodeTag = new MstaMailNodeTag(MstaMailNodeTag.SendWaitNodeId, MstaConst.MailSendWaitFolderName);
+        public MstaMailNodeTag recvNodeTag = new MstaMailNodeTag(MstaMailNodeTag.RecvNodeId);
+        public MstaMailNodeTag sendNodeTag = new MstaMailNodeTag(MstaMailNodeTag.SendNodeId);
+        public MstaMailNodeTag sendFinNodeTag = new MstaMailNodeTag(MstaMailNodeTag.SendFinNodeId);
+        public MstaMailNodeTag sendWaitNodeTag = new MstaMailNodeTag(MstaMailNodeTag.SendWaitNodeId);
 
         /// <summary>
         /// ジョブのメール一覧

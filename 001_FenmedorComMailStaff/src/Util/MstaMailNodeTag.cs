@@ -14,12 +14,10 @@ namespace Fenmedor.Com.MailStaff.Util
         public static readonly Guid SendWaitNodeId = new Guid("6d1a0001-0000-4000-8000-000000000004");
 
         public Guid NodeId;
-        public string NodeName;
 
-        public MstaMailNodeTag(Guid nodeId, string nodeName)
+        public MstaMailNodeTag(Guid nodeId)
         {
             NodeId = nodeId;
-            NodeName = nodeName;
         }
     }
 }

@@ -81,7 +81,6 @@ namespace Fenmedor.Com.MailStaff.Util
             if (drRJob != null)
             {
                 string dbFile = MstaConst.DataPath + "\\" + drRJob[MstaDBReceiveJOB.FLD_DataFileName].ToString();
-                MstaDB.createTableIfMissing(dbFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
                 MstaDB.createTableIfMissing(dbFile, dataID + "_UIDL", MstaDBMailFilterUIDL.getCreateTableSql(dataID));
             }
             if (dataCtrl.drTable != null)
@@ -185,11 +184,7 @@ namespace Fenmedor.Com.MailStaff.Util
                 new object[] { "@LastAutoTime", start, "@ID", dataID });
 
             MstaDBJobLog log = new MstaDBJobLog();
-            log.readNullDataTable(dataID, dataFileName);
-            DataRow logRow = log.getDataTable().NewRow();
-            logRow[MstaDBJobLog.FLD_JobActionID] = Guid.NewGuid();
-            logRow[MstaDBJobLog.FLD_ActionMode] = actionMode;
-            logRow[MstaDBJobLog.FLD_StartDate] = start;
+            DataRow logRow = log.newLogRow(dataID, dataFileName, actionMode, start);
 
             ArrayList newMails;
             // ジョブのメールボックス(画面と同じメール一覧に加え、画面には更新を通知する)
@@ -226,26 +221,7 @@ namespace Fenmedor.Com.MailStaff.Util
                 }
             }
 
-            if (error > 0)
-            {
-                logRow[MstaDBJobLog.FLD_JobResult] = MstaDBJobLog.JobResult_Warning;
-            }
-            else if (success > 0)
-            {
-                logRow[MstaDBJobLog.FLD_JobResult] = MstaDBJobLog.JobResult_Success;
-            }
-            else
-            {
-                logRow[MstaDBJobLog.FLD_JobResult] = MstaDBJobLog.JobResult_NonData;
-            }
-            logRow[MstaDBJobLog.FLD_SuccessCount] = success;
-            logRow[MstaDBJobLog.FLD_ErrorCount] = error;
-            logRow[MstaDBJobLog.FLD_Comment] = "受信 " + newMails.Count + "件";
-            string memoText = memo.ToString();
-            logRow[MstaDBJobLog.FLD_DetailMemo] = memoText.Length > 4000 ? memoText.Substring(0, 4000) : memoText;
-            logRow[MstaDBJobLog.FLD_EndDate] = DateTime.Now;
-            log.getDataTable().Rows.Add(logRow);
-            log.saveData();
+            log.saveLogRow(logRow, MstaDBJobLog.getJobResult(success, error), success, error, "受信 " + newMails.Count + "件", memo.ToString());
         }
 
         /// <summary>
@@ -278,7 +254,6 @@ namespace Fenmedor.Com.MailStaff.Util
                 {
                     throw new MstaMailSocketException("UIDLの取得に失敗しました。");
                 }
-                Encoding latin = Encoding.GetEncoding(28591);
                 foreach (string line in uidls)
                 {
                     string[] nu = line.Split(' ');
@@ -291,9 +266,7 @@ namespace Fenmedor.Com.MailStaff.Util
                         if (src == null) continue;
                         Guid srcId = Guid.NewGuid();
                         Directory.CreateDirectory(MailCommon.GetSrcMessageDirPath(dataID));
-                        // 「..」で始まる行を戻す
-                        File.WriteAllBytes(MailCommon.GetSrcMessagePath(srcId, dataID),
-                            latin.GetBytes(AstMailMessageAnalyzeTool.ConvertToSingleDotStart(latin.GetString(src))));
+                        File.WriteAllBytes(MailCommon.GetSrcMessagePath(srcId, dataID), src);
                         row = MailCommon.SetupMdbDataFromSrcMessage(srcId, recvNodeId, dataID, mdbHead,
                             md1tbl.MFLAG_none, md1tbl.MKIND_RECV, null, uidl);
                         newMails.Add(row);
@@ -346,16 +319,9 @@ namespace Fenmedor.Com.MailStaff.Util
                 if (!mr.readMail((Guid)mail[md1tbl.md1_id], dataID)) continue;
                 if (include && !filterMatch(drRJob[MstaDBReceiveJOB.FLD_Condition].ToString(), mr)) continue;
 
-                DataRow refRow = refData.getDataTable().NewRow();
-                refRow[MstaDBTableRefData.FLD_ID] = Guid.NewGuid();
-                refRow[MstaDBTableRefData.FLD_TableID] = tableID;
-                refRow[MstaDBTableRefData.FLD_RefType] = MstaDBTableRefData.RefType_RJob;
-                refRow[MstaDBTableRefData.FLD_JobID] = dataID;
+                DataRow refRow = refData.newRefRow(MstaDBTableRefData.RefType_RJob, dataID, mailAccountID, jobActionID);
                 refRow[MstaDBTableRefData.FLD_MailID] = mail[md1tbl.md1_id];
-                refRow[MstaDBTableRefData.FLD_MailAccountID] = mailAccountID;
                 refRow[MstaDBTableRefData.FLD_Subject] = mr.mail_subject;
-                refRow[MstaDBTableRefData.FLD_JobActionID] = jobActionID;
-                refRow[MstaDBTableRefData.FLD_UpdateDate] = DateTime.Now;
                 string prefix = "";
                 try
                 {

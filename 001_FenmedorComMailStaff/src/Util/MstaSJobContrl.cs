@@ -91,14 +91,9 @@ namespace Fenmedor.Com.MailStaff.Util
         public void sendJob(string actionMode, DateTime jobDate)
         {
             string jobFile = drSJob[MstaDBSendJOB.FLD_DataFileName].ToString();
-            MstaDB.createTableIfMissing(MstaConst.DataPath + "\\" + jobFile, dataID + "_JOB", MstaDBJobLog.getCreateTableSql(dataID));
             MstaDBJobLog log = new MstaDBJobLog();
-            log.readNullDataTable(dataID, jobFile);
-            DataRow drLog = log.getDataTable().NewRow();
-            Guid jobActionID = Guid.NewGuid();
-            drLog[MstaDBJobLog.FLD_JobActionID] = jobActionID;
-            drLog[MstaDBJobLog.FLD_ActionMode] = actionMode;
-            drLog[MstaDBJobLog.FLD_StartDate] = DateTime.Now;
+            DataRow drLog = log.newLogRow(dataID, jobFile, actionMode, DateTime.Now);
+            Guid jobActionID = (Guid)drLog[MstaDBJobLog.FLD_JobActionID];
 
             int success = 0, error = 0;
             StringBuilder memo = new StringBuilder();
@@ -110,8 +105,7 @@ namespace Fenmedor.Com.MailStaff.Util
                     error += makeMails(jobDate, jobActionID, memo);
                     sendWaitingMails(ref success, ref error, memo);
                 }
-                result = error > 0 ? MstaDBJobLog.JobResult_Warning
-                    : (success > 0 ? MstaDBJobLog.JobResult_Success : MstaDBJobLog.JobResult_NonData);
+                result = MstaDBJobLog.getJobResult(success, error);
             }
             catch (Exception e)
             {
@@ -119,15 +113,7 @@ namespace Fenmedor.Com.MailStaff.Util
                 memo.AppendLine(e.Message);
                 result = MstaDBJobLog.JobResult_Error;
             }
-            drLog[MstaDBJobLog.FLD_EndDate] = DateTime.Now;
-            drLog[MstaDBJobLog.FLD_JobResult] = result;
-            drLog[MstaDBJobLog.FLD_SuccessCount] = success;
-            drLog[MstaDBJobLog.FLD_ErrorCount] = error;
-            drLog[MstaDBJobLog.FLD_Comment] = "送信 " + success + "件、エラー " + error + "件";
-            string detail = memo.ToString();
-            drLog[MstaDBJobLog.FLD_DetailMemo] = detail.Length > 4000 ? detail.Substring(0, 4000) : detail;
-            log.getDataTable().Rows.Add(drLog);
-            log.saveData();
+            log.saveLogRow(drLog, result, success, error, "送信 " + success + "件、エラー " + error + "件", memo.ToString());
         }
 
         /// <summary>
@@ -181,15 +167,8 @@ namespace Fenmedor.Com.MailStaff.Util
                 }
                 if (!target) continue;
 
-                DataRow drRef = refNew.getDataTable().NewRow();
-                drRef[MstaDBTableRefData.FLD_ID] = Guid.NewGuid();
-                drRef[MstaDBTableRefData.FLD_TableID] = tableID;
+                DataRow drRef = refNew.newRefRow(MstaDBTableRefData.RefType_SJob, dataID, mailAccountID, jobActionID);
                 drRef[MstaDBTableRefData.FLD_DataID] = row[MstaDBTableData.FLD_ID];
-                drRef[MstaDBTableRefData.FLD_RefType] = MstaDBTableRefData.RefType_SJob;
-                drRef[MstaDBTableRefData.FLD_JobID] = dataID;
-                drRef[MstaDBTableRefData.FLD_MailAccountID] = mailAccountID;
-                drRef[MstaDBTableRefData.FLD_JobActionID] = jobActionID;
-                drRef[MstaDBTableRefData.FLD_UpdateDate] = DateTime.Now;
                 try
                 {
                     string[] mail = new string[6];
