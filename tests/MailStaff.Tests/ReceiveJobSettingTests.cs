@@ -154,7 +154,6 @@ namespace MailStaff.Tests
             foreach (DataRow d in ctrl.dtRJobDetail.Rows)
             {
                 string clm = d[MstaDBReceiveJOBDetail.FLD_TableClmID].ToString();
-                if (clm == "c" + n + "1") d[MstaDBReceiveJOBDetail.FLD_MapValue] = "f" + n + "1";
                 if (clm == "c" + n + "2")
                 {
                     d[MstaDBReceiveJOBDetail.FLD_MapValue] = "f" + n + "2";
@@ -166,6 +165,13 @@ namespace MailStaff.Tests
                     d[MstaDBReceiveJOBDetail.FLD_FixedValue] = "メール";
                 }
             }
+            // 名前はデータ変換タブのメール項目から選ぶ
+            Ctl<TabControl>(form, "tabControl1").SelectedTab = Ctl<TabPage>(form, "tabPageDataConv");
+            DataGridView grid = Ctl<DataGridView>(form, "dataGridView1");
+            grid.CurrentCell = grid.Rows[0].Cells["MapValue"];
+            grid.BeginEdit(true);
+            ((ComboBox)grid.EditingControl).SelectedValue = "f" + n + "1";
+            grid.EndEdit();
             Call(form, "btnOK_Click");
             Assert.Equal(JobRSettingForm.FinishType.OK, form.finishType);
 
@@ -179,6 +185,7 @@ namespace MailStaff.Tests
             Assert.Equal("\"c" + n + "1\",\"0\",\"\"", job[MstaDBReceiveJOB.FLD_KeyColumns].ToString().Trim());
             Assert.Equal("\"件名\",\"\"\"注文\"\"か\"\"申込\"\"\",\"が含まれる場合\"", job[MstaDBReceiveJOB.FLD_Condition]);
             Assert.Equal(5, ctrl.dtRJobDetail.Rows.Count);
+            Assert.Equal("名前", ctrl.dtRJobDetail.Select("MapValue = 'f" + n + "1'")[0][MstaDBReceiveJOBDetail.FLD_MapStr]);
             DataRow[] qty = ctrl.dtRJobDetail.Select("TableClmID = 'c" + n + "2'");
             Assert.Equal("Mfmt", qty[0][MstaDBReceiveJOBDetail.FLD_MapType]);
             Assert.Equal("数量", qty[0][MstaDBReceiveJOBDetail.FLD_MapStr]);
@@ -192,12 +199,50 @@ namespace MailStaff.Tests
             again.dataId = jobId;
             again.actionType = JobRSettingForm.ActionType.UPDATE;
             again.Show();
+            // 動作設定タブを開いてもキーと条件が残り、変更なしの OK で保存できる
+            Ctl<TabControl>(again, "tabControl1").SelectedTab = Ctl<TabPage>(again, "tabPageAct");
             DataGridViewRow key = Ctl<DataGridView>(again, "dataGridViewKeyColumns").Rows[0];
             Assert.Equal("c" + n + "1", key.Cells["KCC_ClmID"].Value);
             Assert.Equal(true, key.Cells["KCC_Check"].Value);
+            Assert.Equal("項目設定値と同じ", key.Cells["KCC_Cond"].Value);
             Assert.Equal(new object[] { "09:00", "18:30" }, Ctl<ListBox>(again, "lbxTimeList").Items.Cast<object>().ToArray());
             Assert.Equal(1, Ctl<ListView>(again, "lstvCondition").Items.Count);
-            again.Close();
+            // データ変換タブは項目名とメール項目名を表示する
+            Ctl<TabControl>(again, "tabControl1").SelectedTab = Ctl<TabPage>(again, "tabPageDataConv");
+            DataGridViewRow map = Ctl<DataGridView>(again, "dataGridView1").Rows[0];
+            Assert.Equal("名前", map.Cells["TableClmName"].FormattedValue);
+            Assert.Equal("名前", map.Cells["MapValue"].FormattedValue);
+            int shown = 0;
+            MailTests.WithDialogs(d => { shown++; d.Close(); }, () => Call(again, "btnOK_Click"));
+            Assert.Equal(0, shown);
+            Assert.Equal(JobRSettingForm.FinishType.OK, again.finishType);
+        }
+
+        [Fact]
+        public void DeleteCommandRemovesTheJobAndItsMails()
+        {
+            MstaConfig.meta_table.readTableData();
+            string jobId = AddReceiveJob(110, true);
+            MstaMailContrl ctrl = MstaConfig.mctrl_list.getMstMailControl(jobId);
+            Guid srcId = Guid.NewGuid();
+            System.IO.File.WriteAllText(MailCommon.GetSrcMessagePath(srcId, jobId), "From: a@example.com\r\nSubject: order\r\n\r\nbody\r\n");
+            MailCommon.SetupMdbDataFromSrcMessage(srcId, ctrl.recvNodeTag.NodeId, jobId, ctrl.mdbHead, md1tbl.MFLAG_none, md1tbl.MKIND_RECV, null, "uidl1");
+            using (MainForm main = new MainForm())
+            using (UserSettingTests.Drive(f => f is JobRSettingForm ? "btnDelete" : UserSettingTests.IsMessageBox(f) ? "OK" : null))
+            {
+                main.Show();
+                main.treeJob.SelectedNode = main.treeJob.Nodes[0].Nodes.Cast<TreeNode>().First(t => (string)t.Tag == jobId);
+                Assert.Equal(1, main.panelMail.listMail.Items.Count);
+                main.menuJob.DropDownItems.Cast<ToolStripItem>().First(i => i.Text.StartsWith("受信ジョブ削除")).PerformClick();
+                Assert.Equal(0, main.panelMail.listMail.Items.Count);
+            }
+            Assert.Null(MstaConfig.meta_receiveJob.getRow(jobId));
+            MstaDBReceiveJOBDetail det = new MstaDBReceiveJOBDetail();
+            det.readTableData(jobId);
+            Assert.Equal(0, det.getDataTable().Rows.Count);
+            Assert.ThrowsAny<Exception>(() =>
+                MstaDB.sqlCommandOneResult(MstaConst.DataPath + "\\" + MstaConst.mailDbName, "SELECT count(*) FROM " + MstaDBMailHead.getTableName(jobId)));
+            Assert.False(System.IO.Directory.Exists(MailCommon.GetMessageRootDirPath(jobId)));
         }
 
         [Fact]

@@ -951,7 +951,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             this.dataGridView1.Location = new System.Drawing.Point(9, 47);
             this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.RowHeadersWidth = 25;
-            this.dataGridView1.RowTemplate.Height = 18;
+            this.dataGridView1.RowTemplate.Height = 20;
             this.dataGridView1.Size = new System.Drawing.Size(497, 367);
             this.dataGridView1.TabIndex = 6;
             this.dataGridView1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dataGridView1_KeyDown);
@@ -962,7 +962,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             this.lblMFmtName2.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.lblMFmtName2.Location = new System.Drawing.Point(128, 25);
             this.lblMFmtName2.Name = "lblMFmtName2";
-            this.lblMFmtName2.Size = new System.Drawing.Size(328, 12);
+            this.lblMFmtName2.Size = new System.Drawing.Size(328, 15);
             this.lblMFmtName2.TabIndex = 5;
             // 
             // label19
@@ -979,7 +979,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             this.lblTableName3.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.lblTableName3.Location = new System.Drawing.Point(128, 8);
             this.lblTableName3.Name = "lblTableName3";
-            this.lblTableName3.Size = new System.Drawing.Size(328, 12);
+            this.lblTableName3.Size = new System.Drawing.Size(328, 15);
             this.lblTableName3.TabIndex = 3;
             // 
             // label13

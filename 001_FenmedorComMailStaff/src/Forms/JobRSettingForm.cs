@@ -335,8 +335,6 @@ namespace Fenmedor.Com.MailStaff.Forms
 
             // Called after the key grid is bound to dtColumnDef, because loadKeyArray matches grid
             // rows by KCC_ClmID.
-            // Mono: with no current cell, EndEdit does not write the first row's old check back
-            dataGridViewKeyColumns.CurrentCell = null;
             loadKeyArray();
 
             //フィルター条件：1回のみ
@@ -434,6 +432,18 @@ namespace Fenmedor.Com.MailStaff.Forms
             cl2.Width = 129;
 
             dataGridView1.Columns.Add(cl2);
+            // Mono: a combo cell shows its value and stores the shown name (DisplayMember/ValueMember unused), so swap them here
+            dataGridView1.CellFormatting += delegate(object s, DataGridViewCellFormattingEventArgs ce)
+            {
+                if (ce.ColumnIndex == cl2.Index) ce.FormattingApplied = swapMapValue(dt, "VALUE_STR", "DISPLAY_NAME", ce);
+            };
+            dataGridView1.CellValueChanged += delegate(object s, DataGridViewCellEventArgs ce)
+            {
+                if (ce.ColumnIndex != cl2.Index || ce.RowIndex < 0) return;
+                DataGridViewCell cell = dataGridView1.Rows[ce.RowIndex].Cells[ce.ColumnIndex];
+                ConvertEventArgs cv = new ConvertEventArgs(cell.Value, typeof(string));
+                if (swapMapValue(dt, "DISPLAY_NAME", "VALUE_STR", cv)) cell.Value = cv.Value;
+            };
 
             cl_text = new DataGridViewTextBoxColumn();
             cl_text.Name = "FixedValue";
@@ -1168,6 +1178,22 @@ namespace Fenmedor.Com.MailStaff.Forms
             Close();
         }
 
+        /// <summary>
+        /// MapValue の候補（COLUMN_MAPP）で e.Value の from 列に当たる行があれば、その to 列の値に置き換える
+        /// </summary>
+        private static bool swapMapValue(DataTable dt, string from, string to, ConvertEventArgs e)
+        {
+            foreach (DataRow r in dt.Rows)
+            {
+                if (r[from].Equals(e.Value))
+                {
+                    e.Value = r[to];
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private void setDataGridRowColumn(DataRow dr, string columnName)
         {
         }
@@ -1279,6 +1305,8 @@ namespace Fenmedor.Com.MailStaff.Forms
         {
             // Entries may have fewer than three elements. A missing condition counts as "0" and a
             // missing value as "". An ID with no matching grid row is skipped silently.
+            // Mono: with no current cell, EndEdit does not write the current cell's old value back
+            dataGridViewKeyColumns.CurrentCell = null;
             foreach (ArrayList arry in keyArry)
             {
                 string KCClmID = arry[0].ToString();

@@ -143,6 +143,8 @@ namespace Fenmedor.Com.MailStaff.Forms
             MstaConfig.meta_receiveJob.readTableData();
             MstaConfig.rjobctrl_list.refleshMstRJobControl(jobId);
             refreshJobList();
+            // 削除したジョブのメールは一覧から消す
+            panelMail.refreshList();
         }
 
         /// <summary>
