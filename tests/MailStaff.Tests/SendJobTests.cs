@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
+using Fenmedor.Com.MailStaff.Forms;
 using Fenmedor.Com.MailStaff.Util;
 using Fenmedor.Com.MailStaff.Util.Ast;
 using Xunit;
@@ -212,6 +215,40 @@ namespace MailStaff.Tests
             Assert.Equal(1, err[MstaDBJobLog.FLD_ErrorCount]);
             Assert.Equal(MstaDBJobLog.JobResult_Warning, err[MstaDBJobLog.FLD_JobResult]);
             Assert.Single(MstaConfig.mctrl_list.getMstMailControl(job).mdbHead.getDataTable().Select("md1_node_id = '" + MstaMailNodeTag.SendNodeId + "'"));
+        }
+
+        [Fact]
+        public void FormatCommandStoresTheFieldFormatThatTheSendRunUses()
+        {
+            using (SmtpServer server = new SmtpServer())
+            {
+                string job = setUpJob(server.port);
+                MstaDBSendJOBDetail det = new MstaDBSendJOBDetail();
+                det.readTableData(job);
+                det.getDataTable().Select("FmtClmName = '金額'")[0]["OutputFormat"] = "";
+                det.saveTableData();
+                using (MainForm main = new MainForm())
+                using (UserSettingTests.Drive(f =>
+                {
+                    if (!(f is TextFormatForm)) return null;
+                    MailTests.Find<CheckBox>(f, "cbxNumCamma").Checked = true;
+                    MailTests.Find<CheckBox>(f, "cbxNumCurrency").Checked = true;
+                    return "btnOK";
+                }))
+                {
+                    main.Show();
+                    main.treeJob.SelectedNode = main.treeJob.Nodes[1].Nodes.Cast<TreeNode>().First(n => (string)n.Tag == job);
+                    main.menuJob.ShowDropDown();
+                    main.menuSJobFormat.ShowDropDown();
+                    // 文字列の項目(宛先・名前)は並ばない
+                    Assert.Equal(new[] { "金額", "処理日" }, main.menuSJobFormat.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                    main.menuSJobFormat.DropDownItems[0].PerformClick();
+                }
+                det.readTableData(job);
+                Assert.Equal("\"1\",\"1\",\"\\\",\"0\",\"0\",\"0\",\"0\",\"0\"", det.getDataTable().Select("FmtClmName = '金額'")[0]["OutputFormat"]);
+                MstaConfig.sjobctrl_list.getMstSJobControl(job).sendJob(MstaDBJobLog.ActionMode_send_auto, DateTime.Now);
+                Assert.Contains("ご請求額：\\12,000\n", server.Messages().Find(m => m.Contains("山田")));
+            }
         }
 
         [Fact]

@@ -15,6 +15,7 @@ namespace Fenmedor.Com.MailStaff.Forms
         public ToolStripMenuItem menuJob = new ToolStripMenuItem("ジョブ(&J)");
         public ToolStripMenuItem menuTool = new ToolStripMenuItem("ツール(&T)");
         public ToolStripMenuItem menuHelp = new ToolStripMenuItem("ヘルプ(&H)");
+        public ToolStripMenuItem menuSJobFormat = new ToolStripMenuItem("送信ジョブ出力書式(&F)");
         public SplitContainer splitMain = new SplitContainer();
         public TreeView treeJob = new TreeView();
         public MstaMailListPanel panelMail = new MstaMailListPanel();
@@ -32,6 +33,10 @@ namespace Fenmedor.Com.MailStaff.Forms
             menuHelp.DropDownItems.Add("更新の確認(&U)...", null, delegate { MstaUpdate.MstaUpdateCheck.doCheckDialog(); });
             menuJob.DropDownItems.Add("受信ジョブ設定(&R)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.UPDATE); });
             menuJob.DropDownItems.Add("受信ジョブ削除(&D)", null, delegate { openReceiveJob(JobRSettingForm.ActionType.DELETE); });
+            // 項目は開くときに選択中の送信ジョブから作る（項目がないとサブメニューとして開かないので仮の項目を置く）
+            menuSJobFormat.DropDownItems.Add("-");
+            menuSJobFormat.DropDownOpening += menuSJobFormat_DropDownOpening;
+            menuJob.DropDownItems.Add(menuSJobFormat);
             menuMain.Items.AddRange(new ToolStripItem[] { menuFile, menuJob, menuTool, menuHelp });
             splitMain.Name = "splitMain";
             splitMain.Dock = DockStyle.Fill;
@@ -143,6 +148,48 @@ namespace Fenmedor.Com.MailStaff.Forms
             MstaConfig.meta_receiveJob.readTableData();
             MstaConfig.rjobctrl_list.refleshMstRJobControl(jobId);
             refreshJobList();
+        }
+
+        /// <summary>
+        /// 選択中の送信ジョブの、出力書式のある項目（数値・小数・日付・日時・チェック）を並べる。
+        /// 選ぶと TextFormatForm を開き、OK で項目の OutputFormat に保存する。
+        /// </summary>
+        private void menuSJobFormat_DropDownOpening(object sender, EventArgs e)
+        {
+            menuSJobFormat.DropDownItems.Clear();
+            string jobId = selectedJobId;
+            DataRow drSJob = MstaConfig.meta_sendJob.getRow(jobId);
+            if (drSJob == null)
+            {
+                menuSJobFormat.DropDownItems.Add("送信ジョブを選択してください。").Enabled = false;
+                return;
+            }
+            // TextFormatForm.FormatType の順の項目タイプ
+            string[] types = { MstaDBTableColumnDef.ColumnType_Number, MstaDBTableColumnDef.ColumnType_Float,
+                MstaDBTableColumnDef.ColumnType_Date, MstaDBTableColumnDef.ColumnType_Datetime, MstaDBTableColumnDef.ColumnType_Check };
+            MstaDBTableColumnDef dbColumn = new MstaDBTableColumnDef();
+            dbColumn.readTableData(drSJob[MstaDBSendJOB.FLD_TableID].ToString());
+            MstaDBSendJOBDetail dbDetail = new MstaDBSendJOBDetail();
+            dbDetail.readTableData(jobId);
+            foreach (DataRow dr in dbDetail.getDataTable().Rows)
+            {
+                string mapValue = dr[MstaDBSendJOBDetail.FLD_MapValue].ToString();
+                DataRow drCol = dr[MstaDBSendJOBDetail.FLD_MapType].ToString() == MstaDBSendJOBDetail.MapType_Data ? dbColumn.getRow(mapValue) : null;
+                int type = Array.IndexOf(types, drCol != null ? drCol[MstaDBTableColumnDef.FLD_ColumnType].ToString() : MstaDBSendJOBDetail.getFixedDataColumnType(mapValue));
+                if (type < 0) continue;
+                menuSJobFormat.DropDownItems.Add(dr[MstaDBSendJOBDetail.FLD_FmtClmName].ToString(), null, delegate
+                {
+                    using (TextFormatForm frm = new TextFormatForm())
+                    {
+                        frm.formatType = (TextFormatForm.FormatType)type;
+                        frm.inputData = dr[MstaDBSendJOBDetail.FLD_OutputFormat].ToString();
+                        if (frm.ShowDialog(this) != DialogResult.OK) return;
+                        dr[MstaDBSendJOBDetail.FLD_OutputFormat] = frm.outputData;
+                        dbDetail.saveTableData();
+                    }
+                });
+            }
+            if (menuSJobFormat.DropDownItems.Count == 0) menuSJobFormat.DropDownItems.Add("出力書式を指定できる項目がありません。").Enabled = false;
         }
 
         /// <summary>
