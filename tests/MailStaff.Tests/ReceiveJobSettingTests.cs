@@ -212,9 +212,12 @@ namespace MailStaff.Tests
             DataGridViewRow map = Ctl<DataGridView>(again, "dataGridView1").Rows[0];
             Assert.Equal("名前", map.Cells["TableClmName"].FormattedValue);
             Assert.Equal("名前", map.Cells["MapValue"].FormattedValue);
-            int shown = 0;
-            MailTests.WithDialogs(d => { shown++; d.Close(); }, () => Call(again, "btnOK_Click"));
-            Assert.Equal(0, shown);
+            bool refused = false;
+            using (TestUtil.Drive(d => (refused |= TestUtil.IsMessageBox(d)) ? "OK" : null))
+            {
+                Call(again, "btnOK_Click");
+            }
+            Assert.False(refused);
             Assert.Equal(JobRSettingForm.FinishType.OK, again.finishType);
         }
 
@@ -228,7 +231,7 @@ namespace MailStaff.Tests
             System.IO.File.WriteAllText(MailCommon.GetSrcMessagePath(srcId, jobId), "From: a@example.com\r\nSubject: order\r\n\r\nbody\r\n");
             MailCommon.SetupMdbDataFromSrcMessage(srcId, ctrl.recvNodeTag.NodeId, jobId, ctrl.mdbHead, md1tbl.MFLAG_none, md1tbl.MKIND_RECV, null, "uidl1");
             using (MainForm main = new MainForm())
-            using (UserSettingTests.Drive(f => f is JobRSettingForm ? "btnDelete" : UserSettingTests.IsMessageBox(f) ? "OK" : null))
+            using (TestUtil.Drive(f => f is JobRSettingForm ? "btnDelete" : TestUtil.IsMessageBox(f) ? "OK" : null))
             {
                 main.Show();
                 main.treeJob.SelectedNode = main.treeJob.Nodes[0].Nodes.Cast<TreeNode>().First(t => (string)t.Tag == jobId);
