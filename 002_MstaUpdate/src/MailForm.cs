@@ -249,11 +249,13 @@ namespace MstaUpdate
 					if( setting.Reg_kind == "LocalMachine"){
 						myKey= Microsoft.Win32.Registry.LocalMachine.OpenSubKey( setting.Reg_Path );
 						installPath = (string)myKey.GetValue( setting.Reg_Key );
+						myKey.Close();
 						log.outLog( MstaUpdateLog.LOG_LVL.DEBUG, "installPath=" + installPath);
 					}
 					else {
 						myKey= Microsoft.Win32.Registry.CurrentUser.OpenSubKey( setting.Reg_Path );
 						installPath = (string)myKey.GetValue( setting.Reg_Key );
+						myKey.Close();
 						log.outLog( MstaUpdateLog.LOG_LVL.DEBUG, "installPath=" + installPath);
 					}
 				}
@@ -396,7 +398,7 @@ namespace MstaUpdate
 							bool pExists = true;
 							pExists = false;
 							foreach( Process ip in ps){
-								if( ip.CloseMainWindow() == false){
+								if( ip.CloseMainWindow() == false || SpinWait.SpinUntil( () => ip.HasExited, 10000 ) == false ){
 									pExists =true;
 								}
 							}
@@ -407,6 +409,7 @@ namespace MstaUpdate
 								DialogResult dr2 = prosess_dialog.ShowDialog();
 								if( dr2 == DialogResult.Cancel){
 									log.outLog(MstaUpdateLog.LOG_LVL.INFO,"prosess_dialog CANCEL ");
+									prosess_dialog.Dispose();
 									throw new System.ApplicationException("更新を中止します。");
 								}
 								log.outLog( MstaUpdateLog.LOG_LVL.INFO,"prosess_dialog OK ");
@@ -572,10 +575,9 @@ namespace MstaUpdate
 			WebClient wc = new WebClient();
 			try{
 
-					Stream st = wc.OpenRead(URI);
-					MstaUpdateData data = MstaUpdateDataFactory.loadData( st );
-					st.Close();
-					return data;
+					using( Stream st = wc.OpenRead(URI) ){
+						return MstaUpdateDataFactory.loadData( st );
+					}
 			}finally{
 				wc.Dispose();
 			}

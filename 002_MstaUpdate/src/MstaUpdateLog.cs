@@ -62,7 +62,7 @@ namespace MstaUpdate
 
 			//log dir
 			String DirName = Path.GetDirectoryName(logFileName);
-			if(!Directory.Exists(DirName))
+			if(DirName.Length > 0 && !Directory.Exists(DirName))
 			{
                 Directory.CreateDirectory(DirName);
 			}

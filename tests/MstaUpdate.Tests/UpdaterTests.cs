@@ -18,6 +18,7 @@ namespace MstaUpdate.Tests
         static readonly DateTime NewTime = new DateTime(2026, 6, 1, 12, 30, 0);
         readonly string root, inst, srv;
         readonly Process server;
+        string stopProcess = "";
 
         public UpdaterTests()
         {
@@ -61,6 +62,7 @@ namespace MstaUpdate.Tests
                 fi.FileName = Path.GetFileName(nameTimeContent[i]);
                 fi.FileURI = "files/" + fi.FileName;
                 fi.FileTimeStamp = DateTime.Parse(nameTimeContent[i + 1]);
+                fi.stopProcess = stopProcess;
                 Directory.CreateDirectory(Path.Combine(srv, "files"));
                 File.WriteAllText(Path.Combine(srv, fi.FileURI), nameTimeContent[i + 2]);
                 dat.addFile(fi);
@@ -142,6 +144,48 @@ namespace MstaUpdate.Tests
             Assert.Equal("old a", File.ReadAllText(Path.Combine(inst, "a.txt")));
             Assert.Equal(OldTime, File.GetLastWriteTime(Path.Combine(inst, "a.txt")));
             Assert.Equal("x", File.ReadAllText(Path.Combine(inst, "x")));
+        }
+
+        [Fact]
+        public void WaitsForTheClosedProgramToEndBeforeReplacing()
+        {
+            // a running program that, asked to close, saves a.txt and ends a second later
+            string script = Path.Combine(root, "stopper.py"), ready = Path.Combine(root, "ready");
+            File.WriteAllText(script, "import signal, sys, time\n"
+                + "def close(*a):\n    time.sleep(1)\n    open(sys.argv[1], 'w').write('saved at close')\n    sys.exit(0)\n"
+                + "signal.signal(signal.SIGTERM, close)\nopen(sys.argv[2], 'w').write('')\n"
+                + "while True: time.sleep(0.1)\n");
+            // named as the update list names it: a copy of python3 (a process is known by its program file)
+            stopProcess = "mstastopper" + Guid.NewGuid().ToString("N").Substring(0, 4);
+            File.Copy("/usr/bin/python3", Path.Combine(root, stopProcess));
+            ProcessStartInfo psi = new ProcessStartInfo(Path.Combine(root, stopProcess), script + " " + Path.Combine(inst, "a.txt") + " " + ready);
+            psi.UseShellExecute = false;
+            psi.RedirectStandardError = true;
+            using (Process stopper = Process.Start(psi))
+            {
+                for (int i = 0; i < 100 && !File.Exists(ready); i++) Thread.Sleep(100);
+                Publish("a.txt", "2026-06-01T12:30:00", "new a");
+                RunUpdater(null);
+                Assert.True(stopper.WaitForExit(10000));
+            }
+            Assert.Contains("MstaUpdate NORMAL END. FILE UPDATE", LogText());
+            Assert.Equal("new a", File.ReadAllText(Path.Combine(inst, "a.txt")));
+        }
+
+        [Fact]
+        public void LogWithAPlainFileNameIsSetUp()
+        {
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = root;
+            try
+            {
+                new MstaUpdateLog("plain.log", 1, "INFO").outLog(MstaUpdateLog.LOG_LVL.INFO, "hello");
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+            Assert.Contains("hello", File.ReadAllText(Path.Combine(root, "plain.log")));
         }
     }
 }
