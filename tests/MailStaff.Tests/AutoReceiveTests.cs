@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using Fenmedor.Com.MailStaff.Util;
+using Fenmedor.Com.MailStaff.Util.Ast;
 using Xunit;
 
 namespace MailStaff.Tests
@@ -144,6 +145,26 @@ namespace MailStaff.Tests
             ctrl.drRJob[MstaDBReceiveJOB.FLD_RecvMailDeleteDays] = 0;
             ctrl.receive(MstaDBJobLog.ActionMode_recv_auto);
             Assert.Empty(Directory.GetFiles(pop.Work + "/mail/rjob/cur"));
+        }
+
+        [Fact]
+        public void ErrReplyToMultiLineCommandEndsTheRead()
+        {
+            AstPOP p = new AstPOP();
+            p.Server = "127.0.0.1"; p.Port = pop.Port; p.UserId = "rjob"; p.Password = "secret"; p.Timeout = 3000;
+            p.Connect();
+            try
+            {
+                // ないメッセージ番号には -ERR の１行だけが返る。続くコマンドも読める
+                Assert.Null(p.ReceiveMessageBytes(99));
+                Assert.Equal("", p.ReceiveMessage(99));
+                Assert.Equal("", p.ReceiveMessageHeader(99));
+                Assert.NotNull(p.GetUIDL_List());
+            }
+            finally
+            {
+                p.Close();
+            }
         }
 
         [Fact]

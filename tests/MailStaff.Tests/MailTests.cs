@@ -91,12 +91,41 @@ namespace MailStaff.Tests
             Assert.Equal("b 1", AstMailMessageAnalyzeTool.GetParameterValue("Content-Type: multipart/mixed; boundary=\"b 1\"", "boundary"));
             Assert.Equal("x.txt", AstMailMessageAnalyzeTool.GetParameterValue("attachment;\r\n filename=x.txt", "filename"));
             Assert.Equal("", AstMailMessageAnalyzeTool.GetParameterValue("attachment; filename=x.txt", "name"));
+            // 小文字にした charset は AstEncodingName_L の名前と同じ
+            Assert.Equal(AstEncodingName_L.shift_jis, new AstMailMessageReader.AstHeader("Content-Type: text/plain; charset=Shift_JIS\r\n", Encoding.ASCII).CharSet.ToLower());
             Assert.Equal("Tue, 1 Dec 2026 10:00:00 +0900", AstMailMessageAnalyzeTool.GetRfcDateText("from a by b; Tue, 1 Dec 2026 10:00:00 +0900"));
 
             string text = ".first\r\nmid\r\n.\r\n..two";
             string stuffed = AstMailMessageAnalyzeTool.ConvertToDoubleDotStart(text);
             Assert.Equal("..first\r\nmid\r\n..\r\n...two", stuffed);
             Assert.Equal(text, AstMailMessageAnalyzeTool.ConvertToSingleDotStart(stuffed));
+        }
+
+        [Fact]
+        public void WriterEncodesBodyAsItsHeaderSays()
+        {
+            string text = "本文です。a = b\r\n.\r\n" + new string('長', 40);
+            foreach (AstTransferEncodingType te in new[] { AstTransferEncodingType.base64, AstTransferEncodingType.quoted_printable })
+            {
+                AstMailMessageWriter w = new AstMailMessageWriter(Encoding.UTF8, te);
+                w.Body.DisplayText = text;
+                Assert.Equal(text, new AstMailMessageReader(w.GetMessage(), Encoding.UTF8).Body.DisplayText);
+                // 添付があるときの本文パートも同じ
+                w.Body.AddPartMessage("Content-Type: text/plain\r\n\r\nx");
+                Assert.Equal(text, new AstMailMessageReader(w.GetMessage(), Encoding.UTF8).Body.PartMessageReaders[0].Body.DisplayText);
+            }
+        }
+
+        [Fact]
+        public void HeaderReplaceKeepsEightBitBody()
+        {
+            string jobId = AddJob("", "me@example.com");
+            MstaConfig.mctrl_list.getMstMailControl(jobId);
+            string path = MailCommon.GetSrcMessagePath(Guid.NewGuid(), jobId);
+            Encoding sjis = Encoding.GetEncoding("shift_jis");
+            File.WriteAllBytes(path, sjis.GetBytes("Subject: old\r\n folded\r\nTo: a@example.com\r\n\r\n日本語の本文\r\n"));
+            MailCommon.ReplaceSrcMessageHeaderValue(path, "Subject", "new", jobId);
+            Assert.Equal(sjis.GetBytes("Subject: new\r\nTo: a@example.com\r\n\r\n日本語の本文\r\n"), File.ReadAllBytes(path));
         }
 
         [Fact]

@@ -277,6 +277,14 @@ namespace MailStaff.Tests
             object v;
             Assert.True(MstaDBTableColumnDef.calcValue("Date", new DateTime(2024, 1, 31), "dLAST,M+1", out v));
             Assert.Equal(new DateTime(2024, 2, 29), v);
+            // 「,」区切りの計算は順に全て行う。空の計算式は変換しない。ない日付になる月・年の指定は false
+            Assert.True(MstaDBTableColumnDef.calcValue("Number", 5, "+1,*2", out v));
+            Assert.Equal(12, v);
+            Assert.True(MstaDBTableColumnDef.calcValue("Float", 1.5, "*2,-0.5", out v));
+            Assert.Equal(2.5, v);
+            DateTime dt;
+            Assert.True(MstaDateTime.calcParse("", new DateTime(2024, 1, 31), out dt));
+            Assert.False(MstaDateTime.calcParse("M2", new DateTime(2024, 1, 31), out dt));
 
             Assert.False(MstaDBTableColumnDef.isReadOnlyColumn("Memo"));
             Assert.True(MstaDBTableColumnDef.isReadOnlyColumn("Unknown"));

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Windows.Forms;
 using Fenmedor.Com.MailStaff.Forms;
@@ -129,6 +130,25 @@ namespace MailStaff.Tests
             Assert.Equal("金額", list[0].columnName);
             Assert.Equal(csv, filterConditionFactory.FilterConditionListToCsv(list));
             Assert.Equal(list[1].getRowData(), list[1].Clone().getRowData());
+
+            // 値の中の「"」は「""」にして書き出し、読むと元に戻る
+            ArrayList rows = new ArrayList { new ArrayList { "a\"b", "c" } };
+            Assert.Equal("a\"b", ((ArrayList)MstaCsvUtil.CsvToArrayList2(MstaCsvUtil.ArrayList2ToCsv(rows, '\t'), '\t')[0])[0]);
+        }
+
+        [Fact]
+        public void DateTimeConditionKeepsStoredOffsets()
+        {
+            DataTable cols = columns();
+            cols.Rows.Add("c4", "日時", "Datetime", "");
+            filterConditionDateTime d = new filterConditionDateTime(cols);
+            d.setRowData(new[] { "filterConditionDateTime", "c4", "\"1\",\"-2\"", filterConditionDateTime.cond_before });
+            string msg;
+            Assert.True(d.validate(out msg));
+            Assert.Equal(1, d.getValueDays());
+            Assert.Equal(-2, d.getValueHour());
+            d.filterValue = "x";
+            Assert.False(d.validate(out msg));
         }
 
         [Fact]

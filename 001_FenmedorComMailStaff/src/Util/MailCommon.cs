@@ -779,8 +779,11 @@ namespace Fenmedor.Com.MailStaff.Util
       // account would collide.
       string temp = MailCommon.GetWorkSpaceDirPath(maccDataID) + "\\temp";
 
-      StreamReader sw = new StreamReader(path);
-      StreamWriter ws = new StreamWriter(temp);
+      // 8bit の本文も壊さないよう、バイトと文字が１対１の Latin-1 で読み書きする。
+      Encoding raw = Encoding.GetEncoding(28591);
+      StreamReader sw = new StreamReader(path, raw, false);
+      StreamWriter ws = new StreamWriter(temp, false, raw);
+      ws.NewLine = "\r\n"; // メールの改行は実行環境によらず CRLF
 
       while (sw.Peek() >= 0) 
       {
@@ -906,7 +909,7 @@ namespace Fenmedor.Com.MailStaff.Util
         DateTime dateTimeHeader = dt.AddHours(hour);
 
         // ローカルのタイムゾーンの差分を取得
-        TimeSpan zone = System.TimeZone.CurrentTimeZone.GetUtcOffset(System.DateTime.Now);
+        TimeSpan zone = TimeZoneInfo.Local.GetUtcOffset(new DateTimeOffset(dateTimeHeader, TimeSpan.Zero));
 
         // 現在のタイムゾーンでの時間
         DateTime localDatetime = dateTimeHeader.Add(zone);
@@ -947,7 +950,7 @@ namespace Fenmedor.Com.MailStaff.Util
           s = s.Substring("message/".Length);
         }
 
-        if (s.ToLower() == "rfc822")
+        if (s.ToLower().Split(new char[] { ' ', ';' }) [ 0 ] == "rfc822")
         {
           ext = ".eml"; // 拡張子をメールファイルとする
         }
@@ -1101,6 +1104,7 @@ namespace Fenmedor.Com.MailStaff.Util
       catch
       {
         ret = false;
+        try { sw.Close(); } catch { } // 書込みに失敗してもファイルは閉じる
       }
 
       sw       = null;
@@ -1163,10 +1167,13 @@ namespace Fenmedor.Com.MailStaff.Util
       try
       {
         ret = sr.ReadToEnd();
-        sr.Close();
       }
       catch
       {
+      }
+      finally
+      {
+        sr.Close();
       }
 
       sr = null;

@@ -1022,6 +1022,14 @@ namespace Fenmedor.Com.MailStaff.Util
 				msg = "値設定されていません。";
 				return false;
 			}
+			string [] vals = MstaCsvUtil.SplitCSVString ( filterValue );
+			int ti;
+			if ( vals.Length != 2 || ! int.TryParse ( vals [0] , out ti ) || ! int.TryParse ( vals [1] , out ti ) )
+			{
+				msg = "値が不正です。";
+				return false;
+			}
+			filterValue_to_value();
 			value_to_filterValue();
 
 			if ( condition == null || condition.Length == 0 )

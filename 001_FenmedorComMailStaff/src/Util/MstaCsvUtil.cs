@@ -81,7 +81,7 @@ namespace Fenmedor.Com.MailStaff.Util
                     {
                         retStr += separetor.ToString();
                     }
-                    retStr += "\"" + str1 + "\"";
+                    retStr += "\"" + str1.Replace("\"", "\"\"") + "\"";
                     cnt1 ++;
                 }
                 retStr += "\r\n";
@@ -141,7 +141,7 @@ namespace Fenmedor.Com.MailStaff.Util
                     // ２つの「"」で挟まれた中を値とする。
                     // 続いて「"""」や「""""」で構成されている場合は「""」⇒「"」に戻す
                     val = csvText.Substring(idxFrom, idxTo - idxFrom + 1);
-                    val = val.Substring(1, val.Length - 2).Replace("\"\"", "\"");
+                    val = val.Substring(1, Math.Max(val.Length - 2, 0)).Replace("\"\"", "\"");
 
                     // 値を閉じる「"」の次に「,」や「\n」以外の
                     // 文字がある場合。

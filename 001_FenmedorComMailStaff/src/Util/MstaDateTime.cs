@@ -47,7 +47,7 @@ namespace Fenmedor.Com.MailStaff.Util
 
 			String[] vals = val.Split( ',' );
 
-			if( vals.Length == 0 ) return true; //変換しない場合は true
+			if( val.Length == 0 ) return true; //変換しない場合は true
 
 			foreach( String v in vals )
 			{
@@ -108,6 +108,7 @@ namespace Fenmedor.Com.MailStaff.Util
 						if( mark == '#' )
 						{
 							if( i < 1 || i > 12 ) return false;
+							if( outValue.Day > DateTime.DaysInMonth( outValue.Year , i ) ) return false;
 							DateTime dt = new DateTime( outValue.Year , i , outValue.Day , outValue.Hour , outValue.Minute , outValue.Second );
 							outValue = dt;
 						}
@@ -130,6 +131,7 @@ namespace Fenmedor.Com.MailStaff.Util
 						{
 							if( i >= 1000 && i <= 9999 )
 							{
+								if( outValue.Day > DateTime.DaysInMonth( i , outValue.Month ) ) return false;
 								DateTime dt = new DateTime( i , outValue.Month , outValue.Day , outValue.Hour , outValue.Minute , outValue.Second );
 								outValue = dt;
 							}

@@ -30,9 +30,9 @@ namespace Fenmedor.Com.MailStaff.Util {
     private static void logFileInitial(string logFileName) {
       string dir=Path.GetDirectoryName(logFileName);
       if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
-      // The old listener is removed before the new one is added; without this, each line would
-      // also go to the previous file.
-      if (listner!=null) Trace.Listeners.Remove(listner);
+      // The old listener is removed and closed before the new one is added; without this, each
+      // line would also go to the previous file, which would stay open.
+      if (listner!=null) { Trace.Listeners.Remove(listner); listner.Close(); }
       listner=new TextWriterTraceListener(logFileName, "logFile");
       Trace.Listeners.Add(listner);
       // AutoFlush writes every line at once, so nothing waiting in a buffer is lost if the process

@@ -33,7 +33,7 @@ namespace Fenmedor.Com.MailStaff.Util
 
 			String[] vals = val.Split( ',' );
 
-			if( vals.Length != 1 ) return true;
+			if( val.Length == 0 ) return true; //変換しない場合は true
 
 			foreach( String v in vals )
 			{

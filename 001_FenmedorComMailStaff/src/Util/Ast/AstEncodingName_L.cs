@@ -14,7 +14,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 		public const String us_ascii = "us-ascii";
 		public const String iso_8859_1 = "iso-8859-1";
 		public const String iso_2022_jp = "iso-2022-jp";
-		public const String shift_jis = "shift-jis";
+		public const String shift_jis = "shift_jis";
 
 		/// <summary>
 		/// Holds only constants; the constructor does nothing.

@@ -227,9 +227,9 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 			//本文内容追加
 			if(mclsBody.PartMessages == null)
 			{
-				// With no parts the display text is written as is; the transfer encoding named in
-				// the header is not applied to the text here.
-				body.Append(mclsBody.DisplayText);
+				// With no parts the display text is written in the transfer encoding named in the
+				// header.
+				body.Append(mclsBody.GetTransferText());
 			}
 			else
 			{
@@ -687,7 +687,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 					// On the first added part, the current display text becomes part one as a
 					// text/plain part, so body text set earlier is kept.
 					mstrPartMessageArray = new string[1];
-					mstrPartMessageArray[0] = GetDisplayTextPartMessage(mstrDisplayText);
+					mstrPartMessageArray[0] = GetDisplayTextPartMessage(GetTransferText());
 				}
 
 				//メッセージを追加
@@ -713,7 +713,8 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 				{
 					case AstTransferEncodingType.base64:
 						//Base64の場合はBASE64エンコード
-						strHeader = "Content-Disposition: attachment;" + CRLF;
+						strHeader = "Content-Type: application/octet-stream;" + CRLF + " name=\"" + strFileName + "\"" + CRLF;
+						strHeader += "Content-Disposition: attachment;" + CRLF;
 						strHeader = strHeader + " filename=\"" + strFileName + "\"" + CRLF;
 						strHeader += "Content-Transfer-Encoding: base64";
 						try
@@ -743,6 +744,46 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 					// A blank line divides the part's headers from its base64 content.
 					AddPartMessage(strHeader + CRLF + CRLF + strAdd);
 				}
+			}
+
+			/// <summary>
+			/// 表示用テキストを転送コードでエンコードして返します。7bit・8bit・binary はそのまま返します。
+			/// </summary>
+			public string GetTransferText()
+			{
+				// 行頭ドットの二重化は転送のためのものなので、エンコードの前に戻す
+				byte[] bytes = mEnc.GetBytes(AstMailMessageAnalyzeTool.ConvertToSingleDotStart(mstrDisplayText));
+				switch(mTransferEncoding)
+				{
+					case AstTransferEncodingType.base64:
+						return System.Convert.ToBase64String(bytes , System.Base64FormattingOptions.InsertLineBreaks);
+
+					case AstTransferEncodingType.quoted_printable:
+						StringBuilder qp = new StringBuilder();
+						int lineLength = 0;
+						for(int i = 0 ; i < bytes.Length ; i ++)
+						{
+							if(bytes[i] == '\r' && i + 1 < bytes.Length && bytes[i + 1] == '\n')
+							{
+								qp.Append(CRLF);
+								lineLength = 0;
+								i ++;
+								continue;
+							}
+							//空白と "=" を除く印字可能な ASCII 文字はそのまま、それ以外は "=XX" にする
+							string s = (bytes[i] > 32 && bytes[i] < 127 && bytes[i] != '=') ? ((char)bytes[i]).ToString() : "=" + bytes[i].ToString("X2");
+							//１行は76文字まで。超える場合は行末の "=" でソフト改行する
+							if(lineLength + s.Length > 75)
+							{
+								qp.Append("=" + CRLF);
+								lineLength = 0;
+							}
+							qp.Append(s);
+							lineLength += s.Length;
+						}
+						return AstMailMessageAnalyzeTool.ConvertToDoubleDotStart(qp.ToString());
+				}
+				return mstrDisplayText;
 			}
 
 			/// <summary>

@@ -279,10 +279,11 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
                 if (sslCliantCarUse)
                 {
                     // With client certificates enabled, every currently valid certificate in the
-                    // user's personal store is offered. The final true turns on a revocation check
-                    // of the server certificate.
+                    // user's personal store is offered. The protocol is left to the system default,
+                    // as in the call below. The final true turns on a revocation check of the
+                    // server certificate.
                     sslStream.AuthenticateAsClient(this.mstrServer, 
-                        getCertificateCollection(),  System.Security.Authentication.SslProtocols.Default , true);
+                        getCertificateCollection(),  System.Security.Authentication.SslProtocols.None , true);
                 }
                 else
                 {
@@ -738,6 +739,11 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
                     {
                         throw new MstaMailSocketException("タイムアウトが発生しました。");
                     }
+                    // -ERR は単一行の応答で終端の "." 行が来ないので、その行の終わりで読み終える
+                    if (ms.Length > 0 && ms.GetBuffer()[0] == (byte)'-' && strEndText.EndsWith(AstPOP.CRLF))
+                    {
+                        break;
+                    }
                 }
                 catch (Exception e)
                 {
@@ -813,6 +819,11 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 					{
 						throw new MstaMailSocketException("タイムアウトが発生しました。");
 					}
+					// -ERR は単一行の応答で終端の "." 行が来ないので、その行の終わりで読み終える
+					if(ms.Length > 0 && ms.GetBuffer()[0] == (byte)'-' && strEndText.EndsWith(AstPOP.CRLF))
+					{
+						break;
+					}
 				}
 				catch(Exception e)
 				{
@@ -826,7 +837,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 			ReadBuffer = null;
 			System.GC.Collect();
 			// Returns the raw reply: the status line first, the "\r\n.\r\n" terminator at the end,
-			// and dot-stuffing not undone.
+			// and dot-stuffing not undone. A -ERR reply is its status line alone.
 			return ms.ToArray();
 		}
 
