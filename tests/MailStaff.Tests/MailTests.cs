@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Fenmedor.Com.MailStaff.Forms;
@@ -264,6 +265,44 @@ namespace MailStaff.Tests
             Assert.True(mr.readMail(fwId, jobId));
             Assert.Equal(new[] { "a.txt" }, mr.mail_filename);
             Assert.Equal("", mr.mail_inreplyto);
+        }
+
+        [Fact]
+        public void ForwardKeepsPartEncodingsAndViewerKeepsMail()
+        {
+            string jobId = AddJob("", "taro@example.com");
+            MstaMailContrl ctrl = MstaConfig.mctrl_list.getMstMailControl(jobId);
+            Guid orgId = Guid.NewGuid();
+            string path = MailCommon.GetSrcMessagePath(orgId, jobId);
+            File.WriteAllText(path, "From: a@example.com\r\nSubject: s\r\nContent-Type: multipart/mixed; boundary=\"B\"\r\n\r\n" +
+                "--B\r\nContent-Type: text/plain\r\n\r\nbody\r\n--B\r\nContent-Disposition: attachment; filename=\"q.txt\"\r\n" +
+                "Content-Transfer-Encoding: quoted-printable\r\n\r\ncaf=C3=A9\r\n--B\r\nContent-Disposition: attachment; filename=\"p.txt\"\r\n\r\nplain\r\n--B--\r\n", Encoding.ASCII);
+            MailCommon.SetupMdbDataFromSrcMessage(orgId, ctrl.recvNodeTag.NodeId, jobId, ctrl.mdbHead, 0, md1tbl.MKIND_RECV, null, "u");
+
+            // 転送した添付は元の転送エンコードのまま（指定なしは 7bit）
+            formMailEdit fw = new formMailEdit(orgId, jobId, jobId, formMailEdit.AstMessageType.Fw);
+            fw.Show();
+            Guid fwId = fw.SrcId;
+            fw.To = "c@example.com";
+            Click(fw, "toolStrip1", "toolStrip_Send");
+            MstaMailReader mr = new MstaMailReader();
+            Assert.True(mr.readMail(fwId, jobId));
+            Assert.Equal(new[] { "quoted-printable", "7bit" }, mr.mail_encoding);
+
+            // 読み取り専用で開いたメールは、添付で Delete を押しても残り、閉じても書き換えない
+            byte[] before = File.ReadAllBytes(path);
+            formMailEdit view = new formMailEdit(orgId, jobId, MstaMailNodeTag.RecvNodeId, ctrl, formMailEdit.AstMessageType.Normal, false, Guid.Empty, Guid.Empty);
+            view.Show();
+            ListView list = TestUtil.Find<ListView>(view, "listViewAttachment");
+            list.Items[0].Selected = true;
+            typeof(formMailEdit).GetMethod("listViewAttachment_KeyUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(view, new object[] { list, new KeyEventArgs(Keys.Delete) });
+            Assert.Equal(2, list.Items.Count);
+            using (TestUtil.Drive(d => TestUtil.IsMessageBox(d) ? "Yes" : null))
+            {
+                view.Close();
+            }
+            Assert.Equal(before, File.ReadAllBytes(path));
         }
 }
 }

@@ -222,6 +222,36 @@ namespace MailStaff.Tests
         }
 
         [Fact]
+        public void OkRefusesMissingMailFieldAndFailedLoadCloses()
+        {
+            MstaConfig.meta_table.readTableData();
+            string jobId = AddReceiveJob(110, true);
+            MstaRJobContrl ctrl = MstaConfig.rjobctrl_list.getMstRJobControl(jobId);
+            JobRSettingForm form = new JobRSettingForm { dataId = jobId, actionType = JobRSettingForm.ActionType.UPDATE };
+            form.Show();
+            // 送信者 の変換元が受信フォーマットにないメール項目
+            ctrl.dtRJobDetail.Select("TableClmID = 'c" + ctrl.tableID.Substring(2) + "4'")[0][MstaDBReceiveJOBDetail.FLD_MapValue] = "gone";
+            bool refused = false;
+            using (TestUtil.Drive(d => (refused |= TestUtil.IsMessageBox(d)) ? "OK" : null))
+            {
+                Call(form, "btnOK_Click");
+            }
+            Assert.True(refused);
+            Assert.Equal(JobRSettingForm.FinishType.CANCEL, form.finishType);
+            form.Close();
+
+            // 受信フォーマットが読めなければ、メッセージのあと画面を閉じる
+            MstaConfig.meta_receiveJob.getRow(jobId)[MstaDBReceiveJOB.FLD_MFmtID] = "none";
+            ctrl.refreshData();
+            JobRSettingForm broken = new JobRSettingForm { dataId = jobId, actionType = JobRSettingForm.ActionType.UPDATE };
+            using (TestUtil.Drive(d => TestUtil.IsMessageBox(d) ? "OK" : null))
+            {
+                Call(broken, "JobSettingForm_Load");
+            }
+            Assert.True(broken.IsDisposed);
+        }
+
+        [Fact]
         public void DeleteCommandRemovesTheJobAndItsMails()
         {
             MstaConfig.meta_table.readTableData();

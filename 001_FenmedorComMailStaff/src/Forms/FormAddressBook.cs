@@ -622,6 +622,7 @@ namespace Fenmedor.Com.MailStaff.Forms
 					break;
 				}
 			}
+			frmDlgAdrEdit.Dispose();
 		}
 
 		/// <summary>

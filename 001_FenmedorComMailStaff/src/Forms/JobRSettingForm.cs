@@ -180,10 +180,11 @@ namespace Fenmedor.Com.MailStaff.Forms
             drMacc = mRJobCtrl.drMacc;
             drTable = mRJobCtrl.dataCtrl.drTable;
             drMfmt = mRJobCtrl.drMfmt;
-            // On a missing row the form stays open but unfilled.
+            // On a missing row the form closes unfilled, so OK never writes to a null row.
             if ((drRJob == null) || (drMacc == null) || (drTable == null) || (drMfmt == null))
             {
                 MessageBox.Show("データ取得に失敗しました。");
+                Close();
                 return;
             }
 
@@ -198,6 +199,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             if ((dtColumnDef == null) || (dtMailFmtDetail == null) || (dtJobDetail == null))
             {
                 MessageBox.Show("データ取得に失敗しました。");
+                Close();
                 return;
             }
 
@@ -924,10 +926,10 @@ namespace Fenmedor.Com.MailStaff.Forms
                             {
                                 string tmp_id = (string)md_row["ID"].ToString();
                                 string tmp_name = (string)md_row["ClmName"].ToString();
-                                map_type = (string)md_row["ClmType"].ToString();
-                                map_type_name = tmp_name;
                                 if (tmp_mapvalue == tmp_id)
                                 {
+                                    map_type = (string)md_row["ClmType"].ToString();
+                                    map_type_name = tmp_name;
                                     dr_job_d["MapStr"] = tmp_name;
                                     break;
                                 }

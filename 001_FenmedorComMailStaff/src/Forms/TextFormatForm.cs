@@ -926,6 +926,8 @@ namespace Fenmedor.Com.MailStaff.Forms
                     panelDate.Visible = false;
                     panelNumber.Visible = false;
                     panelCheck.Visible = true;
+
+                    rdoCheck_CheckedChanged(null, null);
                     break;
             }
         }
@@ -1217,9 +1219,8 @@ namespace Fenmedor.Com.MailStaff.Forms
         }
 
         /// <summary>
-        /// Resets the model first, then redraws the controls with events suppressed. The number and
-        /// date cases then call their handler explicitly to refresh the preview and disable this
-        /// button.
+        /// Resets the model first, then redraws the controls with events suppressed. Each case then
+        /// calls its handler explicitly to refresh the preview and disable this button.
         /// </summary>
         private void btnDefault_Click(object sender, EventArgs e)
         {
@@ -1240,7 +1241,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 case FormatType.CHECK:
                     this.checkFormat.setDefault();
                     this.checkFormatToDisplay();
-
+                    rdoCheck_CheckedChanged(null, null);
                     break;
             }
             

@@ -552,7 +552,8 @@ namespace Fenmedor.Com.MailStaff.Forms {
 			job_success = false;
 			IProgressCallback pcb = status as IProgressCallback;
 			try {
-				MstaFileUtil.CopyDirectory(appSetting.DataPath, tbxDataPath.Text, pcb);
+				// The text box is read on the UI thread; this runs on a pool thread.
+				MstaFileUtil.CopyDirectory(appSetting.DataPath, (string)Invoke(new Func<string>(delegate { return tbxDataPath.Text; })), pcb);
 				job_success = true;
 			} catch (Exception ex) {
 				if ( ex is ProgressStopException ) {

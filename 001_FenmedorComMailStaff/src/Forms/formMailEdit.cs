@@ -680,7 +680,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             strMessageId = "<" + Guid.NewGuid().ToString() + strMailAddress + ">";
 
             //本文作成
-            Encoding fromEncoding = Encoding.Default;
+            Encoding fromEncoding = Encoding.Unicode;
             Encoding toEncoding = MailCommon.CurrentEncoding;
 
             string textWithoutCRLF = this.richDisplayText.Text.Replace(CRLF, "\n");
@@ -718,7 +718,8 @@ namespace Fenmedor.Com.MailStaff.Forms
 
                 string partHeader = "Content-Disposition: attachment;\r\n";
                 partHeader += " filename=\"" + fileName + "\"\r\n";
-                partHeader += "Content-Transfer-Encoding: base64";
+                //キャッシュの内容は元の転送エンコードのまま（指定なしの "?" は 7bit）
+                partHeader += "Content-Transfer-Encoding: " + (tagData.TransferEncoding == "?" ? "7bit" : tagData.TransferEncoding);
 
                 string strCachePath = MailCommon.GetSrcMessagePartCachePath(tagData.CacheId, mailTableId);
                 string strWorkAttachBody = MailCommon.FileManager.Read(strCachePath, MailCommon.CurrentEncoding);
@@ -761,6 +762,10 @@ namespace Fenmedor.Com.MailStaff.Forms
 
         private void listViewAttachment_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
+            if (isEditable == false) {
+                return;
+            }
+
             if (e.KeyCode == Keys.Delete)
             {
                 int i = 0;
@@ -1089,6 +1094,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 fileName = fileSelectDiag.FileNames;
             }
+            fileSelectDiag.Dispose();
 
             return fileName;
         }

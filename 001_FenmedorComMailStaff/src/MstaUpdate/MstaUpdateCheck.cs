@@ -95,6 +95,7 @@ namespace MstaUpdate
                     {
                         RegistryKey rKey = Registry.LocalMachine.OpenSubKey(setting.Reg_Path);
                         installPath = (string)rKey.GetValue(setting.Reg_Key);
+                        rKey.Close();
 
                         MstaLog.outLog(MstaLog.LOG_LVL.DEBUG, "installPath=" + installPath);
                     }
@@ -102,6 +103,7 @@ namespace MstaUpdate
                     {
                         RegistryKey rKey = Registry.CurrentUser.OpenSubKey(setting.Reg_Path);
                         installPath = (string)rKey.GetValue(setting.Reg_Key);
+                        rKey.Close();
 
                         MstaLog.outLog(MstaLog.LOG_LVL.DEBUG, "installPath=" + installPath);
                     }
@@ -146,7 +148,7 @@ namespace MstaUpdate
                 for (int i = 0; i < updataData.files.Length; i++)
                 {
                     progress.SetText("更新ファイルチェック（" + (i + 1) + " / " + updataData.files.Length + "）");
-                    progress.StepTo(40 + 60 / updataData.files.Length * i);
+                    progress.StepTo(40 + 60 * i / updataData.files.Length);
 
                     string tLocalPath = createPath(installPath, updataData.files[i], false);
                     MstaLog.outLog(MstaLog.LOG_LVL.INFO, "--------------------------------------------------");
@@ -262,12 +264,11 @@ namespace MstaUpdate
             WebClient wc = new WebClient();
             try
             {
-                Stream xmlStream = wc.OpenRead(URI);
-
-                MstaUpdateData dataList = MstaUpdateDataFactory.loadData(xmlStream);
-
-                xmlStream.Close();
-                return dataList;
+                using (Stream xmlStream = wc.OpenRead(URI))
+                {
+                    MstaUpdateData dataList = MstaUpdateDataFactory.loadData(xmlStream);
+                    return dataList;
+                }
             }
             finally
             {

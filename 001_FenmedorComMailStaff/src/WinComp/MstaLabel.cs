@@ -76,9 +76,9 @@ namespace Fenmedor.Com.MailStaff.WinComp
             DataGridViewAdvancedBorderStyle advancedBorderStyle,
             DataGridViewPaintParts paintParts)
     {
-      // The button cell has no text, so paint the border,
+      // The button cell is disabled, so paint the border,
       // background, and disabled button for the cell.
-      if (formattedValue == null || formattedValue.ToString().Length == 0)
+      if (!this.enabledValue)
       {
         // Draw the cell background, if specified.
         if ((paintParts & DataGridViewPaintParts.Background) == DataGridViewPaintParts.Background)
@@ -106,12 +106,12 @@ namespace Fenmedor.Com.MailStaff.WinComp
         buttonArea.Height -= buttonAdjustment.Height;
         buttonArea.Width  -= buttonAdjustment.Width;
         
-        // Draw the disabled button.                
-        ButtonRenderer.DrawButton(graphics, buttonArea, PushButtonState.Disabled);
+        // Draw the disabled button with its text grayed.
+        ButtonRenderer.DrawButton(graphics, buttonArea, Convert.ToString(formattedValue), cellStyle.Font, false, PushButtonState.Disabled);
       }
       else
       {
-        // Draw the cell as a regular button cell, since it has text.
+        // Draw the cell as a regular button cell, since it is enabled.
         base.Paint(graphics, clipBounds, cellBounds, rowIndex, elementState,
             value, formattedValue, errorText, cellStyle,
             advancedBorderStyle, paintParts);
