@@ -60,7 +60,8 @@ namespace Fenmedor.Com.MailStaff.Util
             if (MstaConfig.rjobctrl_list.disposed) return;
 
             DataTable dt = MstaConfig.meta_receiveJob.getDataTable();
-            foreach (DataRow dr in dt.Rows)
+            // Select() で行を写してから回す。受信中に画面側で表が変わっても列挙が壊れない
+            foreach (DataRow dr in dt.Select())
             {
                 // Deleted rows are skipped first because reading their fields throws; RecvAuto
                 // must hold a "True" or "False" text or Boolean.Parse throws.

@@ -32,7 +32,8 @@ namespace Fenmedor.Com.MailStaff.Util {
 			return;
 		}
 		DataTable table = MstaConfig.meta_sendJob.getDataTable();
-		foreach (DataRow row in table.Rows) {
+		// Select() で行を写してから回す。送信中に画面側で表が変わっても列挙が壊れない
+		foreach (DataRow row in table.Select()) {
 			if (row.RowState != DataRowState.Deleted
 			    && row["Status"].ToString() == "Active"
 			    && bool.Parse(row["SendJobAuto"].ToString())) {
