@@ -1022,14 +1022,11 @@ namespace Fenmedor.Com.MailStaff.Util
 				msg = "値設定されていません。";
 				return false;
 			}
-			string [] vals = MstaCsvUtil.SplitCSVString ( filterValue );
-			int ti;
-			if ( vals.Length != 2 || ! int.TryParse ( vals [0] , out ti ) || ! int.TryParse ( vals [1] , out ti ) )
+			if ( ! filterValue_to_value() )
 			{
 				msg = "値が不正です。";
 				return false;
 			}
-			filterValue_to_value();
 			value_to_filterValue();
 
 			if ( condition == null || condition.Length == 0 )
@@ -1044,9 +1041,9 @@ namespace Fenmedor.Com.MailStaff.Util
 		int hour;
 		/// <summary>
 		/// The cached days and hour are updated only when there are exactly two fields and both
-		/// parse. Otherwise the previous values, 0 at first, stay in effect.
+		/// parse, and then true is returned. Otherwise the previous values, 0 at first, stay in effect.
 		/// </summary>
-		private void filterValue_to_value()
+		private bool filterValue_to_value()
 		{
 			string [] vals = MstaCsvUtil.SplitCSVString ( filterValue );
 			if ( vals.Length == 2 )
@@ -1055,11 +1052,13 @@ namespace Fenmedor.Com.MailStaff.Util
 				{
 					days = int.Parse ( vals [0] );
 					hour = int.Parse ( vals [1] );
+					return true;
 				}
 				catch ( Exception )
 				{
 				}
 			}
+			return false;
 		}
 		/// <summary>
 		/// Writes the cached days and hour back as two CSV fields, replacing whatever filterValue
