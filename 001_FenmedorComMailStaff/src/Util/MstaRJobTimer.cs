@@ -63,9 +63,11 @@ namespace Fenmedor.Com.MailStaff.Util
             // Select() で行を写してから回す。受信中に画面側で表が変わっても列挙が壊れない
             foreach (DataRow dr in dt.Select())
             {
-                // Deleted rows are skipped first because reading their fields throws; RecvAuto
-                // must hold a "True" or "False" text or Boolean.Parse throws.
-                if (dr.RowState != DataRowState.Deleted && dr["Status"].ToString() == "Active"
+                // Deleted rows, and rows removed from the table since Select(), are skipped first
+                // because reading their fields throws; RecvAuto must hold a "True" or "False" text
+                // or Boolean.Parse throws.
+                if (dr.RowState != DataRowState.Deleted && dr.RowState != DataRowState.Detached
+                    && dr["Status"].ToString() == "Active"
                     && Boolean.Parse(dr["RecvAuto"].ToString()))
                 {
                     string jobID = dr["ID"].ToString();

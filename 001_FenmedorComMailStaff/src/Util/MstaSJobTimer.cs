@@ -34,7 +34,7 @@ namespace Fenmedor.Com.MailStaff.Util {
 		DataTable table = MstaConfig.meta_sendJob.getDataTable();
 		// Select() で行を写してから回す。送信中に画面側で表が変わっても列挙が壊れない
 		foreach (DataRow row in table.Select()) {
-			if (row.RowState != DataRowState.Deleted
+			if (row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached
 			    && row["Status"].ToString() == "Active"
 			    && bool.Parse(row["SendJobAuto"].ToString())) {
 				String id = row["ID"].ToString ();
