@@ -246,7 +246,7 @@ namespace MstaUpdate
 				try{
 					Microsoft.Win32.RegistryKey myKey;
 					log.outLog( MstaUpdateLog.LOG_LVL.DEBUG, "setting.Reg_kind=" + setting.Reg_kind);
-					if( setting.Reg_kind == "LocalMachine"){
+					if( setting.Reg_kind == MstaUpdateSetting.REG_KIND_LocalMachine){
 						myKey= Microsoft.Win32.Registry.LocalMachine.OpenSubKey( setting.Reg_Path );
 						installPath = (string)myKey.GetValue( setting.Reg_Key );
 						myKey.Close();
@@ -394,9 +394,8 @@ namespace MstaUpdate
 					if( fi.stopProcess != null && fi.stopProcess.Length > 0 ){
 						log.outLog( MstaUpdateLog.LOG_LVL.DEBUG," CheckProcess : "+fi.stopProcess);
 						Process[] ps  =  Process.GetProcessesByName(fi.stopProcess);
-						if( ps != null ||  ps.Length >0 ){
-							bool pExists = true;
-							pExists = false;
+						if( ps != null &&  ps.Length >0 ){
+							bool pExists = false;
 							foreach( Process ip in ps){
 								if( ip.CloseMainWindow() == false || SpinWait.SpinUntil( () => ip.HasExited, 10000 ) == false ){
 									pExists =true;
