@@ -41,14 +41,13 @@ namespace MstaUpdate
 		public static void saveData(MstaUpdateData dat, string path)
 		{
 			//元ファイルの保存
-			string filepath = path;
-			String DirName = Path.GetDirectoryName(filepath);
+			String DirName = Path.GetDirectoryName(path);
 			if(DirName.Length > 0 && DirName != "." && !Directory.Exists(DirName))
 			{
 				Directory.CreateDirectory(DirName);
 			}
 			XmlSerializer serializer = new XmlSerializer(typeof(MstaUpdateData));
-			FileStream stream = new FileStream(filepath, FileMode.Create);
+			FileStream stream = new FileStream(path, FileMode.Create);
 			try
 			{
 				serializer.Serialize(stream,dat);

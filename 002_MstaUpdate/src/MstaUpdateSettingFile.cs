@@ -28,13 +28,12 @@ namespace MstaUpdate
 		public static MstaUpdateSetting loadUpdateSetting()
 		{
 			//アプリケーション設定ファイルのロードチェック
-			string filepath = UpdateSettingFileName;
-			if(!File.Exists(filepath))
+			if(!File.Exists(UpdateSettingFileName))
 			{
-				throw new ApplicationException("アプリケーション設定ファイルがありません。path:" + filepath);
+				throw new ApplicationException("アプリケーション設定ファイルがありません。path:" + UpdateSettingFileName);
 			}
 			var serializer = new XmlSerializer(typeof(MstaUpdateSetting));
-			var stream     = new FileStream(filepath, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read);
+			var stream     = new FileStream(UpdateSettingFileName, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read);
 			try
 			{
 				return (MstaUpdateSetting)serializer.Deserialize(stream);
@@ -51,14 +50,13 @@ namespace MstaUpdate
 		public static void saveUpdateSetting(MstaUpdateSetting dat)
 		{
 			//アプリケーション設定ファイルの保存
-			string filepath = UpdateSettingFileName;
-			String DirName = Path.GetDirectoryName(filepath);
+			String DirName = Path.GetDirectoryName(UpdateSettingFileName);
 			if(!Directory.Exists(DirName))
 			{
 				Directory.CreateDirectory(DirName);
 			}
 			var serializer = new XmlSerializer(typeof(MstaUpdateSetting));
-			var stream     = new FileStream(filepath, FileMode.Create);
+			var stream     = new FileStream(UpdateSettingFileName, FileMode.Create);
 			try
 			{
 				serializer.Serialize(stream,dat);
