@@ -83,7 +83,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 _mailFlagMode = value;
                 // "NoUpdate" hides the flag label and icon. Any other mode shows them.
-                if (value == "NoUpdate")
+                if (value == MstaDBReceiveJOB.MailFlagMode_NoUpdate)
                 {
                     lLabelFlag.Visible = false;
                     pictureBox1.Visible = false;
@@ -134,7 +134,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             set
             {
                 _mailFlagFailMode = value;
-                if (value == "NoUpdate")
+                if (value == MstaDBReceiveJOB.MailFlagFailMode_NoUpdate)
                 {
                     lLabelFlagFail.Visible = false;
                     pictureBox2.Visible = false;
@@ -268,13 +268,13 @@ namespace Fenmedor.Com.MailStaff.Forms
             //動作モード
             switch (drRJob["DousaMode"].ToString())
             {
-                case "Insert":
+                case MstaDBReceiveJOB.DousaMode_Insert:
                     rdoDousaInsert.Checked = true;
                     break;
-                case "Update":
+                case MstaDBReceiveJOB.DousaMode_Update:
                     rdoDousaUpdate.Checked = true;
                     break;
-                case "InsUpdate":
+                case MstaDBReceiveJOB.DousaMode_InsUpdate:
                     rdoDousaInsUpdate.Checked = true;
                     break;
                 default:
@@ -292,7 +292,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 chkInserKeyCheck.Checked = false;
             }
             //更新タイプ
-            if (drRJob["UpdateType"].ToString() == "First")
+            if (drRJob["UpdateType"].ToString() == MstaDBReceiveJOB.UpdateType_First)
             {
                 rdoUpdateTypeFirst.Checked = true;
                 rdoUpdateTypeOne.Checked = false;
@@ -552,10 +552,10 @@ namespace Fenmedor.Com.MailStaff.Forms
             }
             else
             {
-                mailOpenMode = "MailOpen";
+                mailOpenMode = MstaDBReceiveJOB.MailOpenMode_MailOpen;
             }
 
-            if (mailOpenMode == "MailOpen")
+            if (mailOpenMode == MstaDBReceiveJOB.MailOpenMode_MailOpen)
             {
                 radioMailOpenUpdateOpen.Checked = true;
             }
@@ -570,13 +570,13 @@ namespace Fenmedor.Com.MailStaff.Forms
             }
             else
             {
-                mailFlagMode = "NoUpdate";
+                mailFlagMode = MstaDBReceiveJOB.MailFlagMode_NoUpdate;
             }
 
             // In Update mode the value starts at 0 and takes the stored number only when it
             // parses. A parsed number out of range leaves the earlier value and shows the unset
             // label.
-            if (mailFlagMode == "Update")
+            if (mailFlagMode == MstaDBReceiveJOB.MailFlagMode_Update)
             {
                 radioFlagUpdate.Checked = true;
                 int tmp_mailFlagValue = 0;
@@ -598,10 +598,10 @@ namespace Fenmedor.Com.MailStaff.Forms
             }
             else
             {
-                mailOpenFailMode = "MailOpen";
+                mailOpenFailMode = MstaDBReceiveJOB.MailOpenFailMode_MailOpen;
             }
 
-            if (mailOpenFailMode == "MailOpen")
+            if (mailOpenFailMode == MstaDBReceiveJOB.MailOpenFailMode_MailOpen)
             {
                 radioMailOpenFailUpdateOpen.Checked = true;
             }
@@ -616,9 +616,9 @@ namespace Fenmedor.Com.MailStaff.Forms
             }
             else
             {
-                mailFlagFailMode = "NoUpdate";
+                mailFlagFailMode = MstaDBReceiveJOB.MailFlagFailMode_NoUpdate;
             }
-            if (mailFlagFailMode == "Update")
+            if (mailFlagFailMode == MstaDBReceiveJOB.MailFlagFailMode_Update)
             {
                 radioFlagFailUpdate.Checked = true;
                 mailFlagFailValue = 0;
@@ -783,7 +783,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             bool ReqIsKeyCheck = true;
             if (rdoDousaInsert.Checked)
             {
-                drRJob["DousaMode"] = "Insert";
+                drRJob["DousaMode"] = MstaDBReceiveJOB.DousaMode_Insert;
                 if (chkInserKeyCheck.Checked)
                 {
                     drRJob["InserKeyCheck"] = true;
@@ -796,21 +796,21 @@ namespace Fenmedor.Com.MailStaff.Forms
             }
             else if (rdoDousaUpdate.Checked)
             {
-                drRJob["DousaMode"] = "Update";
+                drRJob["DousaMode"] = MstaDBReceiveJOB.DousaMode_Update;
             }
             else
             {
-                drRJob["DousaMode"] = "InsUpdate";
+                drRJob["DousaMode"] = MstaDBReceiveJOB.DousaMode_InsUpdate;
             }
 
             //更新タイプ
             if (rdoUpdateTypeFirst.Checked)
             {
-                drRJob["UpdateType"] = "First";
+                drRJob["UpdateType"] = MstaDBReceiveJOB.UpdateType_First;
             }
             else
             {
-                drRJob["UpdateType"] = "One";
+                drRJob["UpdateType"] = MstaDBReceiveJOB.UpdateType_One;
             }
 
             // Key columns are required in every mode except Insert without key check. In that mode
@@ -831,7 +831,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                     {
                         // A key with condition "1" must have a fixed value. When it is empty, the
                         // matching grid cell is selected before the message.
-                        if (arry2[1].ToString() == "1")
+                        if (arry2[1].ToString() == MstaDBReceiveJOB.KeyColumns_type_fix)
                         {
                             if ((arry2[2] == null) || (arry2[2].ToString().Length == 0))
                             {
@@ -899,7 +899,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                         bool isKeyC = false;
                         foreach (ArrayList arry2 in keyArry)
                         {
-                            if ((arry2[0].ToString() == target_id) && (arry2[1].ToString() == "0"))
+                            if ((arry2[0].ToString() == target_id) && (arry2[1].ToString() == MstaDBReceiveJOB.KeyColumns_type_default))
                             {
                                 isKeyC = true;
                                 break;
@@ -918,9 +918,9 @@ namespace Fenmedor.Com.MailStaff.Forms
 
                         }
                         //指定された変換元が固定値でなければ、メールフォーマットの項目が指定されている
-                        if (!tmp_mapvalue.StartsWith("[")) //MapValueやFixedValueなどが入る時は[○○]になっている仕様のため、そうじゃなければ値が入っている
+                        if (!tmp_mapvalue.StartsWith(MstaDBReceiveJOBDetail.FixedData_prefix)) //MapValueやFixedValueなどが入る時は[○○]になっている仕様のため、そうじゃなければ値が入っている
                         {
-                            dr_job_d["MapType"] = "Mfmt";
+                            dr_job_d["MapType"] = MstaDBReceiveJOBDetail.MapType_Mfmt;
                             dr_job_d["MapStr"] = System.DBNull.Value;
                             foreach (DataRow md_row in dtMailFmtDetail.Rows)
                             {
@@ -937,13 +937,13 @@ namespace Fenmedor.Com.MailStaff.Forms
                         }
                         else
                         {
-                            dr_job_d["MapType"] = "FixedData";
+                            dr_job_d["MapType"] = MstaDBReceiveJOBDetail.MapType_FixedData;
                             dr_job_d["MapStr"] = tmp_mapvalue;
                             map_type = MstaDBReceiveJOBDetail.getFixedDataType(tmp_mapvalue);
                             map_type_name = MstaDBReceiveJOBDetail.getFixedDataName(tmp_mapvalue);
                             // Only "[fixedValue]" makes the FixedValue column required and
                             // type-checked. It also skips the convertibility check below.
-                            if (tmp_mapvalue == "[fixedValue]")
+                            if (tmp_mapvalue == MstaDBReceiveJOBDetail.FixedData_FixedValue)
                             {
                                 found_f = true;
                             }
@@ -1037,7 +1037,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 foreach (ArrayList arry2 in keyArry)
                 {
-                    if (arry2[1].ToString() == "0")
+                    if (arry2[1].ToString() == MstaDBReceiveJOB.KeyColumns_type_default)
                     {
                         string keyStr = arry2[0].ToString();
                         bool found_f = false;
@@ -1074,7 +1074,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             drRJob["MailOpenMode"] = mailOpenMode;
             // Update mode needs a flag value in 0..MFLAG_LIST.Length-1. With NoUpdate the value is
             // stored as it stands, including -1.
-            if ((mailFlagMode == "Update") && (mailFlagValue < 0 || mailFlagValue >= md1tbl.MFLAG_LIST.Length))
+            if ((mailFlagMode == MstaDBReceiveJOB.MailFlagMode_Update) && (mailFlagValue < 0 || mailFlagValue >= md1tbl.MFLAG_LIST.Length))
             {
                 lLabelFlag.Focus();
                 MessageBox.Show("更新するフラグの値が設定されていません。");
@@ -1085,7 +1085,7 @@ namespace Fenmedor.Com.MailStaff.Forms
 
             drRJob["MailOpenFailMode"] = mailOpenFailMode;
             // Same range rule as above for the failure flag.
-            if (mailFlagFailMode == "Update")
+            if (mailFlagFailMode == MstaDBReceiveJOB.MailFlagFailMode_Update)
             {
                 if (mailFlagFailValue < 0 || mailFlagFailValue >= md1tbl.MFLAG_LIST.Length)
                 {
@@ -1136,10 +1136,10 @@ namespace Fenmedor.Com.MailStaff.Forms
             DataRow dr = MstaConfig.meta_receiveJob.getRow(dataId);
             // Only an active job with auto receive is switched to Stop and saved before removal.
             // The one-second pause runs only in that case.
-            if ((dr["Status"].ToString() == "Active") &&
+            if ((dr["Status"].ToString() == MstaDBReceiveJOB.Status_Active) &&
                 (bool.Parse(dr["RecvAuto"].ToString()) == true))
             {
-                dr["Status"] = "Stop"; //一応使用しないようステータスを変更しておく
+                dr["Status"] = MstaDBReceiveJOB.Status_Stop; //一応使用しないようステータスを変更しておく
                 MstaConfig.meta_receiveJob.saveTableData();
                 Thread.Sleep(1000);
             }
@@ -1287,7 +1287,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                     arry.Add(row.Cells[KCC_ClmID.Name].Value.ToString());
                     if ((row.Cells[KCC_Cond.Name].Value != null) && (row.Cells[KCC_Cond.Name].Value.ToString() == KCC_cond_fix))
                     {
-                        arry.Add("1");
+                        arry.Add(MstaDBReceiveJOB.KeyColumns_type_fix);
                         if (row.Cells[KCC_FixVal.Name].Value != null)
                         {
                             vstr = row.Cells[KCC_FixVal.Name].Value.ToString();
@@ -1295,7 +1295,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                     }
                     else
                     {
-                        arry.Add("0");
+                        arry.Add(MstaDBReceiveJOB.KeyColumns_type_default);
                     }
                     arry.Add(vstr);
                     keyArry.Add(arry);
@@ -1312,7 +1312,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             foreach (ArrayList arry in keyArry)
             {
                 string KCClmID = arry[0].ToString();
-                string KCCond = "0";
+                string KCCond = MstaDBReceiveJOB.KeyColumns_type_default;
                 if (arry.Count > 1)
                 {
                     KCCond = arry[1].ToString();
@@ -1335,7 +1335,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                         dataGridViewKeyColumns.EndEdit();
                         dgvrow.Cells[KCC_Check.Name].Selected = true;
                         dataGridViewKeyColumns.BeginEdit(true);
-                        if (KCCond == "1")
+                        if (KCCond == MstaDBReceiveJOB.KeyColumns_type_fix)
                         {
                             dgvrow.Cells[KCC_Cond.Name].Value = (KCC_cond_fix);
                         }

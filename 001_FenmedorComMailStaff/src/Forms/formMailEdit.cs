@@ -683,8 +683,8 @@ namespace Fenmedor.Com.MailStaff.Forms
             Encoding fromEncoding = Encoding.Unicode;
             Encoding toEncoding = MailCommon.CurrentEncoding;
 
-            string textWithoutCRLF = this.richDisplayText.Text.Replace(CRLF, "\n");
-            string textWithCRLF = textWithoutCRLF.Replace("\n", CRLF);
+            string textWithoutCRLF = this.richDisplayText.Text.Replace(CRLF, LF);
+            string textWithCRLF = textWithoutCRLF.Replace(LF, CRLF);
             
             byte[] fromBytes = fromEncoding.GetBytes(textWithCRLF);
             byte[] toBytes = Encoding.Convert(fromEncoding, toEncoding, fromBytes);
@@ -719,7 +719,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                 string partHeader = "Content-Disposition: attachment;\r\n";
                 partHeader += " filename=\"" + fileName + "\"\r\n";
                 //キャッシュの内容は元の転送エンコードのまま（指定なしの "?" は 7bit）
-                partHeader += "Content-Transfer-Encoding: " + (tagData.TransferEncoding == "?" ? "7bit" : tagData.TransferEncoding);
+                partHeader += "Content-Transfer-Encoding: " + (tagData.TransferEncoding == "?" ? AstTransferEncodingName_L._7bit : tagData.TransferEncoding);
 
                 string strCachePath = MailCommon.GetSrcMessagePartCachePath(tagData.CacheId, mailTableId);
                 string strWorkAttachBody = MailCommon.FileManager.Read(strCachePath, MailCommon.CurrentEncoding);
@@ -748,7 +748,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             MailCommon.SetupMdbDataFromSrcMessage(
                 mSrcId, mNodeId, mailTableId,
                 mailCtrl.mdbHead,
-                0, 1, null, null);
+                md1tbl.MFLAG_none, md1tbl.MKIND_SEND, null, null);
 
             //Infocenterのコントロールィが更新の必要あるをセットする。
             MailCommon.NeedControlsUpdate = true;
@@ -985,11 +985,11 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 for (int i = 0; i < msgReader.Body.PartMessageReaders.Length; i++)
                 {
-                    string part_fileName = msgReader.Body.PartMessageReaders[i].Header.GetHeaderValue("X-Ast-FileName");
-                    string part_cachePath = msgReader.Body.PartMessageReaders[i].Header.GetHeaderValue("X-Ast-CacheId");
-                    string part_transferEncoding = msgReader.Body.PartMessageReaders[i].Header.GetHeaderValue("X-Ast-Transfer-Encoding");
-                    //添付ファイル名とキャッシュパスがある場合添付ファイルを設定する
-                    if (part_fileName != "" && part_cachePath != "")
+                    string part_fileName = msgReader.Body.PartMessageReaders[i].Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_FileName);
+                    string part_cacheId = msgReader.Body.PartMessageReaders[i].Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_CacheId);
+                    string part_transferEncoding = msgReader.Body.PartMessageReaders[i].Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_Transfer_Encoding);
+                    //添付ファイル名とキャッシュIDがある場合添付ファイルを設定する
+                    if (part_fileName != "" && part_cacheId != "")
                     {
                         System.Windows.Forms.ListViewItem lvi = new ListViewItem();
                         AstAttachmentsListViewItemTag lvi_tag = new AstAttachmentsListViewItemTag();
@@ -1005,7 +1005,7 @@ namespace Fenmedor.Com.MailStaff.Forms
 
                         //作られた添付ファイルオブジェクトをリストビューに追加する
                         lvi_tag.FileName = part_fileName;
-                        lvi_tag.CacheId = part_cachePath;
+                        lvi_tag.CacheId = part_cacheId;
                         lvi_tag.TransferEncoding = part_transferEncoding;
                         lvi.Text = part_fileName;
                         lvi.Tag = lvi_tag;
@@ -1195,11 +1195,11 @@ namespace Fenmedor.Com.MailStaff.Forms
                     //中身を読み込む
                     switch (lvi_tag.TransferEncoding.ToLower())
                     {
-                        case "base64":
+                        case AstTransferEncodingName_L.base64:
                             bytes = Convert.FromBase64String(
                                 MailCommon.FileManager.Read(cachePath, Encoding.ASCII));
                             break;
-                        case "quoted-printable":
+                        case AstTransferEncodingName_L.quoted_printable:
                             AstQuotedPrintable quotedPrintable = new AstQuotedPrintable();
                             bytes = quotedPrintable.DecodeToBytes(
                                  MailCommon.FileManager.Read(cachePath, Encoding.ASCII));
@@ -1339,7 +1339,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             {
                 for (int i = 0; i < fileNames.Length; i++)
                 {
-                    AddAttachment(fileNames[i], "base64");
+                    AddAttachment(fileNames[i], AstTransferEncodingName_L.base64);
                     mblnAttachmentsChanged = true;
                 }
             }

@@ -91,7 +91,7 @@ namespace MstaUpdate
                 {
                     MstaLog.outLog(MstaLog.LOG_LVL.DEBUG, "setting.Reg_kind=" + setting.Reg_kind);
 
-                    if (setting.Reg_kind == "LocalMachine")
+                    if (setting.Reg_kind == MstaUpdateSetting.REG_KIND_LocalMachine)
                     {
                         RegistryKey rKey = Registry.LocalMachine.OpenSubKey(setting.Reg_Path);
                         installPath = (string)rKey.GetValue(setting.Reg_Key);

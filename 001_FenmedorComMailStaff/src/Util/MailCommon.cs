@@ -79,7 +79,7 @@ namespace Fenmedor.Com.MailStaff.Util
     /// <summary>
     /// 現在の符号化方式
     /// </summary>
-    public static Encoding CurrentEncoding = Encoding.GetEncoding("iso-2022-jp");
+    public static Encoding CurrentEncoding = Encoding.GetEncoding(AstEncodingName_L.iso_2022_jp);
 
 
     /// <summary>
@@ -163,7 +163,7 @@ namespace Fenmedor.Com.MailStaff.Util
       {
         for (int i = 0; i < mr.Body.PartMessageReaders.Length; i ++)
         {
-          string cacheId = mr.Body.PartMessageReaders[ i ].Header.GetHeaderValue("X-Ast-CacheId");
+          string cacheId = mr.Body.PartMessageReaders[ i ].Header.GetHeaderValue(HeaderName.X_Ast_CacheId);
 
           // Parts without an X-Ast-CacheId were kept inline and need no separate file.
           if ((cacheId != "") && (! File.Exists(GetSrcMessagePartCachePath(cacheId, maccDataID))))
@@ -1025,7 +1025,7 @@ namespace Fenmedor.Com.MailStaff.Util
         r["md1_opened"]      = false;
         
         // RECVは編集不可、SENDは編集可能にする
-        if (mailKind == 0)
+        if (mailKind == md1tbl.MKIND_RECV)
         {
           r["md1_editable"] = false;
         }

@@ -59,7 +59,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public void readTableDataFromDataRowID(string p_phisicalTableName, string p_dataFileName, Guid DataRowId, string JobId)
         {
             phisicalTableName = p_phisicalTableName;
-            refTableName = p_phisicalTableName + "_REF";
+            refTableName = p_phisicalTableName + MstaConst.refTableNameSafix;
             dataFileName = MstaConst.DataPath + "\\" + p_dataFileName;
 
 
@@ -89,7 +89,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public void readTableDataFromMailRowID(string p_phisicalTableName, string p_dataFileName, Guid MailRowId, string JobId)
         {
             phisicalTableName = p_phisicalTableName;
-            refTableName = p_phisicalTableName + "_REF";
+            refTableName = p_phisicalTableName + MstaConst.refTableNameSafix;
             dataFileName = MstaConst.DataPath + "\\" + p_dataFileName;
 
 
@@ -112,7 +112,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public void readTableDataFromJobActionID(string p_phisicalTableName, string p_dataFileName, Guid JobActionID)
         {
             phisicalTableName = p_phisicalTableName;
-            refTableName = p_phisicalTableName + "_REF";
+            refTableName = p_phisicalTableName + MstaConst.refTableNameSafix;
             dataFileName = MstaConst.DataPath + "\\" + p_dataFileName;
 
             string selectStrSql = "SELECT * FROM " + refTableName + " WHERE JobActionID = " + MstaDB.GuidPrefix + JobActionID.ToString() + MstaDB.GuidSuffix;
@@ -126,7 +126,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public void readNullDataTable(string p_phisicalTableName, string p_dataFileName)
         {
             phisicalTableName = p_phisicalTableName;
-            refTableName = p_phisicalTableName + "_REF";
+            refTableName = p_phisicalTableName + MstaConst.refTableNameSafix;
             dataFileName = MstaConst.DataPath + "\\" + p_dataFileName;
 
             string selectStrSql = "SELECT * FROM " + refTableName + " WHERE DataID <> DataID";
@@ -160,7 +160,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public void readJobHistoryDataIdList(string p_phisicalTableName, string p_dataFileName, string JobId)
         {
             phisicalTableName = p_phisicalTableName;
-            refTableName = p_phisicalTableName + "_REF";
+            refTableName = p_phisicalTableName + MstaConst.refTableNameSafix;
             dataFileName = MstaConst.DataPath + "\\" + p_dataFileName;
 
             string selectStrSql = "SELECT distinct DataID FROM " + refTableName + " WHERE " +

@@ -142,9 +142,9 @@ namespace Fenmedor.Com.MailStaff.Util
             // A message without parts is checked as a single part using its top-level headers.
             if (message.Body.PartMessages == null)
             {
-                ff = message.Header.GetHeaderValue("X-Ast-FileName");
-                ctid = message.Header.GetHeaderValue("X-Ast-CacheId");
-                te = message.Header.GetHeaderValue("X-Ast-Transfer-Encoding");
+                ff = message.Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_FileName);
+                ctid = message.Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_CacheId);
+                te = message.Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_Transfer_Encoding);
                 // A part is listed only when both X-Ast-FileName and X-Ast-CacheId are non-empty.
                 // The four lists are filled together, so index i refers to the same part in each
                 // of them.
@@ -166,9 +166,9 @@ namespace Fenmedor.Com.MailStaff.Util
             {
                 for (i = 0; i < message.Body.PartMessages.Length; i++)
                 {
-                    ff = message.Body.PartMessageReaders[i].Header.GetHeaderValue("X-Ast-FileName");
-                    ctid = message.Body.PartMessageReaders[i].Header.GetHeaderValue("X-Ast-CacheId");
-                    te = message.Body.PartMessageReaders[i].Header.GetHeaderValue("X-Ast-Transfer-Encoding");
+                    ff = message.Body.PartMessageReaders[i].Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_FileName);
+                    ctid = message.Body.PartMessageReaders[i].Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_CacheId);
+                    te = message.Body.PartMessageReaders[i].Header.GetHeaderValue(MailCommon.HeaderName.X_Ast_Transfer_Encoding);
                     if ( ff != "" && ctid != "" )
                     {
                         mimelist.Add(message.Body.PartMessageReaders[i].Header.FileName);

@@ -67,7 +67,7 @@ namespace Fenmedor.Com.MailStaff.Util
                 // because reading their fields throws; RecvAuto must hold a "True" or "False" text
                 // or Boolean.Parse throws.
                 if (dr.RowState != DataRowState.Deleted && dr.RowState != DataRowState.Detached
-                    && dr["Status"].ToString() == "Active"
+                    && dr["Status"].ToString() == MstaDBReceiveJOB.Status_Active
                     && Boolean.Parse(dr["RecvAuto"].ToString()))
                 {
                     string jobID = dr["ID"].ToString();

@@ -359,7 +359,7 @@ namespace Fenmedor.Com.MailStaff.Util
             Directory.CreateDirectory(MailCommon.GetSrcMessageDirPath(dataID));
             MailCommon.FileManager.Write(MailCommon.GetSrcMessagePath(srcId, dataID), w.GetMessage(), MailCommon.CurrentEncoding);
             MailCommon.CreateCacheMessage(srcId, MailCommon.CurrentEncoding, dataID);
-            MailCommon.SetupMdbDataFromSrcMessage(srcId, mailCtrl.sendNodeTag.NodeId, dataID, mailCtrl.mdbHead, 0, md1tbl.MKIND_SEND, null, null);
+            MailCommon.SetupMdbDataFromSrcMessage(srcId, mailCtrl.sendNodeTag.NodeId, dataID, mailCtrl.mdbHead, md1tbl.MFLAG_none, md1tbl.MKIND_SEND, null, null);
             return srcId;
         }
 
@@ -469,7 +469,7 @@ namespace Fenmedor.Com.MailStaff.Util
         /// </summary>
         private static byte[] messageForSend(byte[] source)
         {
-            Encoding raw = Encoding.GetEncoding("iso-8859-1");
+            Encoding raw = Encoding.GetEncoding(AstEncodingName_L.iso_8859_1);
             string text = raw.GetString(source);
             int end = text.IndexOf("\r\n\r\n");
             if (end < 0) return source;

@@ -35,7 +35,7 @@ namespace Fenmedor.Com.MailStaff.Util {
 		// Select() で行を写してから回す。送信中に画面側で表が変わっても列挙が壊れない
 		foreach (DataRow row in table.Select()) {
 			if (row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached
-			    && row["Status"].ToString() == "Active"
+			    && row["Status"].ToString() == MstaDBSendJOB.Status_Active
 			    && bool.Parse(row["SendJobAuto"].ToString())) {
 				String id = row["ID"].ToString ();
 				// Controllers are created on demand here, one per active auto-run job.

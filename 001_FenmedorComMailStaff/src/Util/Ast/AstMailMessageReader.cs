@@ -583,17 +583,17 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 					//大文字小文字を区別せず比較
 					switch(name.ToLower())
 					{
-						case "from":
+						case AstHeaderName_L.from:
 							mstrFrom = val;
 							break;
-						case "sender":
+						case AstHeaderName_L.sender:
 							mstrSender = val;
 							break;
-						case "reply-to":
+						case AstHeaderName_L.reply_to:
 							mstrReply_To = val;
 							break;
 
-						case "to":
+						case AstHeaderName_L.to:
 							to_count ++;
 							// To, Cc and Bcc headers may repeat; each value is collected, and all
 							// of them are joined with ", " below.
@@ -601,56 +601,56 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 							to[to_count - 1] = val;
 							break;
 
-						case "cc":
+						case AstHeaderName_L.cc:
 							cc_count ++;
 							cc = AstArray.ConvertArrayLength(cc , cc_count);
 							cc[cc_count - 1] = val;
 							break;
 
-						case "bcc":
+						case AstHeaderName_L.bcc:
 							bcc_count ++;
 							bcc = AstArray.ConvertArrayLength(bcc , bcc_count);
 							bcc[bcc_count - 1] = val;
 							break;
 					
-						case "subject":
+						case AstHeaderName_L.subject:
 							mstrSubject = val;
 							break;
-						case "date":
+						case AstHeaderName_L.date:
 							mstrDate = val;
 							break;
-						case "message-id":
+						case AstHeaderName_L.message_id:
 							mstrMessage_Id = val;
 							break;
-						case "in-reply-to":
+						case AstHeaderName_L.in_reply_to:
 							mstrIn_Reply_To = val;
 							break;
-						case "references":
+						case AstHeaderName_L.references:
 							mstrReferences = val;
 							break;
-						case "return-path":
+						case AstHeaderName_L.return_path:
 							mstrReturn_Path = val;
 							break;
 
-						case "received":
+						case AstHeaderName_L.received:
 							received_count ++;
 							mstrReceivedArray = AstArray.ConvertArrayLength(mstrReceivedArray , received_count);
 							mstrReceivedArray[received_count - 1] = val;
 							break;
 
-						case "mime-version":
+						case AstHeaderName_L.mime_version:
 							mstrMIME_Version = val;
 							break;
 
-						case "content-type":
+						case AstHeaderName_L.content_type:
 							mstrContent_Type = val;
 							break;
 
-						case "content-transfer-encoding":
+						case AstHeaderName_L.content_transfer_encoding:
 							mstrContent_Transfer_Encoding = val;
 							break;
 
-						case "content-disposition":
+						case AstHeaderName_L.content_disposition:
 							mstrContent_Disposition = val;
 							break;
 					}
@@ -697,13 +697,13 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 				this.mstrBcc = wk_str.Trim().TrimEnd(',');
 
 				//文字セット取得
-				mstrCharSet = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , "charset");
+				mstrCharSet = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , AstParameterName.charset);
 
 				//パート分割境界文字列取得
-				mstrBoundary = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , "boundary");
+				mstrBoundary = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , AstParameterName.boundary);
 
 				//ファイル名取得
-				string strFileName = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Disposition , "filename");
+				string strFileName = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Disposition , AstParameterName.filename);
 
 				//ファイル名はデコードしておく
 				mstrFileName = AstMailMessageAnalyzeTool.ConvertToDecodedHeader(strFileName);
@@ -777,10 +777,10 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 				this.mDefaultEncoding = defaultEncoding;
 
 				//デフォルトエンコードで初期化しておく
-				string strCharSet = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , "charset");
+				string strCharSet = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , AstParameterName.charset);
 
-				this.mstrFileName = AstMailMessageAnalyzeTool.GetParameterValue(content_Disposition , "filename");
-				this.mstrBoundaryText = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , "boundary");
+				this.mstrFileName = AstMailMessageAnalyzeTool.GetParameterValue(content_Disposition , AstParameterName.filename);
+				this.mstrBoundaryText = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , AstParameterName.boundary);
 
 				if(strCharSet != "")
 				{
@@ -812,10 +812,10 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 				this.mDefaultEncoding = Encoding.ASCII;
 
 				//デフォルトエンコードで初期化しておく
-				string strCharSet = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , "charset");
+				string strCharSet = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , AstParameterName.charset);
 
-				this.mstrFileName = AstMailMessageAnalyzeTool.GetParameterValue(content_Disposition , "filename");
-				this.mstrBoundaryText = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , "boundary");
+				this.mstrFileName = AstMailMessageAnalyzeTool.GetParameterValue(content_Disposition , AstParameterName.filename);
+				this.mstrBoundaryText = AstMailMessageAnalyzeTool.GetParameterValue(mstrContent_Type , AstParameterName.boundary);
 
 				if(strCharSet != "")
 				{
@@ -934,7 +934,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 					
 					// Dot unstuffing is skipped for base64, whose alphabet cannot begin a line
 					// with a dot.
-					if(this.mstrContent_Transfer_Encoding.ToLower() != "base64")
+					if(this.mstrContent_Transfer_Encoding.ToLower() != AstTransferEncodingName_L.base64)
 					{
 						//シングルドット開始は元に戻す
 						strSrcText = AstMailMessageAnalyzeTool.ConvertToSingleDotStart(strSrcText);
@@ -948,7 +948,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 						{
 							switch(mstrContent_Transfer_Encoding.ToLower())
 							{
-								case "base64":
+								case AstTransferEncodingName_L.base64:
 									mbytBinaryValue = Convert.FromBase64String(strSrcText);
 									//エンコーディングの判定
 									Encoding enc = MstaEncoding.GetCode( mbytBinaryValue );
@@ -964,7 +964,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 									}
 									break;
 
-								case "quoted-printable":
+								case AstTransferEncodingName_L.quoted_printable:
 									AstQuotedPrintable QpEncoder = new AstQuotedPrintable(); 
 									mbytBinaryValue = QpEncoder.DecodeToBytes(strSrcText);
 									//エンコーディングの判定
@@ -1004,14 +1004,14 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 						{
 							switch(mstrContent_Transfer_Encoding.ToLower())
 							{
-								case "base64":
+								case AstTransferEncodingName_L.base64:
 									mbytBinaryValue = Convert.FromBase64String(strSrcText);
 									// An attachment with a file name gets no display text; only
 									// BinaryValue holds its content.
 									mstrDisplayText = "";
 									break;
 
-								case "quoted-printable":
+								case AstTransferEncodingName_L.quoted_printable:
 									AstQuotedPrintable QpEncoder = new AstQuotedPrintable(); 
 									mbytBinaryValue = QpEncoder.DecodeToBytes(strSrcText);
 									mstrDisplayText = "";

@@ -26,7 +26,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 		private Encoding mEnc = Encoding.ASCII;
 
 		//転送コード
-		private string mstrTransferEncoding = "7bit";
+		private string mstrTransferEncoding = AstTransferEncodingName_L._7bit;
 
 		public AstMailMessageWriter(Encoding enc , AstTransferEncodingType transferEncoding)
 		{
@@ -37,23 +37,23 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 			switch(this.mTransferEncoding)
 			{
 				case AstTransferEncodingType._7bit:
-					mstrTransferEncoding = "7bit";
+					mstrTransferEncoding = AstTransferEncodingName_L._7bit;
 					break;
 				
 				case AstTransferEncodingType._8bit:
-					mstrTransferEncoding = "8bit";
+					mstrTransferEncoding = AstTransferEncodingName_L._8bit;
 					break;
 				
 				case AstTransferEncodingType.binary:
-					mstrTransferEncoding = "binary";
+					mstrTransferEncoding = AstTransferEncodingName_L.binary;
 					break;
 
 				case AstTransferEncodingType.quoted_printable:
-					mstrTransferEncoding = "quoted-printable";
+					mstrTransferEncoding = AstTransferEncodingName_L.quoted_printable;
 					break;
 
 				case AstTransferEncodingType.base64:
-					mstrTransferEncoding = "base64";
+					mstrTransferEncoding = AstTransferEncodingName_L.base64;
 					break;
 			}
 
@@ -67,7 +67,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
             //フィールド初期化
             this.mEnc = Encoding.ASCII;
             this.mTransferEncoding = AstTransferEncodingType._7bit;
-            mstrTransferEncoding = "7bit";
+            mstrTransferEncoding = AstTransferEncodingName_L._7bit;
 
 
             //ヘッダライタ初期化
@@ -213,9 +213,9 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 
 					// A boundary in an additional Content-Type header replaces the GUID, so the
 					// body delimiters match the boundary written in that header.
-					if(AstMailMessageAnalyzeTool.GetHeaderName(wk).ToLower() == "content-type")
+					if(AstMailMessageAnalyzeTool.GetHeaderName(wk).ToLower() == AstHeaderName_L.content_type)
 					{
-						string bWk = AstMailMessageAnalyzeTool.GetParameterValue(wk , "boundary");
+						string bWk = AstMailMessageAnalyzeTool.GetParameterValue(wk , AstParameterName.boundary);
 						if(bWk != "")
 						{
 							boundaryText = bWk;
@@ -473,63 +473,63 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 				//不明なヘッダは追加ヘッダとして格納する
 				switch(name.ToLower())
 				{
-					case "from":
+					case AstHeaderName_L.from:
 						mstrFrom = val;
 						break;
 					
-					case "sender":
+					case AstHeaderName_L.sender:
 						mstrSender = val;
 						break;
 
-					case "reply-to":
+					case AstHeaderName_L.reply_to:
 						mstrReply_To = val;
 						break;
 
-					case "to":
+					case AstHeaderName_L.to:
 						mstrTo = val;
 						break;
 
-					case "cc":
+					case AstHeaderName_L.cc:
 						mstrCc = val;
 						break;
 
-					case "bcc":
+					case AstHeaderName_L.bcc:
 						mstrBcc = val;
 						break;
 
-					case "subject":
+					case AstHeaderName_L.subject:
 						mstrSubject = val;
 						break;
 
-					case "date":
+					case AstHeaderName_L.date:
 						mstrDate = val;
 						break;
 
-					case "message-id":
+					case AstHeaderName_L.message_id:
 						mstrMessage_Id = val;
 						break;
 
-					case "in-reply-to":
+					case AstHeaderName_L.in_reply_to:
 						mstrIn_Reply_To = val;
 						break;
 
-					case "references":
+					case AstHeaderName_L.references:
 						mstrReferences = val;
 						break;
 
-					case "mime-version":
+					case AstHeaderName_L.mime_version:
 						//MIME_Versionはヘッダ配列には追加しない
 						break;
 					
-					case "content-type":
+					case AstHeaderName_L.content_type:
 						//Content_Type はヘッダ配列には追加しない
 						break;
 
-					case "content-transfer-encoding":
+					case AstHeaderName_L.content_transfer_encoding:
 						//Content-Transfer-Encoding はヘッダ配列には追加しない
 						break;
 					
-					case "content-disposition":
+					case AstHeaderName_L.content_disposition:
 						//Content-Disposition はヘッダ配列には追加しない
 						break;
 
@@ -593,7 +593,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 			private Encoding mEnc = Encoding.ASCII;
 
 			//転送コード
-			private string mstrTransferEncoding = "7bit";
+			private string mstrTransferEncoding = AstTransferEncodingName_L._7bit;
 
 			public AstBody(Encoding enc , AstTransferEncodingType transferEncoding)
 			{
@@ -604,23 +604,23 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
 				switch(this.mTransferEncoding)
 				{
 					case AstTransferEncodingType._7bit:
-						mstrTransferEncoding = "7bit";
+						mstrTransferEncoding = AstTransferEncodingName_L._7bit;
 						break;
 				
 					case AstTransferEncodingType._8bit:
-						mstrTransferEncoding = "8bit";
+						mstrTransferEncoding = AstTransferEncodingName_L._8bit;
 						break;
 				
 					case AstTransferEncodingType.binary:
-						mstrTransferEncoding = "binary";
+						mstrTransferEncoding = AstTransferEncodingName_L.binary;
 						break;
 
 					case AstTransferEncodingType.quoted_printable:
-						mstrTransferEncoding = "quoted-printable";
+						mstrTransferEncoding = AstTransferEncodingName_L.quoted_printable;
 						break;
 
 					case AstTransferEncodingType.base64:
-						mstrTransferEncoding = "base64";
+						mstrTransferEncoding = AstTransferEncodingName_L.base64;
 						break;
 				}
 			}
@@ -629,7 +629,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
                 //フィールド初期化
                 this.mEnc = Encoding.ASCII;
                 this.mTransferEncoding = AstTransferEncodingType._7bit;
-                mstrTransferEncoding = "7bit";
+                mstrTransferEncoding = AstTransferEncodingName_L._7bit;
 
             }
             #region "プロパティ"
