@@ -739,9 +739,9 @@ namespace Fenmedor.Com.MailStaff.Forms
             sortTimeList();
             string[] times = new string[lbxTimeList.Items.Count];
             int i = 0;
-            foreach (string aaa in lbxTimeList.Items)
+            foreach (string time in lbxTimeList.Items)
             {
-                times[i] = aaa;
+                times[i] = time;
                 i++;
             }
             drRJob["TimeList"] = MstaCsvUtil.CreateCSVString(times);

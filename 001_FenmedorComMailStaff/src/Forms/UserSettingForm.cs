@@ -602,13 +602,13 @@ namespace Fenmedor.Com.MailStaff.Forms {
 				if (System.IO.Directory.Exists(folderBrowserDialog1.SelectedPath)) {
 					// The count starts at -1 so that a folder whose listing throws is treated as
 					// not empty and refused.
-					int sagc = -1;
+					int entryCount = -1;
 					try {
-						sagc = System.IO.Directory.GetFiles(folderBrowserDialog1.SelectedPath).Length 
+						entryCount = System.IO.Directory.GetFiles(folderBrowserDialog1.SelectedPath).Length 
 							+ System.IO.Directory.GetDirectories(folderBrowserDialog1.SelectedPath).Length;
 					} catch (System.Exception) {
 					}
-					if ( sagc != 0 ) {
+					if ( entryCount != 0 ) {
 						MessageBox.Show("移動先は空のディレクトリである必要があります。指定したフォルダは指定できません。");
 						return;
 					}

@@ -54,10 +54,7 @@ namespace Fenmedor.Com.MailStaff.Util
         public const string condKey_subject = "件名";
         public const string condKey_to = "宛先";
         public const string condKey_cc = "CC";
-        /// <summary>
-        /// The constant name says subject, but the label means To or CC.
-        /// </summary>
-        public const string condKey_subject_or_cc = "宛先またはCC";
+        public const string condKey_to_or_cc = "宛先またはCC";
         public const string condKey_sender = "送信者";
         public const string condKey_body = "本文";
         public const string condKey_all = "全ての内容";

@@ -371,7 +371,7 @@ namespace Fenmedor.Com.MailStaff.Util
                     case MstaDBReceiveJOB.condKey_subject: targets = new string[] { mr.mail_subject }; break;
                     case MstaDBReceiveJOB.condKey_to: targets = new string[] { mr.mail_to }; break;
                     case MstaDBReceiveJOB.condKey_cc: targets = new string[] { mr.mail_cc }; break;
-                    case MstaDBReceiveJOB.condKey_subject_or_cc: targets = new string[] { mr.mail_to, mr.mail_cc }; break;
+                    case MstaDBReceiveJOB.condKey_to_or_cc: targets = new string[] { mr.mail_to, mr.mail_cc }; break;
                     case MstaDBReceiveJOB.condKey_sender: targets = new string[] { mr.mail_from }; break;
                     case MstaDBReceiveJOB.condKey_body: targets = new string[] { mr.mail_text }; break;
                     default: targets = new string[] { mr.mail_subject, mr.mail_to, mr.mail_cc, mr.mail_from, mr.mail_text }; break;
