@@ -727,7 +727,6 @@ namespace Fenmedor.Com.MailStaff.Forms
 
 		private void AddListBoxItemsFromSrcText(string srcText, System.Windows.Forms.ListBox target)
 		{
-			AstMailMessageAnalyzeTool tool = new AstMailMessageAnalyzeTool();
 			string[] addresses = AstMailMessageAnalyzeTool.ConvertToAddressCommentArray(srcText);
 
 			if (addresses != null)

@@ -472,7 +472,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                     bool found_f = false;
                     foreach (DataRow row2 in dtColumnDef.Rows)
                     {
-                        string tmp_id = (string)row2["ID"].ToString();
+                        string tmp_id = row2["ID"].ToString();
                         if (tmp_id == target_id)
                         {
                             found_f = true;
@@ -482,7 +482,6 @@ namespace Fenmedor.Com.MailStaff.Forms
 
                     if (!found_f)
                     {
-                        string resMsg = row["TableClmName"].ToString();
                         row.BeginEdit();
                         row.Delete();
                         row.EndEdit();
@@ -873,11 +872,11 @@ namespace Fenmedor.Com.MailStaff.Forms
                     //このデータ項目のタイプを取得する
                     foreach (DataRow column_dr in dtColumnDef.Rows)
                     {
-                        string tmp_id = (string)column_dr["ID"].ToString();
+                        string tmp_id = column_dr["ID"].ToString();
                         if (target_id == tmp_id)
                         {
-                            target_type = (string)column_dr["ColumnType"].ToString();
-                            target_name = (string)column_dr["ColumnName"].ToString();
+                            target_type = column_dr["ColumnType"].ToString();
+                            target_name = column_dr["ColumnName"].ToString();
                             break;
                         }
                     }
@@ -924,11 +923,11 @@ namespace Fenmedor.Com.MailStaff.Forms
                             dr_job_d["MapStr"] = System.DBNull.Value;
                             foreach (DataRow md_row in dtMailFmtDetail.Rows)
                             {
-                                string tmp_id = (string)md_row["ID"].ToString();
-                                string tmp_name = (string)md_row["ClmName"].ToString();
+                                string tmp_id = md_row["ID"].ToString();
+                                string tmp_name = md_row["ClmName"].ToString();
                                 if (tmp_mapvalue == tmp_id)
                                 {
-                                    map_type = (string)md_row["ClmType"].ToString();
+                                    map_type = md_row["ClmType"].ToString();
                                     map_type_name = tmp_name;
                                     dr_job_d["MapStr"] = tmp_name;
                                     break;
@@ -1222,9 +1221,6 @@ namespace Fenmedor.Com.MailStaff.Forms
         /// </summary>
         private void setCurrentData(DataRow dr, int sel)
         {
-            int rNum = getDataRowCount();
-            string id = dr["ID"].ToString();
-            int idx = 0;
             dataGridView1.CurrentCell.Selected = false;
             dataGridView1.CurrentCell = null;
             foreach (DataGridViewRow r in dataGridView1.Rows)
@@ -1235,7 +1231,6 @@ namespace Fenmedor.Com.MailStaff.Forms
                     r.Cells[sel].Selected = true;
                     break;
                 }
-                idx++;
             }
         }
         private int getDataRowCount()

@@ -638,11 +638,6 @@ namespace Fenmedor.Com.MailStaff.Forms
 
 
             //ヘッダ作成
-            string strDate = "";
-            strDate = System.DateTime.Now.ToString("r");
-            string strTimeZone = System.DateTime.Now.ToString("zzz").Replace(":", "");
-            strDate.Replace("GMT", strTimeZone);
-
             string strFrom;
             string strAddress;
             string strUserName;
@@ -704,7 +699,7 @@ namespace Fenmedor.Com.MailStaff.Forms
             mailMessageWriter.Header.Message_Id = strMessageId;
             mailMessageWriter.Header.In_Reply_To = this.mstrIn_Reply_To;
             mailMessageWriter.Header.References = this.mstrReferences;
-            mailMessageWriter.Header.AddHeader("X-Mailer: MainStaff " + System.Windows.Forms.Application.ProductVersion.ToString());
+            mailMessageWriter.Header.AddHeader("X-Mailer: MainStaff " + System.Windows.Forms.Application.ProductVersion);
 
             //送信メッセージファイル書込クラスの本文にセットする
             mailMessageWriter.Body.DisplayText = strWorkBody;
@@ -1211,8 +1206,7 @@ namespace Fenmedor.Com.MailStaff.Forms
                             break;
                     }
                     //書き込み先を決める
-                    string targetPath = "";
-                    targetPath = MailCommon.GetWorkSpaceDirPath(mailTableId) + @"\" + Path.GetFileName(lvi_tag.FileName);
+                    string targetPath = MailCommon.GetWorkSpaceDirPath(mailTableId) + @"\" + Path.GetFileName(lvi_tag.FileName);
 
                     //書き込む
                     MailCommon.FileManager.Write(targetPath, bytes);

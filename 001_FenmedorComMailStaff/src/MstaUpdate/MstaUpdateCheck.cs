@@ -266,8 +266,7 @@ namespace MstaUpdate
             {
                 using (Stream xmlStream = wc.OpenRead(URI))
                 {
-                    MstaUpdateData dataList = MstaUpdateDataFactory.loadData(xmlStream);
-                    return dataList;
+                    return MstaUpdateDataFactory.loadData(xmlStream);
                 }
             }
             finally

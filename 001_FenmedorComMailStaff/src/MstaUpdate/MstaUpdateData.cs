@@ -16,8 +16,7 @@ namespace MstaUpdate
 			XmlSerializer s = new XmlSerializer( typeof( MstaUpdateData ) );
 			try
 			{
-				MstaUpdateData dat = (MstaUpdateData) s.Deserialize( stream );
-				return dat;
+				return (MstaUpdateData) s.Deserialize( stream );
 			}
 			finally
 			{

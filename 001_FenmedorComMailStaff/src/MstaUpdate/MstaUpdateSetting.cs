@@ -28,8 +28,7 @@ namespace MstaUpdate
 			FileStream fs = new FileStream( fileName , FileMode.Open , FileAccess.Read , FileShare.Read );
 			try
 			{
-				MstaUpdateSetting model = (MstaUpdateSetting) s.Deserialize( fs );
-				return model;
+				return (MstaUpdateSetting) s.Deserialize( fs );
 			}
 			finally
 			{

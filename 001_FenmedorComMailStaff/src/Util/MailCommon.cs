@@ -139,7 +139,6 @@ namespace Fenmedor.Com.MailStaff.Util
     {
       // True when the message cache exists and every part with an X-Ast-CacheId has its hashed
       // file present.
-      bool ret = true;
 
       // メッセージファイルキャッシュ
       if (! File.Exists(GetSrcMessageCachePath(srcId, maccDataID)))
@@ -173,7 +172,7 @@ namespace Fenmedor.Com.MailStaff.Util
         }
       }
 
-      return ret;
+      return true;
     }
 
 

@@ -101,8 +101,7 @@ namespace Fenmedor.Com.MailStaff.Util
             // Single quotes are doubled so the value stays a string literal in the RowFilter
             // expression. A null formatType yields FormatType='', which matches only empty
             // strings.
-            DataView dv = new DataView( dt , "FormatType='" + (formatType == null ? null : formatType.Replace("'", "''")) + "'" , "" , DataViewRowState.CurrentRows);
-            return dv;
+            return new DataView( dt , "FormatType='" + (formatType == null ? null : formatType.Replace("'", "''")) + "'" , "" , DataViewRowState.CurrentRows);
         }
 
 
@@ -1186,8 +1185,7 @@ namespace Fenmedor.Com.MailStaff.Util
 		/// </summary>
 		DateTime truncHour(DateTime dt )
 		{
-			DateTime rd = new DateTime ( dt.Year , dt.Month ,  dt.Day , dt.Hour , 0, 0 );
-			return rd;
+			return new DateTime ( dt.Year , dt.Month ,  dt.Day , dt.Hour , 0, 0 );
 		}
 
 		public const string cond_before = "以前の場合";

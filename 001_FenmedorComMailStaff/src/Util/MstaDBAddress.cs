@@ -44,7 +44,7 @@ public class MstaDBAddress : MstaDBUpdatableData{
 	}
 
 	public DataTable getDataTable() {
-		return ds.Tables[tblname];;
+		return ds.Tables[tblname];
 	}
 
 	/// <summary>

@@ -352,7 +352,7 @@ namespace Fenmedor.Com.MailStaff.Util
             w.Header.Sender = "";
             w.Header.Reply_To = "";
             w.Header.Message_Id = "<" + Guid.NewGuid().ToString() + (at >= 0 ? address.Substring(at).Trim() : "@" + address) + ">";
-            w.Header.AddHeader("X-Mailer: MainStaff " + System.Windows.Forms.Application.ProductVersion.ToString());
+            w.Header.AddHeader("X-Mailer: MainStaff " + System.Windows.Forms.Application.ProductVersion);
             w.Body.DisplayText = mail[5].Replace("\r\n", "\n").Replace("\n", "\r\n");
 
             Guid srcId = Guid.NewGuid();

@@ -34,8 +34,7 @@ namespace Fenmedor.Com.MailStaff.Util
                 // Fields absent from the XML keep the defaults set by the constructor, including
                 // the current assembly version, so an older file loads with the running version
                 // number.
-                MstaApplicationSetting dat = (MstaApplicationSetting)serializer.Deserialize(fs);
-                return dat;
+                return (MstaApplicationSetting)serializer.Deserialize(fs);
             }
             finally
             {
@@ -89,8 +88,7 @@ namespace Fenmedor.Com.MailStaff.Util
             FileStream fs = new FileStream(path, FileMode.Open);
             try
             {
-                MstaDisplaySetting dat = (MstaDisplaySetting)serializer.Deserialize(fs);
-                return dat;
+                return (MstaDisplaySetting)serializer.Deserialize(fs);
             }
             finally
             {

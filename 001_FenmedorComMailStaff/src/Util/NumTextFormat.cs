@@ -91,7 +91,7 @@ namespace Fenmedor.Com.MailStaff.Util
             {
                 return getText(sampleValueDouble);
             }
-            return getText((double)sampleValueLong);
+            return getText(sampleValueLong);
         }
 
         /// <summary>

@@ -289,7 +289,7 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
                 {
                     sslStream.AuthenticateAsClient(this.mstrServer);
                 }
-                mNS = (Stream)sslStream; 
+                mNS = sslStream; 
             }
             catch (Exception ex)
             {
@@ -332,12 +332,9 @@ namespace Fenmedor.Com.MailStaff.Util.Ast
                 System.Security.Cryptography.X509Certificates.X509Certificate2Collection certCol =
                 store.Certificates;
 
-                System.Security.Cryptography.X509Certificates.X509Certificate2Collection returnCert =
-                certCol.Find(
+                return certCol.Find(
                 System.Security.Cryptography.X509Certificates.X509FindType.FindByTimeValid,
                 DateTime.Now, false);
-
-                return returnCert;
             }
             catch (System.Exception ex)
             {
